@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.prefabs.ui.fullscreenWindow.friendlist
+{
+    class FacebookFriendsPage : MonoBehaviour
+    {
+    }
+}

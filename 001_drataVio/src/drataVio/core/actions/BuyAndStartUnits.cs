@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using drataVio.core.components;
+using drataVio.models;
+
+namespace drataVio.core.actions {
+  public class BuyAndStartUnits : AbstractUserAction<DefaultResult> {
+
+    private readonly UnitClass _unitClass;
+    private readonly int _num;
+    private readonly int _price;
+
+    public BuyAndStartUnits(ActionButton button, UnitClass clazz, int num, int coinsNeeded)
+      : base("buyAndStartUnits", button) {
+
+      if (num < 0) {
+        throw new System.ArgumentException("num = " + num);
+      }
+      this._unitClass = clazz;
+      this._num = num;
+      this._price = coinsNeeded;
+
+      AddField("class", this._unitClass.ToString());
+      AddField("num", num);
+    }
+
+    override protected void OnSuccess(DefaultResult result) {
+      FirebaseHelper.FireSpendVirtualCurrency(
+        "coin",
+        this._price,
+        "buyAndStartUnits",
+        this._unitClass.ToString(),
+        new Dictionary<string, string> {
+          {"num", this._num.ToString()}
+        }
+      );
+      FacebookHelper.FireSpendVirtualCurrencyCoin(
+        this._price,
+        "buyAndStartUnits",
+        this._unitClass.ToString(),
+        new Dictionary<string, object> {
+          {"num", this._num.ToString()}
+        }
+      );
+    }
+  }
+}

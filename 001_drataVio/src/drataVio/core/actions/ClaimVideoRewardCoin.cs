@@ -1,0 +1,5 @@
+namespace drataVio.core.actions {
+  public class ClaimVideoRewardCoin : AbstractAction<DefaultResult> {
+    public ClaimVideoRewardCoin() : base("claimVideoRewardCoin") { }
+  }
+}

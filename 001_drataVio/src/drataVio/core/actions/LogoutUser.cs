@@ -1,0 +1,9 @@
+namespace drataVio.core.actions
+{
+    public class LogoutUser : AbstractUserAction<DefaultResult>
+    {
+        public LogoutUser(ActionButton button) : base("logoutUser", button)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace drataVio.core.actions
+{
+    public sealed class MarkApplicationsRead : AbstractAction<DefaultResult>
+    {
+        public MarkApplicationsRead() : base("markApplicationsRead")
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace drataVio.core.actions
+{
+    public sealed class ReportTutorialFinished : AbstractAction<DefaultResult>
+    {
+        public ReportTutorialFinished() : base("reportTutorialFinished")
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace drataVio.core.actions {
+	
+	public sealed class UnregisterFromGroupWar : AbstractUserAction<DefaultResult> {
+		
+		public UnregisterFromGroupWar(ActionButton button) : base("unregisterFromGroupWar", button) {
+		}
+	}
+}

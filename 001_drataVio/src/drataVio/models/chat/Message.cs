@@ -1,0 +1,17 @@
+using drataVio.models.profiles;
+using drataVio.models.server;
+using models.types;
+using System;
+using IChat = drataVio.models.types.Chat;
+
+namespace drataVio.models.chat
+{
+	public sealed class Message 
+	{
+		public IChat.Channel chatType;
+		public int messageID;
+		public DateTime dt;
+		public string message;
+		public IProfile writer;
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace drataVio.models.payment
+{
+	[Serializable]
+	public class GooglePlayReceipt
+	{
+		public string json;
+		public string signature;
+	}
+}

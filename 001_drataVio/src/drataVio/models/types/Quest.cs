@@ -1,0 +1,11 @@
+using Constants = drataVio.models.init.Constants;
+
+namespace drataVio.models.types
+{
+    public class Quest
+    {
+        public int questID;
+
+        public Constants.Quest GetCon() => Models.con.quests[questID];
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace drataVio.town
+{
+    public class GroupPatch : MonoBehaviour
+    {
+        public SpriteRenderer background, middle, foreground;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace drataVio.town
+{
+	public class LightBakeObject : MonoBehaviour
+	{
+		public int level;
+	}
+}

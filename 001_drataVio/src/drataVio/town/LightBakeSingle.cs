@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace drataVio.town
+{
+	public class LightBakeSingle : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using drataVio.core.actions;
+using App = drataVio.App;
+
+namespace drataVio.town
+{
+	public class NavMeshArea : MonoBehaviour
+	{
+	}
+}

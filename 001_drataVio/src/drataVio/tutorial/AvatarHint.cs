@@ -1,0 +1,25 @@
+using drataVio.core;
+using drataVio.models;
+
+namespace drataVio.tutorial
+{
+	public class AvatarHint : ATutorialStep
+	{
+		public static string stepName = "avatar";
+
+		public AvatarHint()
+		{
+			name = stepName;
+			useFemaleSpeaker = true;
+			text = Models.i18n.Get("tutorial.step.avatar");
+		}
+
+		// return true to indicate that instantly after Init() the text needs to be shown
+		// return false if you did multiple step completes (f.e. recursive calls)
+		public override bool Init()
+		{
+			Complete();
+			return true;
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using drataVio.core;
+using drataVio.models;
+
+namespace drataVio.tutorial
+{
+	public class NoGymHint : ATutorialStep
+	{
+		public static string stepName = "noGym";
+
+		public NoGymHint()
+		{
+			name = stepName;
+			text = Models.i18n.Get("tutorial.step.noGym");
+		}
+
+		// return true to indicate that instantly after Init() the text needs to be shown
+		// return false if you did multiple step completes (f.e. recursive calls)
+		public override bool Init()
+		{
+			if (Models.town.buildings["gym"].level > 0)
+			{
+				Complete();
+				return false;
+			}
+
+			Complete();
+			return true;
+		}
+	}
+}

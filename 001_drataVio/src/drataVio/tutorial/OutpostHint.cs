@@ -1,0 +1,24 @@
+using drataVio.core;
+using drataVio.models;
+
+namespace drataVio.tutorial
+{
+	public class OutpostHint : ATutorialStep
+	{
+		public static string stepName = "outpostMenu";
+
+		public OutpostHint()
+		{
+			name = stepName;
+			text = Models.i18n.Get("tutorial.step.outpostMenu");
+		}
+
+		// return true to indicate that instantly after Init() the text needs to be shown
+		// return false if you did multiple step completes (f.e. recursive calls)
+		public override bool Init()
+		{
+			Complete();
+			return true;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace prefabs {
+	public class AccountDeleted : FullscreenWindow {
+	}
+}

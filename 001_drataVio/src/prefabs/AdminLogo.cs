@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace prefabs
+{
+    public class AdminLogo : MonoBehaviour
+    {
+
+    }
+}

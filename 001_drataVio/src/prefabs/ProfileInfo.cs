@@ -1,0 +1,1 @@
+namespace prefabs{using UnityEngine;using UnityEngine.UI;using drataVio.core;public class ProfileInfo:MonoBehaviour{public void Show(string topText,string middleText,string bottomText){top.text=topText;middle.text=middleText;bottom.text=bottomText;this.SetActive(true);}public void Hide(){this.SetActive(false);}public Text top;public Text middle;public Text bottom;}}

@@ -1,0 +1,8 @@
+using User_UserQuest = drataVio.models.User.UserQuest;
+
+namespace prefabs {
+
+	public class QuestScroller : InfiniteScroller<User_UserQuest> {
+	}
+
+}

@@ -1,0 +1,26 @@
+using drataVio.core.serverEvent;
+using drataVio.models;
+using scene.audio;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace prefabs {
+	public sealed class RazziaFeedback : AbstractFeedback<TransportRazziaEvent> {
+		public Text text;
+
+
+		public override AbstractFeedback InitFromEvent(TransportRazziaEvent e) {
+			SetData(e.wareType, e.amount);
+
+			return this;
+		}
+
+		private void SetData(string wareType, int amount) {
+			Models.map.transports[wareType].SetPoliceIncident("razzia");
+			text.text = Models.i18n.Get("feedback.message.razzia", "loss",
+				Models.i18n.Get("outpost.tradeWare." + wareType, "num", amount).Bold().Color("#C35F5F"));
+
+			Sound.DEFEAT.Play();
+		}
+	}
+}

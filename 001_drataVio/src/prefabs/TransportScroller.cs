@@ -1,0 +1,9 @@
+using drataVio.core.actions;
+
+namespace prefabs
+{
+    public class TransportScroller : InfiniteScroller<GetTransports.TransportEntry>
+    {
+        
+    }
+}
