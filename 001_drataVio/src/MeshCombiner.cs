@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using drataVio.core;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 public sealed class MeshCombiner : MonoBehaviour
 {

@@ -5,7 +5,7 @@ using battle.play;
 using battle.start;
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.profiles;
 using scene;
 using UnityEngine;

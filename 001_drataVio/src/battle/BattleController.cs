@@ -1,7 +1,7 @@
 using System;
 using drataVio.core;
 using drataVio.core.actions;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.town;
 using scene;
 using scene.transitions;

@@ -77,7 +77,7 @@ namespace battle
 			var ware = unit.costs * recruitable;
 			var recruitCoins = BuyAndStart.GetCoinsForCost (ware);
 			int finishCoins;
-			var upgrading = Models.town.GetNext (NextEntry.Clazz.unitBattle);
+			var upgrading = Models.town.GetNext (drataVio.models.types.NextEntry.Clazz.unitBattle);
 			if (upgrading != null) {
 				var remainingSecs = (upgrading.dtEnd - App.ServerNow).TotalSeconds;
 				var originalSecs = (upgrading.dtEnd - upgrading.dtStart).TotalSeconds;

@@ -1,5 +1,5 @@
 using System;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 
 namespace battle
 {

@@ -12,13 +12,14 @@ namespace drataVio {
 	using models;
 	using models.chat;
 	using models.manager;
-	using models.types.Log;
+	using static models.types.Log;
 	using prefabs;
 	using RSG;
 	using global::scene;
 	using global::scene.audio;
 	using UnityEngine;
 	using Time = UnityEngine.Time;
+	using Debug = global::Debug;
 
 	public class App : MonoBehaviour {
 		public static App instance;

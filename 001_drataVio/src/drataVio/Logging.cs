@@ -4,7 +4,7 @@ namespace drataVio {
 	using System.Collections.Generic;
 	using System.IO;
 	using BestHTTP;
-	using models.types.Log;
+	using static models.types.Log;
 	using Newtonsoft.Json;
 	using UnityEngine;
 
@@ -42,7 +42,7 @@ namespace drataVio {
 				return;
 			}
 			
-			Debug.LogException("promise unhandled exception", e.Exception);
+			global::Debug.LogException("promise unhandled exception", e.Exception);
 		}
 
 		public static void AddSimpleLogMessage(string condition) {

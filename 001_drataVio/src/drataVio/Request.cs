@@ -16,8 +16,8 @@ namespace drataVio
 {
 	public class Request : MonoBehaviour
 	{
-		public static readonly Uri BASE_URL = new Uri("https://api.game.example");
-		public static readonly Uri PAYMENT_BASE_URL = new Uri("https://pay.game.example");
+		public static readonly Uri BASE_URL = new Uri(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://api.game.example");
+		public static readonly Uri PAYMENT_BASE_URL = new Uri(Environment.GetEnvironmentVariable("GAME_PAYMENT_URL") ?? "https://pay.game.example");
 
 		readonly List<WaitForNetworkDelegate> _networkActionQueue = new List<WaitForNetworkDelegate>();
 

@@ -1,6 +1,5 @@
-using battle.boosters;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using scene.audio;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using System.Linq;
 using battle.defense;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
 using prefabs.battleGuide;
 using scene.audio;

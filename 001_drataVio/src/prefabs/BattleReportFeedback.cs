@@ -6,6 +6,7 @@ namespace prefabs
   using drataVio.models;
   using drataVio.models.profiles;
   using drataVio.models.types;
+  using drataVio.models.types.Reports;
   using scene.audio;
 
   public sealed class BattleReportFeedback : AbstractFeedback<BattleReportEvent>
@@ -27,8 +28,8 @@ namespace prefabs
         opponent = flag1 ? bi.defender : bi.attacker,
         loot = flag1 ? bi.battle.attacker.loot : bi.battle.defender.loot,
         sectorID = bi.sectorID,
-        role = flag1 ? Reports.BattleRole.ATTACKER : Reports.BattleRole.DEFENDER,
-        result = flag2 ? Reports.BattleResult.VICTORY : Reports.BattleResult.DEFEAT,
+        role = flag1 ? BattleRole.attacker : BattleRole.defender,
+        result = flag2 ? BattleResult.win : BattleResult.lose,
         rankPoints = flag1 ? bi.battle.attacker.rankPoints : bi.battle.defender.rankPoints,
         dtEnd = bi.dtEnd,
         revengeID = bi.revengeID

@@ -1,8 +1,7 @@
 using System.Linq;
-using battle.UI;
 using battle.start;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
 using prefabs.battleGuide;
 using scene.audio;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using drataVio;
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using RSG;
 using scene.ui;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System.Linq;
 using drataVio.core.actions;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using prefabs;
 using scene.ui;
 using UnityEngine.UI;

@@ -10,6 +10,7 @@ using UnityEngine.UI;
 
 using prefabs;
 using scene;
+using scene.ui;
 using scene.audio;
 
 namespace prefabs

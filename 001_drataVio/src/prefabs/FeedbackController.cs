@@ -15,7 +15,6 @@ using Newtonsoft.Json.Linq;
 using scene.audio;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 using Boolean = System.Boolean;
 

@@ -1,5 +1,6 @@
 using drataVio.core.actions;
 using drataVio.models;
+using drataVio.models.profiles;
 using drataVio.models.types;
 using UnityEngine;
 using UnityEngine.UI;

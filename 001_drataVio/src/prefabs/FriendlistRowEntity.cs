@@ -1,3 +1,4 @@
+using drataVio.core;
 using drataVio.core.actions;
 
 namespace prefabs

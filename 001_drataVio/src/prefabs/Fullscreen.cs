@@ -3,21 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using drataVio.core;
-using scene.chat;
 using prefabs.chat;
-using prefabs.chest;
 using prefabs.dailyReward;
-using prefabs.help;
-using prefabs.item;
-using prefabs.karma;
 using prefabs.menu;
-using prefabs.misson;
-using prefabs.packs;
-using prefabs.party;
-using prefabs.shop;
 using prefabs.group;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 namespace prefabs
 {

@@ -1,6 +1,5 @@
 using drataVio.core;
 using drataVio.core.actions;
-using scene.group;
 using UnityEngine;
 
 namespace prefabs

@@ -1,7 +1,7 @@
 using drataVio;
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.All;
+using static drataVio.models.All;
 using drataVio.models.profiles;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,8 +3,6 @@ using drataVio.core.serverEvent;
 using drataVio.models;
 using scene;
 using scene.audio;
-using scene.resource;
-using scene.battle;
 using UnityEngine;
 using UnityEngine.UI;
 

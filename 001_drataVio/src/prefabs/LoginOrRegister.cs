@@ -114,7 +114,7 @@ namespace prefabs
 			else
 			{
 				// email is new: add credentials
-				new AddCredentials(new ActionButton(loginOrRegisterButton), email)
+				new drataVio.core.actions.AddCredentials(new ActionButton(loginOrRegisterButton), email)
 					.Run();
 			}
 		}

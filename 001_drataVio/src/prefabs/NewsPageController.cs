@@ -7,6 +7,7 @@ using drataVio.core.actions;
 using drataVio.models;
 using drataVio.models.profiles;
 using prefabs.rankings;
+using prefabs.group;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -49,13 +49,13 @@ namespace prefabs
 
 			switch (next.clazz)
 			{
-				case Town.NextEntry.Clazz.building:
+				case drataVio.models.types.NextEntry.Clazz.building:
 					_textType.text = Models.i18n.Get("building." + _next.type + ".name");
 					_textValue.text = Models.i18n.Get("nextListValue_" + _next.clazz, "value", next.num.ToString());
 					break;
 				
-				case Town.NextEntry.Clazz.unit:
-				case Town.NextEntry.Clazz.unitBattle:
+				case drataVio.models.types.NextEntry.Clazz.unit:
+				case drataVio.models.types.NextEntry.Clazz.unitBattle:
 					_textType.text = Models.i18n.Get("units");
 					_textValue.text = Models.i18n.Get("nextListValue_" + _next.clazz, "value", (next.num - next.completed).ToString());
 					break;
@@ -92,7 +92,7 @@ namespace prefabs
 		{
 			switch (next.clazz)
 			{
-				case Town.NextEntry.Clazz.building:
+				case drataVio.models.types.NextEntry.Clazz.building:
 					return ResourceHolder.buildingsNamed[next.type];
 			}
 

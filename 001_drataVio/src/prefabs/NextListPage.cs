@@ -36,7 +36,7 @@ namespace prefabs
 
 			using (var addItem = Pool.Adder(itemPrefab))
 			{
-				foreach (var next in Models.town.next.Values.OrderByDescending(v => v.clazz == Town.NextEntry.Clazz.unitBattle).ThenBy(v => v.dtEnd))
+				foreach (var next in Models.town.next.Values.OrderByDescending(v => v.clazz == drataVio.models.types.NextEntry.Clazz.unitBattle).ThenBy(v => v.dtEnd))
 					addItem.AddTo(itemContainer).SetData(next);
 			}
 		}

@@ -1,7 +1,7 @@
 using drataVio;
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Town;
+using static drataVio.models.Town;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,7 @@
 using drataVio;
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Map;
+using static drataVio.models.Map;
 using scene.audio;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,8 +5,10 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using drataVio.core.actions;
-using drataVio.models.Map;
+using static drataVio.models.Map;
 using core.ads;
+using scene;
+using scene.audio;
 
 namespace prefabs
 {

@@ -1,6 +1,6 @@
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Map;
+using static drataVio.models.Map;
 using UnityEngine;
 using UnityEngine.UI;
 using core.GoogleAdMob;

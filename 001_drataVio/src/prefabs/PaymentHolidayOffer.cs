@@ -1,7 +1,7 @@
 using drataVio;
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Payment;
+using static drataVio.models.Payment;
 using UnityEngine;
 using UnityEngine.UI;
 

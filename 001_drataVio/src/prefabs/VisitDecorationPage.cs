@@ -1,6 +1,5 @@
 using System;
 using drataVio.core.actions;
-using drataVio.core.actions.failures;
 using drataVio.models;
 using drataVio.models.profiles;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.User;
+using static drataVio.models.User;
 using UnityEngine;
 
 namespace scene {

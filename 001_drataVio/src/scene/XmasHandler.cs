@@ -1,5 +1,5 @@
 using drataVio.models;
-using drataVio.models.User;
+using static drataVio.models.User;
 using UnityEngine;
 
 namespace scene {

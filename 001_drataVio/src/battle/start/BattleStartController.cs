@@ -13,7 +13,6 @@ using scene.transitions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Logger = drataVio.models.Logger;
 
 namespace battle.start
 {

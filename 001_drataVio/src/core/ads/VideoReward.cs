@@ -14,6 +14,8 @@ namespace core.ads
     {
         private const double MIN_REMAINING_TIME = 60;
 
+        public enum VideoRewardProvider { none, unity, google }
+
         public enum Type
         {
             Coin,
@@ -67,7 +69,7 @@ namespace core.ads
         {
             ScreenBlocker.instance.Show();
             AdHelper.ShowAd()
-                .Then(delegate (ShowResult showResult) { HandleShowAdResult(showResult, claimRequest, onSuccess); })
+                .Then(showResult => { HandleShowAdResult(showResult, claimRequest, onSuccess); return showResult; })
                 .Then(Track(type))
                 .Finally(delegate { ScreenBlocker.instance.Hide(); })
                 .Done();

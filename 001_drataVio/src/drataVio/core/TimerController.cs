@@ -128,10 +128,10 @@ namespace drataVio.core
             return RegisterTimer(end, tickDelegate, interval, null);
         }
         
-        public static Timer RegisterTimer(DateTime end, Timer.TickDelegate tickDelegate, int interval, Timer.DoneDelegate doneDelegate)
+        public static Timer RegisterTimer(DateTime end, Timer.TickDelegate tickDelegate, int interval = 1, Timer.DoneDelegate onDone = null)
         {
             var instance = Instance();
-            var timer = new Timer(end, tickDelegate, interval, doneDelegate);
+            var timer = new Timer(end, tickDelegate, interval, onDone);
             instance._timers.Add(timer);
             instance.HandleCoroutine();
             return timer;

@@ -2,7 +2,6 @@ using drataVio.core;
 using drataVio.models;
 using drataVio.models.profiles;
 using drataVio.scene.ui;
-using drataVio.scene.Controllers;
 using drataVio.tutorial;
 using System;
 using System.Collections.Generic;
@@ -10,6 +9,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using prefabs;
+using prefabs.group;
 using scene;
 using scene.ui;
 using scene.transitions;
@@ -343,7 +343,7 @@ namespace drataVio.map {
 			
 			_iterationRegion.ShowSectors();
 			
-			global::models.types.Reward[][] rewards = Models.con.townMapLoot;
+			Dictionary<int, global::models.types.Reward[]> rewards = Models.con.townMapLoot;
 			int iteration = Models.user.iteration;
 			RegionController region = _iterationRegion;
 			int regionID = region.regionID;

@@ -1,5 +1,4 @@
 using drataVio.models;
-using drataVio.scene.Controllers;
 using scene;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using drataVio.models;
-using drataVio.scene.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -180,7 +180,7 @@ namespace drataVio.models
             public int videoRewardCoins;
 
             public Dictionary<string, string> urls;
-            public VideoReward.VideoRewardProvider videoRewardProvider;
+            public global::core.ads.VideoReward.VideoRewardProvider videoRewardProvider;
 
             public string TryGetUrl(string key)
             {

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using drataVio.core;
 using drataVio.core.actions;
-using drataVio.models.init;
 using drataVio.models.profiles;
 using drataVio.models.types;
 using models.types;
 using UnityEngine;
-using Constants = drataVio.models.init.Constants;
+using Constants = drataVio.models.Constants;
 using Log = drataVio.models.types.Log;
 
 namespace drataVio.models
@@ -68,10 +67,10 @@ namespace drataVio.models
             public DateTime dtNext;
 
             [Newtonsoft.Json.JsonIgnore]
-            public bool available => core.App.ServerNow > dtNext;
+            public bool available => App.ServerNow > dtNext;
 
             [Newtonsoft.Json.JsonIgnore]
-            public string countdown => core.Utilities.FormatTime(dtNext.Subtract(core.App.ServerNow));
+            public string countdown => core.Utilities.FormatTime(dtNext.Subtract(App.ServerNow));
         }
 
         public sealed class UserQuest : Quest

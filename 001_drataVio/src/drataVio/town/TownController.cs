@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using drataVio.battle;
+using battle;
 using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;

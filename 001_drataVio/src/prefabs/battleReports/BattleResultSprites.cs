@@ -47,7 +47,7 @@ namespace prefabs.battleReports {
         }
 
         private Sprite GetGroupWarSprite(GetGroupWarBattles.Entry entry) {
-            var GroupResultSprites = entry.role == BattleGWRole.attacker ? group : groupDef;
+            var GroupResultSprites = entry.role == BattleRole.attacker ? group : groupDef;
             switch(entry.result) {
                 case BattleResult.win: return GroupResultSprites.win;
                 case BattleResult.lose: return GroupResultSprites.lose;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using core.actions;
 using drataVio.core.actions;
 using drataVio.core;
 using scene.audio;

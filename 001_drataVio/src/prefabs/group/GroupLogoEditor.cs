@@ -1,5 +1,4 @@
 using System;
-using core.actions;
 using drataVio.core;
 using drataVio.models;
 using scene;

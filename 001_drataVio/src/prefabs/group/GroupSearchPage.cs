@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using drataVio.core;
 using drataVio.core.actions;
-using core.actions;
 using scene;
 using scene.audio;
 using UnityEngine.SocialPlatforms;

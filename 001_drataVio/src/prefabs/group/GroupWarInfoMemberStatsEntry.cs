@@ -1,6 +1,5 @@
 using drataVio.core.actions;
 using drataVio.models;
-using scene.group;
 using UnityEngine;
 using UnityEngine.UI;
 

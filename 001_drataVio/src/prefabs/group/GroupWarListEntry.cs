@@ -3,7 +3,6 @@ using drataVio;
 using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
-using scene.group;
 using UnityEngine;
 using UnityEngine.UI;
 

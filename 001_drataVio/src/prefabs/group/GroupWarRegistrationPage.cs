@@ -3,7 +3,6 @@ using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
 using drataVio.models.profiles;
-using scene.group;
 using prefabs.menu;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using drataVio.models;
 using drataVio.models.profiles;
-using scene.group;
 using UnityEngine;
 using UnityEngine.UI;
 

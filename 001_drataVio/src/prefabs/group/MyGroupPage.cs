@@ -6,7 +6,6 @@ using drataVio.core.actions;
 using drataVio.models;
 using drataVio.models.profiles;
 using scene.audio;
-using core.actions;
 using prefabs.ui.fullscreenWindow.group;
 
 namespace prefabs.group

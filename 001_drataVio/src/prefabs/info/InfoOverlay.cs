@@ -2,8 +2,6 @@ namespace prefabs.info {
     using System;
     using System.Linq;
     using core;
-    using core.actions;
-    using core.utility;
     using drataVio.core;
     using drataVio.core.actions;
     using drataVio.models;

@@ -2,7 +2,6 @@ namespace prefabs.info {
     using System.Collections.Generic;
     using chat;
     using drataVio.core;
-    using drataVio.core.utility;
     using drataVio.models.chat;
     using ui.overlay.animated;
     using UnityEngine;
@@ -57,7 +56,7 @@ namespace prefabs.info {
         private void InitChannel() {
             _messages.Clear();
 
-            List<Message> messages = Chat.GetChannelMessages(_currentChannel, this.messages.Length);
+            var messages = Chat.GetChannelMessages(_currentChannel, this.messages.Length);
             foreach (Message m in messages) {
                 _messages.Enqueue(m);
             }

@@ -1,6 +1,5 @@
 namespace prefabs.info {
     using drataVio.core;
-    using drataVio.core.utility;
     using drataVio.models.chat;
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,7 +1,6 @@
 namespace prefabs.inventory {
     using System;
     using System.Linq;
-    using core.actions;
     using drataVio.core;
     using drataVio.core.actions;
     using drataVio.models;

@@ -5,7 +5,6 @@ using drataVio.core.actions;
 using drataVio.models;
 using drataVio.models.messaging;
 using drataVio.models.profiles;
-using scene.audio.prefabs;
 using UnityEngine;
 using UnityEngine.UI;
 

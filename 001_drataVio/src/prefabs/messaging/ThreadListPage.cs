@@ -1,7 +1,6 @@
 using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
-using scene.audio.prefabs;
 using UnityEngine;
 using UnityEngine.UI;
 

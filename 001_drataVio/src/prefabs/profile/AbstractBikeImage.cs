@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using drataVio.models;
 using drataVio.models.adt;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.i18n;
 using drataVio.models.types;
 using scene;

@@ -5,8 +5,6 @@ using drataVio.core;
 using drataVio.core.actions;
 using drataVio.core.PlayPlatformHelper;
 using drataVio.models;
-using prefabs.dialog;
-using SceneScripts;
 using Slider = UnityEngine.UI.Slider;
 
 namespace prefabs.profile

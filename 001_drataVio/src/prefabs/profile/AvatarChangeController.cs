@@ -3,7 +3,7 @@ using System.Linq;
 using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
 using UnityEngine;
 using UnityEngine.UI;
@@ -138,7 +138,7 @@ namespace prefabs.profile
         {
             scene.audio.Sound.BUTTON.Play();
             var newAvatar = _allAvatars[_currentIndex];
-            new SetAvatarItems(new ActionButton(saveButton), controller.GetOriginalItems(newAvatar))
+            new SetAvatarItems(new ActionButton(saveButton), controller.GetOriginalItems(newAvatar), 0)
                 .Run(a =>
                     {
                         if (Models.user.hasGroup)

@@ -4,7 +4,7 @@ using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
 using drataVio.models.adt;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.i18n;
 using drataVio.models.types;
 using drataVio.tutorial;
@@ -12,7 +12,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using scene;
 using scene.audio;
-using tutorial;
 using Object = System.Object;
 using AvatarItem = drataVio.models.Constants.AvatarItem;
 

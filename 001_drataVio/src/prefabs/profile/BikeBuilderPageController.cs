@@ -6,11 +6,12 @@ using UnityEngine.UI;
 using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
 using drataVio.tutorial;
 using scene;
 using scene.audio;
+using BikeItem = drataVio.models.Constants.BikeItem;
 
 namespace prefabs.profile
 {
@@ -128,8 +129,8 @@ namespace prefabs.profile
 		private void RefreshButtons()
 		{
 			bool changed = !EqualItems(_actives, _originals);
-			SetActive(buyAndSaveButton, changed);
-			SetActive(resetButton, changed);
+			buyAndSaveButton.SetActive(changed);
+			resetButton.SetActive(changed);
 			if (!changed)
 			{
 				return;

@@ -1,6 +1,6 @@
 using drataVio.core;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,8 +5,9 @@ using UnityEngine.UI;
 using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
+using BikeItem = drataVio.models.Constants.BikeItem;
 
 namespace prefabs.profile
 {

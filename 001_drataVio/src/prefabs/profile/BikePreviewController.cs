@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using drataVio.models;
 using drataVio.models.types;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
+using BikeItem = drataVio.models.Constants.BikeItem;
 
 namespace prefabs.profile
 {

@@ -1,5 +1,5 @@
 using drataVio.core;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using UnityEngine;
 using UnityEngine.UI;
 

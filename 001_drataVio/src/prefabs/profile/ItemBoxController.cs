@@ -4,7 +4,7 @@ using System.Linq;
 using drataVio.core;
 using drataVio.models;
 using drataVio.models.adt;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using UnityEngine;
 using UnityEngine.UI;
 using scene;

@@ -7,6 +7,7 @@ using drataVio.models;
 using drataVio.models.profiles;
 using drataVio.tutorial;
 using scene;
+using scene.audio;
 
 namespace prefabs.profile
 {

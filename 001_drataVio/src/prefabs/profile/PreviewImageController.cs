@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using drataVio.models;
 using drataVio.models.adt;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 using drataVio.models.types;
 using prefabs.group;
 using UnityEngine;

@@ -13,7 +13,7 @@ namespace prefabs.profile
         {
             var parsedImage = parseAvatarString(profile.image);
             var item = Models.con.avatarItems[parsedImage[(int)drataVio.models.types.Slot.avatar]];
-            SetAllPositions(item.sex == drataVio.models.types.AvatarSex.male ? AvatarItemPositions.male : AvatarItemPositions.female);
+            SetAllPositions(item.sex == drataVio.models.types.AvatarItem.Sex.male ? AvatarItemPositions.male : AvatarItemPositions.female);
             SetAllImages(parsedImage);
 
             SetBadge(badge, profile);

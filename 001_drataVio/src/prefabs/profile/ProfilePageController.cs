@@ -6,7 +6,6 @@ using drataVio.models.profiles;
 using drataVio.models.types;
 using drataVio.town;
 using scene;
-using scene.audio.prefabs;
 using scene.transitions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using drataVio.models.profiles;
-using scene.audio.prefabs;
 
 namespace prefabs.profile {
 	public class ShowRoomPageController : FullscreenWindow {

@@ -95,7 +95,7 @@ namespace prefabs.rankings {
         _timer = TimerController.RegisterTimer(dtHofEnd.Value, 
                                                remainingSeconds => SetCountdown(remainingSeconds, serverMonthFormatted), 
                                                1,
-                                               done: () => Refresh(_yearMonthIndex));
+                                               onDone: () => Refresh(_yearMonthIndex));
       }else {
         parent.SetCountdownText(parent.details.yearMonthSelector.dropdown.options[_yearMonthIndex].text.ToUpper().Bold().Color("#00AA3DFF"));
       }

@@ -72,7 +72,8 @@ namespace prefabs.specialEvents
                         _sector.sectorID,
                         new NpcProfile("bunny"),
                         _sector.units,
-                        _sector.positions)));
+                        _sector.positions,
+                        "default")));
         }
 		
         public override string GetTitle() { return Models.i18n.Get("easterEvent.bossSector.title"); }

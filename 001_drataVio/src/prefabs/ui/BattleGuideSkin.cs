@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 
 namespace prefabs.ui {
     public sealed class BattleGuideSkin : MonoBehaviour {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using drataVio.models;
 using drataVio.models.profiles;
 using drataVio.models.types;
 using Map = drataVio.models.Map;

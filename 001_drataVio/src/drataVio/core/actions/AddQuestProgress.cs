@@ -1,4 +1,4 @@
-using drataVio.models.User.UserQuest.QuestObjective;
+using static drataVio.models.User.UserQuest.QuestObjective;
 
 namespace drataVio.core.actions {
 

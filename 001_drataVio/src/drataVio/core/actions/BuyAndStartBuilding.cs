@@ -1,5 +1,5 @@
 using drataVio.core.components;
-using drataVio.models.Town;
+using static drataVio.models.Town;
 
 namespace drataVio.core.actions {
   public sealed class BuyAndStartBuilding : AbstractUserAction<DefaultResult> {

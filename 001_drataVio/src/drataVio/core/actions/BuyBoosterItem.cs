@@ -1,7 +1,7 @@
 using System;
 using drataVio.core.components;
 using drataVio.models;
-using drataVio.models.Constants;
+using static drataVio.models.Constants;
 
 namespace drataVio.core.actions {
   public sealed class BuyBoosterItem : AbstractUserAction<DefaultResult> {

@@ -1,5 +1,4 @@
 using drataVio.models;
-using system;
 
 namespace drataVio.core.actions {
   public class ClaimVideoRewardRankBoost : AbstractAction<DefaultResult> {

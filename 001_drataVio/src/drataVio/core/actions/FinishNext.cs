@@ -1,5 +1,5 @@
 using drataVio.core.components;
-using drataVio.models.Town;
+using static drataVio.models.Town;
 using drataVio.models;
 using drataVio.models.types;
 using drataVio.models.types.NextEntry;

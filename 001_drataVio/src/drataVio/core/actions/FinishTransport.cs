@@ -1,5 +1,5 @@
 using drataVio.core.components;
-using drataVio.models.Map;
+using static drataVio.models.Map;
 
 namespace drataVio.core.actions {
   public sealed class FinishTransport : AbstractUserAction<DefaultResult> {

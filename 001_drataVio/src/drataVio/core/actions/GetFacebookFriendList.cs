@@ -16,7 +16,7 @@ namespace drataVio.core.actions
             public string portalUserID;
             public string firstName;
             public string lastName;
-            public drataVio.models.types.UserProfile.FriendStatus friendStatus;
+            public drataVio.models.profiles.UserProfile.FriendStatus friendStatus;
 
             public FacebookFriend UpdateWithProfile(IUserProfileable profile)
             {

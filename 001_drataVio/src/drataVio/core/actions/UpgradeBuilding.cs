@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using drataVio.models;
-using drataVio.models.Town;
+using static drataVio.models.Town;
 
 namespace drataVio.core.actions {
 	public sealed class UpgradeBuilding : AbstractUserAction<DefaultResult> {

@@ -2,6 +2,8 @@ namespace drataVio.models.profiles
 {
 	public class UserProfile : IUserProfile
 	{
+		public enum FriendStatus { none, pending, confirmed, active, disabled, self }
+
 		// meta
 		public string name { get; set; }
 		public string image { get; set; }

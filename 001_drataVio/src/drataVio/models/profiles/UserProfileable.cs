@@ -7,7 +7,7 @@ namespace drataVio.models.profiles
 	{
 		// others
 		public types.Achievement[] latestAchievements { get; set; }
-		public types.UserProfile.FriendStatus friendStatus { get; set; }
+		public UserProfile.FriendStatus friendStatus { get; set; }
 		public int iteration { get; set; }
 		public string bike { get; set; }
 		public int[] townDecorations { get; set; }

@@ -1,4 +1,4 @@
-using Constants = drataVio.models.init.Constants;
+using Constants = drataVio.models.Constants;
 
 namespace drataVio.models.types
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using drataVio.core;
-using Constants = drataVio.models.init.Constants;
+using Constants = drataVio.models.Constants;
 using models.types;
 
 namespace drataVio.models.types

@@ -1,5 +1,5 @@
 using System;
-using Constants = drataVio.models.init.Constants;
+using Constants = drataVio.models.Constants;
 using scene;
 using UnityEngine;
 

@@ -1,0 +1,8 @@
+namespace battle
+{
+	public enum BattlePartyType
+	{
+		OWN,
+		OPPONENT
+	}
+}

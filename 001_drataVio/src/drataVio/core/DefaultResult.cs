@@ -1,0 +1,6 @@
+namespace drataVio.core
+{
+    public class DefaultResult : AResult
+    {
+    }
+}

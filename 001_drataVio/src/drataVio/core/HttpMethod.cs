@@ -1,0 +1,8 @@
+namespace drataVio.core
+{
+    public enum HttpMethod
+    {
+        Get,
+        Post
+    }
+}

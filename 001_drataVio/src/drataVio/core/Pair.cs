@@ -1,0 +1,14 @@
+namespace drataVio.core
+{
+    public class Pair<T1, T2>
+    {
+        public T1 first;
+        public T2 second;
+
+        public Pair(T1 first, T2 second)
+        {
+            this.first = first;
+            this.second = second;
+        }
+    }
+}

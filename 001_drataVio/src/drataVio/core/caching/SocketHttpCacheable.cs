@@ -1,0 +1,7 @@
+namespace drataVio.core.caching
+{
+    public interface SocketHttpCacheable
+    {
+        string GetIdentifier();
+    }
+}

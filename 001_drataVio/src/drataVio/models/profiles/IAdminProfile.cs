@@ -1,0 +1,6 @@
+namespace drataVio.models.profiles
+{
+	public interface IAdminProfile : IProfile
+	{
+	}
+}

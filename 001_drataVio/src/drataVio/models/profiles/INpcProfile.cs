@@ -1,0 +1,7 @@
+namespace drataVio.models.profiles
+{
+	public interface INpcProfile : IProfile
+	{
+		string faction { get; set; }
+	}
+}

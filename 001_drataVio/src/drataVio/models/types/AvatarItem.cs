@@ -1,0 +1,7 @@
+namespace drataVio.models.types
+{
+    public static class AvatarItem
+    {
+        public enum Sex { male, female }
+    }
+}

@@ -1,0 +1,7 @@
+namespace drataVio.models.types
+{
+    public static class BikeItem
+    {
+        public enum Quality { normal, empty, special }
+    }
+}

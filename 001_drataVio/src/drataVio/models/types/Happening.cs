@@ -1,0 +1,7 @@
+namespace drataVio.models.types
+{
+    public static class Happening
+    {
+        public enum Status { active, warmup, cooldown }
+    }
+}

@@ -1,0 +1,4 @@
+namespace drataVio.models.types.NextEntry
+{
+	public enum Clazz { building, unit, unitBattle, unitDefense }
+}

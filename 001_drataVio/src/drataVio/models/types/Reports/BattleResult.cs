@@ -1,0 +1,4 @@
+namespace drataVio.models.types.Reports
+{
+	public enum BattleResult { win, lose, active }
+}

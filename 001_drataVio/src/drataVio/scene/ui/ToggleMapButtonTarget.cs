@@ -1,0 +1,8 @@
+namespace drataVio.scene.ui
+{
+  public enum ToggleMapButtonTarget
+  {
+    TOWN,
+    MAP
+  }
+}

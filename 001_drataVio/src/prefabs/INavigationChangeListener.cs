@@ -1,0 +1,7 @@
+namespace prefabs
+{
+    public interface INavigationChangeListener
+    {
+        void OnNavigationChange(NavigationEvent evt);
+    }
+}

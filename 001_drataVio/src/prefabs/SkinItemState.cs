@@ -1,0 +1,9 @@
+namespace prefabs
+{
+    public enum SkinItemState
+    {
+        ACTIVE,
+        BOUGHT,
+        NOT_BOUGHT
+    }
+}

@@ -1,0 +1,9 @@
+namespace scene {
+	public interface IView {
+		ACameraController GetCamera();
+
+		bool IsActive();
+
+		void SetActive(bool active);
+	}
+}

@@ -1,0 +1,5 @@
+namespace scene.audio {
+    public interface IPlayableAudio {
+        void Play();
+    }
+}

@@ -1,0 +1,7 @@
+using RSG;
+
+namespace scene.transitions {
+    public interface ITransition {
+        IPromise Run(IViewState origin, IViewState target);
+    }
+}
