@@ -40,9 +40,7 @@ namespace RSG
     {
         IPromise Then(Action<T> onResolved);
         IPromise Then(Action<T> onResolved, Action<Exception> onRejected);
-        IPromise Then(Func<T, IPromise> onResolved);
         IPromise<R> Then<R>(Func<T, R> onResolved);
-        IPromise<T> Catch(Action<Exception> onRejected);
         void Done();
     }
 
@@ -96,7 +94,7 @@ namespace RSG
             result.Resolve();
         }
 
-        internal static void Forward(IPromise next, Promise result)
+        private static void Forward(IPromise next, Promise result)
         {
             if (next == null) result.Resolve();
             else next.Then(result.Resolve, result.Reject);
@@ -248,19 +246,6 @@ namespace RSG
             return result;
         }
 
-        public IPromise Then(Func<T, IPromise> onResolved)
-        {
-            var result = new Promise();
-            _s.Listen(() =>
-            {
-                IPromise next;
-                try { next = onResolved(_value); }
-                catch (Exception e) { result.Reject(e); return; }
-                Promise.Forward(next, result);
-            }, result.Reject);
-            return result;
-        }
-
         public IPromise<R> Then<R>(Func<T, R> onResolved)
         {
             var result = new Promise<R>();
@@ -271,18 +256,6 @@ namespace RSG
                 catch (Exception e) { result.Reject(e); return; }
                 result.Resolve(value);
             }, result.Reject);
-            return result;
-        }
-
-        public IPromise<T> Catch(Action<Exception> onRejected)
-        {
-            var result = new Promise<T>();
-            _s.Listen(() => result.Resolve(_value), ex =>
-            {
-                try { onRejected(ex); }
-                catch (Exception e) { result.Reject(e); return; }
-                result.Resolve(default(T));
-            });
             return result;
         }
 

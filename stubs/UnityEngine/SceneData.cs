@@ -23,6 +23,16 @@ namespace UnityEngine
         /// scene's root objects, in creation order; they stay as built (an inactive root stays inactive).</summary>
         public static void RegisterScene(string name, Action build) => s_builders[name] = build;
 
+        // types that stand once in a scene (controllers): a field of such a type points at the one instance
+        static readonly Dictionary<Type, Component> s_shared = new Dictionary<Type, Component>();
+
+        /// <summary>Makes each of these types stand once in the scenes built from now on: the first object built
+        /// with it is the one every later field of that type points at; a prefab's field of such a type stays null.</summary>
+        public static void Share(params Type[] types)
+        {
+            foreach (var t in types) s_shared[t] = null;
+        }
+
         internal static bool TryGetBuilder(string name, out Action build) => s_builders.TryGetValue(name, out build);
 
         // built scene components with ISerializationCallbackReceiver: OnAfterDeserialize runs when the build (batch) ends,
@@ -44,6 +54,7 @@ namespace UnityEngine
             s_deserialize.Clear();
             s_builders.Clear();
             s_prefabs.Clear();
+            s_shared.Clear();
         }
 
         static Object SharedPrefab(object key, Func<Object> make)
@@ -116,6 +127,7 @@ namespace UnityEngine
             if (!active) go.m_activeSelf = false;
             var c = go.AddComponent(type);
             if (c == null) return null;
+            if (Engine.s_prefabDepth == 0 && s_shared.TryGetValue(type, out var sh) && sh == null) s_shared[type] = c;
             path.Add(type);
             FillFields(c, c, depth, path);
             path.RemoveAt(path.Count - 1);
@@ -149,6 +161,8 @@ namespace UnityEngine
                 return NewObject(fieldName, owner.transform).m_transform;
             if (typeof(Component).IsAssignableFrom(t))
             {
+                if (s_shared.TryGetValue(t, out var shared) && (shared != null || Engine.s_prefabDepth > 0))
+                    return Engine.s_prefabDepth == 0 ? shared : null;
                 if (depth + 1 > MaxDepth || path.Contains(t)) return null;
                 if (IsPrefabName(fieldName))
                     return SharedPrefab(t, () => Make(t, null, t.Name, true, depth + 1, path));

@@ -7,7 +7,7 @@ namespace UnityEngine.AI
         public float stoppingDistance;
         public int avoidancePriority = 50;
 
-        public Vector3 destination { get; set; }
+        public Vector3 destination { get; private set; }
         public bool hasPath { get; private set; }
         public bool pathPending => false;
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;

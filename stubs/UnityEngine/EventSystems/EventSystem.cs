@@ -5,11 +5,9 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
         protected virtual void OnRectTransformDimensionsChange() { }
 
         public virtual bool IsActive() => isActiveAndEnabled;
@@ -26,7 +24,6 @@ namespace UnityEngine.EventSystems
                 if (!_current) _current = new GameObject("EventSystem").AddComponent<EventSystem>();
                 return _current;
             }
-            set => _current = value;
         }
 
         public GameObject currentSelectedGameObject { get; private set; }

@@ -95,11 +95,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;

@@ -14,15 +14,9 @@ namespace UnityEngine
         public int realtimeLightmapIndex = -1;
         public Vector4 lightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
 
-        public Material[] materials
-        {
-            get
-            {
-                if (_materials == null) _materials = sharedMaterials = Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
-                return _materials;
-            }
-            set => _materials = sharedMaterials = value;
-        }
+        // the first read gives the renderer its own copies, named as Unity names instances
+        public Material[] materials =>
+            _materials ??= sharedMaterials = Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
 
         public Matrix4x4 worldToLocalMatrix => transform.worldToLocalMatrix;
 
@@ -131,10 +125,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void Clear() { }
     }
 

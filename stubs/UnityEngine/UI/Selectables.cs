@@ -22,7 +22,9 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
         public ColorBlock colors;
-        public Graphic targetGraphic;
+
+        // set by the caller or the host (the editor points it at the control's own Image)
+        public Graphic targetGraphic { get; set; }
 
         public Image image
         {
@@ -81,7 +83,9 @@ namespace UnityEngine.UI
         private float _maxValue = 1f;
         private float _value;
 
-        public RectTransform fillRect;
+        [SerializeField] private Image m_FillImage;
+
+        public RectTransform fillRect => m_FillImage ? m_FillImage.rectTransform : null;
         public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
 

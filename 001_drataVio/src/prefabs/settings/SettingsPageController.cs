@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using drataVio.core;
 using drataVio.core.actions;
 using drataVio.models;
 using scene.audio;

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using Host;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // Boots the real game once, as the host does, against the game server stand-in on a free loopback port,
+    // and names the new player, so that every test starts in the town view.
+    public sealed class Game : IDisposable
+    {
+        public readonly GameServer Server;
+        public readonly List<(string action, JObject fields)> Requests = new List<(string, JObject)>();
+        private readonly Device _device;
+        private readonly StringWriter _screen = new StringWriter();
+
+        public Game()
+        {
+            Server = GameServer.Start();
+            Server.RequestReceived += (action, fields) => { lock (Requests) Requests.Add((action, fields)); };
+            var dataPath = Path.Combine(Path.GetTempPath(), "drataVio-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Server.Port + "/");
+            Scenes.BuildBoot();
+            _device = new Device(_screen);
+            Until(() => Screen().Contains("window Fullscreen/NameOrLogin"), "the name screen");
+            Do("frames 120");
+            Do("type NameOrLogin/input Tester");
+            Do("send NameOrLogin OnUsernameValueChanged");
+            Until(() => Sent("checkNameExists") != null, "the name check");
+            Do("frames 10");
+            Do("send NameOrLogin OnSubmitUsernameClick");
+            Until(() => Sent("reportTutorialFinished") != null, "the end of the intro", 3000);
+        }
+
+        // runs a device command; fails the test where the device could not do it
+        public void Do(string command)
+        {
+            _screen.GetStringBuilder().Clear();
+            _device.Run(command);
+            Assert.Equal("", _screen.ToString());
+        }
+
+        public string Screen()
+        {
+            _screen.GetStringBuilder().Clear();
+            _device.Run("screen");
+            return _screen.ToString();
+        }
+
+        // runs frames until the condition holds; fails the test after maxFrames
+        public void Until(Func<bool> condition, string what, int maxFrames = 900)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return;
+                Player.Frame();
+            }
+            Assert.Fail("not reached: " + what + "\n" + Screen());
+        }
+
+        // the fields of the last request of that action the server received, or null
+        public JObject Sent(string action)
+        {
+            lock (Requests) return Requests.LastOrDefault(r => r.action == action).fields;
+        }
+
+        // runs frames until the server has received the action, and returns its fields
+        public JObject WaitFor(string action, int maxFrames = 900)
+        {
+            int before;
+            lock (Requests) before = Requests.Count(r => r.action == action);
+            Until(() => { lock (Requests) return Requests.Count(r => r.action == action) > before; }, "request " + action, maxFrames);
+            return Sent(action);
+        }
+
+        public void Dispose()
+        {
+            EngineLoop.QuitRequested = true;
+            Server.Stop();
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public sealed class GameCollection : ICollectionFixture<Game>
+    {
+    }
+}
