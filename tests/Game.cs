@@ -46,6 +46,18 @@ namespace Tests
             Assert.Equal("", _screen.ToString());
         }
 
+        // back to the town view: closes what a test left open, as the back key would
+        public void Home()
+        {
+            if (prefabs.Window.IsVisible()) prefabs.Window.HideSilently();
+            if (prefabs.Fullscreen.IsVisible()) prefabs.Fullscreen.Hide();
+            for (int i = 0; i < 4; i++)
+            {
+                scene.GameController.instance.ViewBackInstant();
+                Do("frames 30");
+            }
+        }
+
         public string Screen()
         {
             _screen.GetStringBuilder().Clear();

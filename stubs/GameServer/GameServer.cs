@@ -1,4 +1,9 @@
 // Stand-in for the game's server: answers the client's httpRequest events from the models in data/, pushes serverEvents.
+// An action's answer is data/actions/<action>.json (its result), or another status where that file holds a "statusCode".
+// A time in an answer or a change may be given relative to the request, as "$now+<seconds>"; an answer may take a value
+// of a request field that holds JSON, as "$<field>.<path>".
+// What an action changes in the models, as the server would apply it, is data/changes/<action>.json.
+// The events an action makes the server send back (e.g. a chat message) are data/events/<action>.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +52,16 @@ namespace GameServerStandIn
         public static GameServer Start(int port = 0, string dataDir = null)
         {
             var server = new GameServer(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
+            server.Listen(port);
+            return server;
+        }
+
+        // Listens again on its port after Stop, with the models as they were: the server back after an outage.
+        public void Restart() => Listen(Port);
+
+        private void Listen(int port)
+        {
+            var server = this;
             var builder = WebApplication.CreateSlimBuilder();
             builder.Logging.ClearProviders();
             builder.WebHost.UseKestrel(o => o.Listen(IPAddress.Loopback, port));
@@ -56,7 +71,6 @@ namespace GameServerStandIn
             server._app = app;
             app.StartAsync().GetAwaiter().GetResult();
             server.Port = new Uri(app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First()).Port;
-            return server;
         }
 
         public void Stop()
@@ -150,8 +164,34 @@ namespace GameServerStandIn
                 else
                     result = File.Exists(file) ? JToken.Parse(File.ReadAllText(file)) : new JObject();
 
-                if (action == "modifyUser" || action == "modifyGroup")
+                // a time in an answer file given as "$now+<seconds>" is that many seconds after the request; a value given
+                // as "$<field>.<path>" is that value of a request field that holds JSON (e.g. "$params._sectorID")
+                foreach (var v in (result as JContainer)?.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String && ((string)v).StartsWith("$")).ToList() ?? new List<JValue>())
+                {
+                    var name = ((string)v).Substring(1);
+                    var dot = name.IndexOf('.');
+                    if (name.StartsWith("now"))
+                        v.Replace(DateTime.UtcNow.AddSeconds(double.Parse(name.Substring(3), System.Globalization.CultureInfo.InvariantCulture)).ToString("o"));
+                    else if (dot > 0 && fields[name.Substring(0, dot)]?.Type == JTokenType.String)
+                        v.Replace(JToken.Parse((string)fields[name.Substring(0, dot)]).SelectToken(name.Substring(dot + 1))?.DeepClone() ?? JValue.CreateNull());
+                }
+
+                // an answer file may give another status, e.g. {"statusCode":"ERROR_BLOCKED","msg":"…"}
+                var status = result is JObject answer && answer["statusCode"]?.Type == JTokenType.String ? answer : null;
+                if (status != null) result = status["result"] ?? new JObject();
+
+                if (status == null && (action == "modifyUser" || action == "modifyGroup"))
                     Modify(_models[action == "modifyUser" ? "user" : "group"], (string)fields["field"], (string)fields["value"]);
+
+                // what an action changes in the models, as the server would apply it: data/changes/<action>.json
+                var changes = Path.Combine(_dataDir, "changes", action + ".json");
+                if (status == null && File.Exists(changes))
+                    Change(JObject.Parse(File.ReadAllText(changes)), fields);
+
+                // what an action makes the server send back as events (e.g. a chat message to its room, which the sender
+                // is in), filled as changes are: data/events/<action>.json
+                var eventsFile = Path.Combine(_dataDir, "events", action + ".json");
+                var events = status == null && File.Exists(eventsFile) ? Fill(JArray.Parse(File.ReadAllText(eventsFile)), fields) : new JArray();
 
                 JObject models = null;
                 foreach (var pair in VERSION_FIELDS)
@@ -163,26 +203,59 @@ namespace GameServerStandIn
                 }
                 return new JObject
                 {
-                    ["statusCode"] = "OK",
-                    ["msg"] = null,
+                    ["statusCode"] = status?["statusCode"] ?? "OK",
+                    ["msg"] = status?["msg"],
                     ["result"] = result,
                     ["models"] = models,
-                    ["events"] = new JArray()
+                    ["events"] = events
                 };
             }
+        }
+
+        // Sets the fields given per model, {"<model>": {"<field>": value, …}}, and raises each model's version. A string
+        // "$f" in a value stands for the request's field f, "$<model>.<path>" for that value of a model.
+        public void Change(JObject changes, JObject fields = null)
+        {
+            lock (_lock)
+                foreach (var model in changes.Properties())
+                {
+                    foreach (var field in ((JObject)model.Value).Properties())
+                        _models[model.Name][field.Name] = Fill(field.Value, fields);
+                    _models[model.Name]["version"] = (int)_models[model.Name]["version"] + 1;
+                }
+        }
+
+        private JToken Fill(JToken value, JObject fields)
+        {
+            if (value.Type == JTokenType.String && ((string)value).StartsWith("$"))
+            {
+                var name = ((string)value).Substring(1);
+                if (name.StartsWith("now"))   // "$now+<seconds>", as in an answer
+                    return DateTime.UtcNow.AddSeconds(double.Parse(name.Substring(3), System.Globalization.CultureInfo.InvariantCulture)).ToString("o");
+                var dot = name.IndexOf('.');
+                var found = dot < 0 ? fields?[name] : _models[name.Substring(0, dot)].SelectToken(name.Substring(dot + 1));
+                return found?.DeepClone() ?? JValue.CreateNull();
+            }
+            var copy = value.DeepClone();
+            if (copy is JContainer container)
+                foreach (var v in container.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String && ((string)v).StartsWith("$")).ToList())
+                    v.Replace(Fill(v, fields));
+            return copy;
         }
 
         // Sets the named field, keeping a number or flag a number or flag, and raises the model's version.
         private static void Modify(JObject model, string field, string value)
         {
             if (string.IsNullOrEmpty(field)) return;
-            var old = model[field];
+            // a setting (music, sound, …) is kept in the model's settings
+            var target = model["settings"] is JObject settings && settings[field] != null ? settings : model;
+            var old = target[field];
             if (old != null && old.Type == JTokenType.Integer && long.TryParse(value, out var number))
-                model[field] = number;
+                target[field] = number;
             else if (old != null && old.Type == JTokenType.Boolean)
-                model[field] = value == "1" || value == "true";
+                target[field] = value == "1" || value == "true";
             else
-                model[field] = value;
+                target[field] = value;
             model["version"] = (int)model["version"] + 1;
         }
 

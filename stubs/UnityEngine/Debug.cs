@@ -62,7 +62,8 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             if (exception == null) { LogError("null exception"); return; }
-            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace ?? "");
+            Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message,
+                (exception.StackTrace ?? "") + (exception.InnerException != null ? "\n---> " + exception.InnerException : ""));
         }
 
         public static void LogException(Exception exception, Object context) => LogException(exception);

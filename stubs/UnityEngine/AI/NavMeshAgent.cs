@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.AI.NavMeshAgent: walks its transform straight toward the destination each frame at speed (a MonoBehaviour here, so the frame loop updates it).
+// Stand-in for Unity's UnityEngine.AI.NavMeshAgent: walks its transform straight toward the destination each frame at speed, arriving within a millimetre (a MonoBehaviour here, so the frame loop updates it).
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : MonoBehaviour
@@ -36,7 +36,9 @@ namespace UnityEngine.AI
             var offset = destination - transform.position;
             var flat = new Vector3(offset.x, 0f, offset.z);
             if (flat.sqrMagnitude > 0f) transform.rotation = Quaternion.LookRotation(flat);
-            transform.position += offset.normalized * Mathf.Min(speed * Time.deltaTime, offset.magnitude);
+            var step = Mathf.Min(speed * Time.deltaTime, offset.magnitude);
+            // the agent arrives: the last millimetre is not crept over at an ever slower speed
+            transform.position = offset.magnitude - step < 0.001f ? destination : transform.position + offset.normalized * step;
         }
     }
 }

@@ -1,4 +1,6 @@
-// Stand-in for Unity's animation and audio holders (Animator, AnimationCurve, AnimationEvent, AudioSource …): they keep parameters and state; no clip plays and no animation event fires on its own.
+// Stand-in for Unity's animation and audio holders (Animator, AnimationCurve, AnimationEvent, AudioSource …): they keep parameters and state;
+// no clip plays, but a played state whose clip (of the same name on the runtimeAnimatorController) has events calls each
+// event's function on the animator's GameObject (SendMessage) at the event's time, as the engine does.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +10,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, int> _hashes = new Dictionary<string, int>();
         private readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
         private string _state;
+        private static readonly List<Animator> s_playing = new List<Animator>();
+        private AnimationClip _clip;
+        private float _clipTime;
 
         public RuntimeAnimatorController runtimeAnimatorController = new RuntimeAnimatorController();
 
@@ -17,7 +22,34 @@ namespace UnityEngine
             return hash;
         }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => _state = stateName;
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        {
+            _state = stateName;
+            _clip = System.Array.Find(runtimeAnimatorController.animationClips, c => c.name == stateName && c.events.Length > 0);
+            _clipTime = normalizedTime * (_clip?.length ?? 0f);
+            if (_clip != null && s_playing.Count == 0) EngineLoop.BeforeFrame += FireEvents;
+            if (_clip != null && !s_playing.Contains(this)) s_playing.Add(this);
+        }
+
+        // the played clip's events whose time has come, each once, while the animator runs
+        private static void FireEvents()
+        {
+            foreach (var a in s_playing.ToArray())
+            {
+                var from = a._clipTime;
+                a._clipTime += Time.deltaTime;
+                if (a == null || !a.isActiveAndEnabled || a._clip == null) a._clip = null;
+                else
+                    foreach (var e in a._clip.events)
+                        if (e.time >= from && e.time < a._clipTime && a._clip != null)
+                        {
+                            e.animatorStateInfo = new AnimatorStateInfo(a._state);
+                            a.gameObject.SendMessage(e.functionName, e);
+                        }
+                if (a._clip == null || a._clipTime > a._clip.length) s_playing.Remove(a);
+            }
+            if (s_playing.Count == 0) EngineLoop.BeforeFrame -= FireEvents;
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(_state);
 
@@ -40,6 +72,8 @@ namespace UnityEngine
 
     public class AnimationEvent
     {
+        public string functionName = "";
+        public float time;
         public AnimatorStateInfo animatorStateInfo { get; set; }
     }
 
@@ -51,6 +85,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; }
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
     public struct Keyframe
@@ -69,6 +104,8 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
+
+        public AnimationCurve() { }
 
         public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
 

@@ -23,8 +23,9 @@ namespace UnityEngine.UI
         public Transition transition = Transition.ColorTint;
         public ColorBlock colors;
 
-        // set by the caller or the host (the editor points it at the control's own Image)
-        public Graphic targetGraphic { get; set; }
+        // set by the caller or the host; unset, the control's own Graphic (where the editor points it)
+        private Graphic _targetGraphic;
+        public Graphic targetGraphic { get => _targetGraphic != null ? _targetGraphic : GetComponent<Graphic>(); set => _targetGraphic = value; }
 
         public Image image
         {

@@ -1,0 +1,387 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using drataVio;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    // start, connection, navigation, intro, account, menu and settings
+    [Collection("game")]
+    public sealed class StartTests
+    {
+        private readonly Game _game;
+
+        public StartTests(Game game)
+        {
+            _game = game;
+        }
+
+        // the server stand-in answers the action from this file while the test runs
+        private static IDisposable Answer(string action, string json) => Data("actions", action, json);
+
+        // the server stand-in's data file data/<folder>/<action>.json while the test runs
+        private static IDisposable Data(string folder, string action, string json)
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "data", folder, action + ".json");
+            var before = File.Exists(file) ? File.ReadAllText(file) : null;
+            File.WriteAllText(file, json);
+            return new Restore(() => { if (before == null) File.Delete(file); else File.WriteAllText(file, before); });
+        }
+
+        private sealed class Restore : IDisposable
+        {
+            private readonly Action _restore;
+            public Restore(Action restore) => _restore = restore;
+            public void Dispose() => _restore();
+        }
+
+        // what the game printed on standard output (OpenURL) while running the command
+        private string Printed(string command)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try { _game.Do(command); }
+            finally { Console.SetOut(console); }
+            return output.ToString();
+        }
+
+        // runs the command, then frames until the server got the action it sends; returns the action's fields
+        private JObject Sends(string command, string action)
+        {
+            var before = Count(action);
+            _game.Do(command);
+            _game.Until(() => Count(action) > before, "request " + action);
+            return _game.Sent(action);
+        }
+
+        private static bool DialogShown => App.instance.dialog.gameObject.activeSelf;
+
+        // answers the dialog with its first button and waits until its fade-out clip has hidden it
+        private void AnswerDialog(string expectedText)
+        {
+            _game.Until(() => DialogShown, "the dialog");
+            Assert.Contains(expectedText, _game.Screen());
+            _game.Do("click dialog/btn1");
+            _game.Until(() => !DialogShown, "the dialog closed");
+        }
+
+        private void OpenMenu()
+        {
+            _game.Do("send main/bottomRight OnShowMainMenuClick");
+            _game.Do("frames 10");
+            Assert.Contains("window Fullscreen/MenuPage", _game.Screen());
+        }
+
+        [Fact]
+        public void IntroRanAfterNamingAndEndedInTheTown()
+        {
+            _game.Home();
+            Assert.NotNull(_game.Sent("reportTutorialFinished"));
+            Assert.False(scene.Controllers.intro.IsRunning());
+            Assert.Contains("text UiController/_headUpDisplay/main/topLeft/coins", _game.Screen());
+        }
+
+        [Fact]
+        public void MenuLinksPrintTheirSitesAndLogOutQuits()
+        {
+            _game.Home();
+            OpenMenu();
+            Assert.Contains("OpenURL http://127.0.0.1/imprint_en", Printed("send MenuPage OnShowImprintClick"));
+            Assert.Contains("OpenURL http://127.0.0.1/legal_en", Printed("send MenuPage OnShowLegalClick"));
+            Sends("send MenuPage OnLogoutClick", "logoutUser");
+            _game.Until(() => EngineLoop.QuitRequested, "quit after log out");
+            EngineLoop.QuitRequested = false;
+        }
+
+        [Fact]
+        public void SupportRequestGoesOutWithItsCategoryAndIsConfirmed()
+        {
+            _game.Home();
+            OpenMenu();
+            _game.Do("send MenuPage OnShowSupportClick");
+            _game.Do("frames 10");
+            _game.Do("type SupportPage/inputMail tester@example.com");
+            _game.Do("send SupportPage OnEmailInputChanged");
+            _game.Do("type SupportPage/inputMessage The car does not sell");
+            _game.Do("type SupportPage/categories 2");
+            var fields = Sends("send SupportPage OnSubmitTicketClick", "requestSupport");
+            Assert.Equal("tester@example.com", (string)fields["email"]);
+            Assert.Equal("The car does not sell", (string)fields["message"]);
+            Assert.Equal("49", (string)fields["category"]);
+            Assert.Equal("10", (string)fields["subcategory"]);
+            AnswerDialog("support.page.ticket.sent");
+            Assert.Contains("input UiController/_content/window/content/SupportPage(Clone)/inputMessage: \n", _game.Screen());
+        }
+
+        [Fact]
+        public void SupportRequestIsRefusedWithoutMailAndShowsServerErrors()
+        {
+            _game.Home();
+            OpenMenu();
+            _game.Do("send MenuPage OnShowSupportClick");
+            _game.Do("frames 10");
+            _game.Do("type SupportPage/inputMail nomail");
+            _game.Do("send SupportPage OnEmailInputChanged");
+            Assert.Contains("SupportPage(Clone)/btnSend (disabled)", _game.Screen());
+            _game.Do("send SupportPage OnSubmitTicketClick");
+            AnswerDialog("support.missingMail");
+
+            _game.Do("type SupportPage/inputMail tester@example.com");
+            _game.Do("send SupportPage OnEmailInputChanged");
+            _game.Do("type SupportPage/inputMessage Hello");
+            _game.Do("type SupportPage/categories 1");
+            using (Answer("requestSupport", "{\"statusCode\":\"ERROR\",\"msg\":\"failed\"}"))
+            {
+                Sends("send SupportPage OnSubmitTicketClick", "requestSupport");
+                AnswerDialog("Something went wrong. Please try again.");
+            }
+            using (Answer("requestSupport", "{\"statusCode\":\"ERROR_FEEDBACK\",\"msg\":\"Too many tickets\"}"))
+            {
+                Sends("send SupportPage OnSubmitTicketClick", "requestSupport");
+                AnswerDialog("Too many tickets");
+            }
+        }
+
+        [Fact]
+        public void BlockedAndUpdateAnswersShowTheirScreensWhichOpenTheSiteAndQuit()
+        {
+            _game.Home();
+            OpenSettings();
+            using (Answer("modifyUser", "{\"statusCode\":\"ERROR_BLOCKED\",\"msg\":null}"))
+            {
+                Sends("click SettingsPageController/questTracking", "modifyUser");
+                _game.Until(() => App.instance.userBlocked.gameObject.activeSelf, "the blocked screen");
+                Assert.Contains("OpenURL http://127.0.0.1/support", Printed("send userBlocked OnClick"));
+                Assert.True(EngineLoop.QuitRequested);
+                EngineLoop.QuitRequested = false;
+                App.instance.userBlocked.gameObject.SetActive(false);
+            }
+            using (Answer("modifyUser", "{\"statusCode\":\"ERROR_UPDATE\",\"msg\":null}"))
+            {
+                Sends("click SettingsPageController/friendlist", "modifyUser");
+                _game.Until(() => App.instance.updateWarning.gameObject.activeSelf, "the update screen");
+                Assert.Contains("OpenURL http://127.0.0.1/gamePage", Printed("send updateWarning OnClick"));
+                Assert.True(EngineLoop.QuitRequested);
+                EngineLoop.QuitRequested = false;
+                App.instance.updateWarning.gameObject.SetActive(false);
+            }
+            Assert.True((bool)_game.Server.GetModel("user")["settings"]["questTracking"]);
+            Assert.True((bool)_game.Server.GetModel("user")["settings"]["friendlist"]);
+        }
+
+        [Fact]
+        public void SettingTogglesAreSavedOnTheServer()
+        {
+            _game.Home();
+            OpenSettings();
+            Assert.Contains("toggle Fullscreen/SettingsPageController(Clone)/buildingLevel [on]", _game.Screen());
+            var fields = Sends("click SettingsPageController/buildingLevel", "modifyUser");
+            Assert.Equal("buildingLevel", (string)fields["field"]);
+            Assert.Equal("0", (string)fields["value"]);
+            _game.Do("frames 10");
+            Assert.False((bool)_game.Server.GetModel("user")["settings"]["buildingLevel"]);
+            Assert.Contains("SettingsPageController(Clone)/buildingLevel [off]", _game.Screen());
+            Assert.Equal("1", (string)Sends("click SettingsPageController/buildingLevel", "modifyUser")["value"]);
+            _game.Do("frames 10");
+            Assert.Contains("buildingLevel [on]", _game.Screen());
+        }
+
+        [Fact]
+        public void MapToggleAndBackKeySwitchViewsAndCloseWindows()
+        {
+            _game.Home();
+            var hud = UnityEngine.Object.FindObjectOfType<drataVio.scene.ui.MainHudBottomRightController>();
+            Assert.Contains("text GameController/town/main/infoText", _game.Screen());
+            _game.Do("send main/bottomRight OnToggleMapClick");
+            _game.Do("frames 30");
+            Assert.DoesNotContain("text GameController/town/main/infoText", _game.Screen());
+            Assert.Same(hud.townSprite, hud.toggleMapButtonImage.sprite);
+            _game.Do("send main/bottomRight OnToggleMapClick");
+            _game.Do("frames 30");
+            Assert.Contains("text GameController/town/main/infoText", _game.Screen());
+            Assert.Same(hud.mapSprite, hud.toggleMapButtonImage.sprite);
+
+            _game.Do("key Escape");
+            _game.Do("frames 5");
+            Assert.Contains("window Fullscreen/MenuPage", _game.Screen());
+            _game.Do("send MenuPage OnShowSupportClick");
+            _game.Do("frames 5");
+            Assert.Contains("window UiController/_content/window/content/SupportPage", _game.Screen());
+            _game.Do("key Escape");
+            _game.Do("frames 30");
+            Assert.DoesNotContain("SupportPage", _game.Screen());
+            OpenMenu();
+            _game.Do("key Escape");
+            _game.Do("frames 5");
+            Assert.DoesNotContain("MenuPage", _game.Screen());
+        }
+
+        [Fact]
+        public void AudioSettingsAreSavedAndApplied()
+        {
+            _game.Home();
+            OpenSettings();
+            var sound = UnityEngine.Object.FindObjectOfType<scene.audio.SoundController>();
+            var defaultMusic = sound.musicSources.First(m => m.name == "default");
+            Assert.True(defaultMusic.isPlaying);
+            var fields = Sends("click settingsPane/music/toggle", "modifyUser");
+            Assert.Equal("music", (string)fields["field"]);
+            Assert.Equal("0", (string)fields["value"]);
+            _game.Until(() => !drataVio.models.types.Settings.MUSIC.IsEnabled(), "music off");
+            Assert.False((bool)_game.Server.GetModel("user")["settings"]["music"]);
+            defaultMusic.Stop();
+            Assert.Equal("1", (string)Sends("click settingsPane/music/toggle", "modifyUser")["value"]);
+            _game.Until(() => defaultMusic.isPlaying, "the music playing again");
+
+            _game.Do("type settingsPane/music/volume 3");
+            Assert.True(sound.master.GetFloat("musicVol", out var quiet));
+            Assert.InRange(quiet, -79f, -1f);
+            _game.Do("type settingsPane/music/volume 10");
+            Assert.True(sound.master.GetFloat("musicVol", out var loud));
+            Assert.Equal(0f, loud, 3);
+            Assert.Equal(10, prefabs.settings.MusicSetting.GetVolume());
+        }
+
+        private int Count(string action)
+        {
+            lock (_game.Requests) return _game.Requests.Count(r => r.action == action);
+        }
+
+        private void OpenSettings()
+        {
+            OpenMenu();
+            _game.Do("send MenuPage OnShowSettingsClick");
+            _game.Do("frames 10");
+        }
+
+        [Fact]
+        public void PlayerNameWasCheckedThenSaved()
+        {
+            _game.Home();
+            Assert.Equal("Tester", (string)_game.Sent("checkNameExists")["name"]);
+            lock (_game.Requests)
+                Assert.Contains(_game.Requests, r => r.action == "modifyUser" && (string)r.fields["field"] == "name" && (string)r.fields["value"] == "Tester");
+            Assert.Equal("Tester", drataVio.models.Models.user.name);
+        }
+
+        [Fact]
+        public void LoginByPinSendsThePinAndAddsTheDevice()
+        {
+            _game.Home();
+            prefabs.Fullscreen.Show<prefabs.LoginWithCredentials>();   // as NameOrLogin's login link, shown only to a player without a name
+            _game.Do("frames 5");
+            var before = Count("sendDevicePin");
+            _game.Do("type usernameOrEmailInput Ali");
+            _game.Do("send LoginWithCredentials OnSendDevicePinClick");
+            _game.Do("frames 10");
+            Assert.Equal(before, Count("sendDevicePin"));
+            _game.Do("type usernameOrEmailInput OtherPlayer");
+            Assert.Equal("OtherPlayer", (string)Sends("send LoginWithCredentials OnSendDevicePinClick", "sendDevicePin")["email"]);
+            _game.Until(() => _game.Screen().Contains("window Fullscreen/EnterPin"), "the pin page");
+            _game.Do("type EnterPin/pinInput 12");
+            _game.Do("send EnterPin OnPinValueChanged");
+            Assert.Contains("EnterPin(Clone)/submit (disabled)", _game.Screen());
+            _game.Do("type EnterPin/pinInput 1234");
+            _game.Do("send EnterPin OnPinValueChanged");
+            Assert.Equal("1234", (string)Sends("send EnterPin OnSubmitPinClick", "addDeviceWithPin")["pin"]);
+            AnswerDialog("addDeviceWithCredentialsDialogText");
+            Assert.DoesNotContain("window Fullscreen/EnterPin", _game.Screen());
+        }
+
+        [Fact]
+        public void EmailLoginRegistersANewAddressAndSendsAPinForAKnownOne()
+        {
+            _game.Home();
+            OpenSettings();
+            _game.Do("send SettingsPageController OnLoginClick");
+            _game.Do("frames 5");
+            _game.Do("type LoginOrRegister/emailInput new@example.com");
+            Assert.Equal("new@example.com", (string)Sends("send LoginOrRegister OnEmailValueChanged", "checkEmailExists")["email"]);
+            _game.Do("frames 10");
+            Assert.Equal("new@example.com", (string)Sends("send LoginOrRegister OnStartGameClick", "addCredentials")["email"]);
+
+            var facebook = Count("addCredentialsFacebook");
+            _game.Do("send LoginOrRegister OnFacebookLoginClick");
+            _game.Do("frames 10");
+            Assert.Equal(facebook, Count("addCredentialsFacebook"));
+
+            using (Answer("checkEmailExists", "{\"emailExists\":true,\"uniquePrefix\":false}"))
+            {
+                _game.Do("type LoginOrRegister/emailInput known@example.com");
+                Sends("send LoginOrRegister OnEmailValueChanged", "checkEmailExists");
+                _game.Do("frames 10");
+                Assert.Equal("known@example.com", (string)Sends("send LoginOrRegister OnStartGameClick", "sendDevicePin")["email"]);
+                _game.Until(() => _game.Screen().Contains("window Fullscreen/EnterPin"), "the pin page");
+            }
+        }
+
+        [Fact]
+        public void AddedEmailMustBeVerified()
+        {
+            _game.Home();
+            OpenSettings();
+            _game.Do("send SettingsPageController OnAddEmailClick");
+            _game.Do("frames 5");
+            _game.Do("type AddCredentials/emailInput mine@example.com");
+            _game.Do("send AddCredentials OnEmailInputChanged");
+            using (Data("changes", "addCredentials", "{\"user\":{\"email\":\"$email\",\"hasEmail\":true,\"needsVerification\":true}}"))
+                Assert.Equal("mine@example.com", (string)Sends("send AddCredentials OnAddCredentialsClick", "addCredentials")["email"]);
+            AnswerDialog("addCredentialsSuccessfulText");
+            _game.Until(() => _game.Screen().Contains("window Fullscreen/VerifyEmail"), "the verify page");
+            Assert.Equal("mine@example.com", drataVio.models.Models.user.email);
+
+            // the player follows the link in the mail: the next answer brings the verified user (here without the
+            // address again, as the other tests expect)
+            _game.Server.Change(JObject.Parse("{\"user\":{\"needsVerification\":false,\"email\":null,\"hasEmail\":false}}"));
+            _game.Home();
+            OpenSettings();
+            Sends("click SettingsPageController/pushMessages", "modifyUser");
+            _game.Until(() => !drataVio.models.Models.user.needsVerification, "the verified user");
+            Sends("click SettingsPageController/pushMessages", "modifyUser");
+            _game.Do("frames 10");
+            Assert.DoesNotContain("VerifyEmail", _game.Screen());
+        }
+
+        [Fact]
+        public void AccountPanelAndDeletingTheAccount()
+        {
+            _game.Home();
+            OpenSettings();
+            _game.Do("send SettingsPageController OnShowAccountClick");
+            _game.Do("frames 5");
+            Assert.Contains("SettingsPageController(Clone)/title: #account", _game.Screen());
+            _game.Do("send SettingsPageController OnDeleteAccountClick");
+            _game.Until(() => DialogShown, "the confirmation");
+            Sends("click dialog/btn1", "deleteUser");
+            _game.Until(() => _game.Screen().Contains("window Fullscreen/AccountDeleted"), "the deleted page");
+            _game.Until(() => !DialogShown, "the dialog closed");
+        }
+
+        [Fact]
+        public void LostConnectionIsShownReportedAndRecovered()
+        {
+            _game.Home();
+            var status = UnityEngine.Object.FindObjectOfType<NetworkStatus>();
+            var initApps = Count("initApp");
+            _game.Server.Stop();
+            try
+            {
+                _game.Until(() => !drataVio.core.SocketConnection.IsOpen(), "the socket closed");
+                _game.Until(() => status.noConnection.activeSelf, "the no-connection overlay");
+                _game.Until(() => DialogShown, "the dead connection error", 1200);
+                Assert.Contains("No connection to the server.", _game.Screen());
+            }
+            finally
+            {
+                _game.Server.Restart();
+            }
+            _game.Until(() => Count("initApp") > initApps, "initApp on reconnecting", 1200);
+            _game.Until(() => drataVio.core.SocketConnection.IsConnected() && !status.noConnection.activeSelf, "the connection back");
+            AnswerDialog("No connection to the server.");
+        }
+    }
+}
