@@ -34,28 +34,17 @@ namespace Tests
         // opens the battle reports on their first tab, the own battles
         private void OpenBattleReports()
         {
-            int before = Count("getBattles");
+            int before = _game.Count("getBattles");
             _game.Do("send main/bottomRight OnShowMainMenuClick");
             _game.Do("frames 10");
             _game.Do("send MenuPage OnShowBattleReportsClick");
             _game.Do("click reportsNavItem");
-            _game.Until(() => Count("getBattles") > before, "request getBattles");
+            _game.Until(() => _game.Count("getBattles") > before, "request getBattles");
             _game.Until(() => _game.Screen().Contains("ReportsEntry/state/stateButtonText: #lose"), "the own battles");
         }
 
         // runs the device command and waits until the server got the action it sends; returns the action's fields
-        private JObject Sends(string command, string action)
-        {
-            int before = Count(action);
-            _game.Do(command);
-            _game.Until(() => Count(action) > before, "request " + action);
-            return _game.Sent(action);
-        }
-
-        private int Count(string action)
-        {
-            lock (_game.Requests) return _game.Requests.Count(r => r.action == action);
-        }
+        private JObject Sends(string command, string action) => _game.Sends(action, command);
 
         // places the amount of the first free unit type on the attack position, as the unit page submits it
         private void PlaceUnits(int position, int amount)
@@ -194,12 +183,12 @@ namespace Tests
             Assert.Equal("1001", (string)_game.Sent("getBattles")["userID"]);
             Assert.Contains("ReportsEntry/opponent/opponentName: Rival", _game.Screen());
 
-            int revenges = Count("getPossibleRevenges"), groupWars = Count("getGroupWarBattles");
+            int revenges = _game.Count("getPossibleRevenges"), groupWars = _game.Count("getGroupWarBattles");
             _game.Do("click revengeNavItem");
-            _game.Until(() => Count("getPossibleRevenges") > revenges, "request getPossibleRevenges");
+            _game.Until(() => _game.Count("getPossibleRevenges") > revenges, "request getPossibleRevenges");
             _game.Until(() => _game.Screen().Contains("RevengeEntry/opponent/opponentName: Rival"), "the revenges");
             _game.Do("click groupWarNavItem");
-            _game.Until(() => Count("getGroupWarBattles") > groupWars, "request getGroupWarBattles");
+            _game.Until(() => _game.Count("getGroupWarBattles") > groupWars, "request getGroupWarBattles");
             _game.Do("frames 10");
             Assert.Contains("text Fullscreen/BattleReportsPageController(Clone)/title: #battleReports.groupWar", _game.Screen());
 

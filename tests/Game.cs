@@ -82,13 +82,29 @@ namespace Tests
             lock (Requests) return Requests.LastOrDefault(r => r.action == action).fields;
         }
 
-        // runs frames until the server has received the action, and returns its fields
-        public JObject WaitFor(string action, int maxFrames = 900)
+        // runs what the player does and waits until the server got that action; returns its fields
+        public JObject After(string action, Action does)
         {
-            int before;
-            lock (Requests) before = Requests.Count(r => r.action == action);
-            Until(() => { lock (Requests) return Requests.Count(r => r.action == action) > before; }, "request " + action, maxFrames);
+            int before = Count(action);
+            does();
+            Until(() => Count(action) > before, "request " + action);
             return Sent(action);
+        }
+
+        // how many requests of that action the server has received
+        public int Count(string action)
+        {
+            lock (Requests) return Requests.Count(r => r.action == action);
+        }
+
+        public JObject Sends(string action, string command) => After(action, () => Do(command));
+
+        // the server's models changed as given, brought to the game by the answer to its own refresh
+        public void Refresh(string changes = null)
+        {
+            if (changes != null) Server.Change(JObject.Parse(changes));
+            After("refresh", () => new drataVio.core.actions.Refresh().Run());
+            Do("frames 10");
         }
 
         public void Dispose()

@@ -340,14 +340,7 @@ namespace Tests
         }
 
         // runs what the player does and waits until the server got that action; returns its fields
-        private JObject After(string action, System.Action act)
-        {
-            int Count() { lock (_game.Requests) return _game.Requests.Count(r => r.action == action); }
-            int before = Count();
-            act();
-            _game.Until(() => Count() > before, "request " + action);
-            return _game.Sent(action);
-        }
+        private JObject After(string action, System.Action act) => _game.After(action, act);
 
         // the player answers the dialog with its first or second button; it fades out
         private void Answer(int button)
@@ -413,11 +406,7 @@ namespace Tests
         }
 
         // the models the server changed, brought by its answer to the game's own refresh
-        private void Sync()
-        {
-            After("refresh", () => new drataVio.core.actions.Refresh().Run());
-            _game.Do("frames 5");
-        }
+        private void Sync() => _game.Refresh();
 
         // the player in a group of its own (founded as in the test above) or in none (deleted as in the test below)
         private void InGroup()

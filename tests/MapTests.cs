@@ -38,15 +38,7 @@ namespace Tests
         }
 
         // the server's models changed as given, brought to the game by the answer to its own refresh
-        private void Models(string changes)
-        {
-            _game.Server.Change(JObject.Parse(changes));
-            int before;
-            lock (_game.Requests) before = _game.Requests.Count(r => r.action == "refresh");
-            new drataVio.core.actions.Refresh().Run();
-            _game.Until(() => { lock (_game.Requests) return _game.Requests.Count(r => r.action == "refresh") > before; }, "request refresh");
-            _game.Do("frames 10");
-        }
+        private void Models(string changes) => _game.Refresh(changes);
 
         // the player past that many regions, with the cig outpost in that state (null: not assigned), its transport
         // building at level 1 and 20 cig in its depot
@@ -73,14 +65,7 @@ namespace Tests
         // it caused
         private JObject Sends(string action, string command) => Sends(action, () => _game.Do(command));
 
-        private JObject Sends(string action, Action does)
-        {
-            int before;
-            lock (_game.Requests) before = _game.Requests.Count(r => r.action == action);
-            does();
-            _game.Until(() => { lock (_game.Requests) return _game.Requests.Count(r => r.action == action) > before; }, "request " + action);
-            return _game.Sent(action);
-        }
+        private JObject Sends(string action, Action does) => _game.After(action, does);
 
         private static string T(string key, params object[] args) => drataVio.models.Models.i18n.Get(key, args);
 

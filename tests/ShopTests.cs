@@ -262,9 +262,9 @@ namespace Tests
             Sync();
             _game.Do("send bottomRight OnShowMainMenuClick");
             _game.Do("frames 10");
-            var read = Count("markNewsRead");
+            var read = _game.Count("markNewsRead");
             Sends("getNewsData", "send MenuPage OnShowNewsClick");
-            _game.Until(() => Count("markNewsRead") > read, "request markNewsRead");
+            _game.Until(() => _game.Count("markNewsRead") > read, "request markNewsRead");
             _game.Until(() => _game.Screen().Contains("newsHeader: Season start"), "the news");
             var screen = _game.Screen();
             Assert.Contains("Text(Clone):  | Welcome, <b>bikers</b>! | <color=#ff0000>New bikes</color> are in. | ", screen);
@@ -345,18 +345,7 @@ namespace Tests
         }
 
         // runs the device command and waits until the server has received the action; returns its fields
-        private Newtonsoft.Json.Linq.JObject Sends(string action, string command)
-        {
-            var before = Count(action);
-            _game.Do(command);
-            _game.Until(() => Count(action) > before, "request " + action);
-            return _game.Sent(action);
-        }
-
-        private int Count(string action)
-        {
-            lock (_game.Requests) return _game.Requests.Count(r => r.action == action);
-        }
+        private Newtonsoft.Json.Linq.JObject Sends(string action, string command) => _game.Sends(action, command);
 
         // whether the popup shows; passes the popups queued before it
         private bool ShowPopups(string popup)

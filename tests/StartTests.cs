@@ -50,13 +50,7 @@ namespace Tests
         }
 
         // runs the command, then frames until the server got the action it sends; returns the action's fields
-        private JObject Sends(string command, string action)
-        {
-            var before = Count(action);
-            _game.Do(command);
-            _game.Until(() => Count(action) > before, "request " + action);
-            return _game.Sent(action);
-        }
+        private JObject Sends(string command, string action) => _game.Sends(action, command);
 
         private static bool DialogShown => App.instance.dialog.gameObject.activeSelf;
 
@@ -246,11 +240,6 @@ namespace Tests
             Assert.Equal(10, prefabs.settings.MusicSetting.GetVolume());
         }
 
-        private int Count(string action)
-        {
-            lock (_game.Requests) return _game.Requests.Count(r => r.action == action);
-        }
-
         private void OpenSettings()
         {
             OpenMenu();
@@ -274,11 +263,11 @@ namespace Tests
             _game.Home();
             prefabs.Fullscreen.Show<prefabs.LoginWithCredentials>();   // as NameOrLogin's login link, shown only to a player without a name
             _game.Do("frames 5");
-            var before = Count("sendDevicePin");
+            var before = _game.Count("sendDevicePin");
             _game.Do("type usernameOrEmailInput Ali");
             _game.Do("send LoginWithCredentials OnSendDevicePinClick");
             _game.Do("frames 10");
-            Assert.Equal(before, Count("sendDevicePin"));
+            Assert.Equal(before, _game.Count("sendDevicePin"));
             _game.Do("type usernameOrEmailInput OtherPlayer");
             Assert.Equal("OtherPlayer", (string)Sends("send LoginWithCredentials OnSendDevicePinClick", "sendDevicePin")["email"]);
             _game.Until(() => _game.Screen().Contains("window Fullscreen/EnterPin"), "the pin page");
@@ -304,10 +293,10 @@ namespace Tests
             _game.Do("frames 10");
             Assert.Equal("new@example.com", (string)Sends("send LoginOrRegister OnStartGameClick", "addCredentials")["email"]);
 
-            var facebook = Count("addCredentialsFacebook");
+            var facebook = _game.Count("addCredentialsFacebook");
             _game.Do("send LoginOrRegister OnFacebookLoginClick");
             _game.Do("frames 10");
-            Assert.Equal(facebook, Count("addCredentialsFacebook"));
+            Assert.Equal(facebook, _game.Count("addCredentialsFacebook"));
 
             using (Answer("checkEmailExists", "{\"emailExists\":true,\"uniquePrefix\":false}"))
             {
@@ -366,7 +355,7 @@ namespace Tests
         {
             _game.Home();
             var status = UnityEngine.Object.FindObjectOfType<NetworkStatus>();
-            var initApps = Count("initApp");
+            var initApps = _game.Count("initApp");
             _game.Server.Stop();
             try
             {
@@ -379,7 +368,7 @@ namespace Tests
             {
                 _game.Server.Restart();
             }
-            _game.Until(() => Count("initApp") > initApps, "initApp on reconnecting", 1200);
+            _game.Until(() => _game.Count("initApp") > initApps, "initApp on reconnecting", 1200);
             _game.Until(() => drataVio.core.SocketConnection.IsConnected() && !status.noConnection.activeSelf, "the connection back");
             AnswerDialog("No connection to the server.");
         }

@@ -305,24 +305,9 @@ namespace Tests
         }
 
         // runs the device command and frames until the server got the action; returns its fields
-        private JObject Sends(string action, string command)
-        {
-            int Count() { lock (_game.Requests) return _game.Requests.Count(r => r.action == action); }
-            int before = Count();
-            _game.Do(command);
-            _game.Until(() => Count() > before, "request " + action);
-            return _game.Sent(action);
-        }
+        private JObject Sends(string action, string command) => _game.Sends(action, command);
 
         // the server's models changed as given, brought to the game by the answer to its own refresh
-        private void Models(string changes)
-        {
-            _game.Server.Change(JObject.Parse(changes));
-            int before;
-            lock (_game.Requests) before = _game.Requests.Count(r => r.action == "refresh");
-            new drataVio.core.actions.Refresh().Run();
-            _game.Until(() => { lock (_game.Requests) return _game.Requests.Count(r => r.action == "refresh") > before; }, "request refresh");
-            _game.Do("frames 10");
-        }
+        private void Models(string changes) => _game.Refresh(changes);
     }
 }
