@@ -42,16 +42,20 @@ namespace GameServerStandIn
         public int Port { get; private set; }
         public event Action<string, JObject> RequestReceived;
 
-        private GameServer(string dataDir)
+        private GameServer(string dataDir, string stateFile)
         {
             _dataDir = dataDir;
             foreach (var name in VERSION_FIELDS.Values)
                 _models[name] = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, name + ".json")));
+            // a player's state, {"<model>": {…}, …}, merged over the models (a list in it replaces the model's list)
+            if (stateFile != null)
+                foreach (var model in JObject.Parse(File.ReadAllText(stateFile)).Properties())
+                    _models[model.Name].Merge(model.Value, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
         }
 
-        public static GameServer Start(int port = 0, string dataDir = null)
+        public static GameServer Start(int port = 0, string dataDir = null, string stateFile = null)
         {
-            var server = new GameServer(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
+            var server = new GameServer(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"), stateFile);
             server.Listen(port);
             return server;
         }
