@@ -52,6 +52,18 @@ namespace Host
             VolumeSettings(fullscreen.pages.OfType<prefabs.settings.SettingsPageController>().First());
             GroupPages(fullscreen);
             BattleReportsPages(fullscreen.pages.OfType<prefabs.battleReports.BattleReportsPageController>().First());
+            // the intro's overlays on the battle views and the report, saved hidden; the report's animator on its own
+            // object, whose default state's clip ends in the report's OnReportAnimationEnd
+            var report = fullscreen.pages.OfType<BattleReport>().First();
+            foreach (var start in game.GetComponentsInChildren<battle.start.BattleStartController>(true))
+                Inactive(start.introUserOverlay.transform, start.introFightOverlay.transform);
+            foreach (var play in game.GetComponentsInChildren<battle.play.BattlePlayController>(true)) Inactive(play.introUserOverlay.transform);
+            Inactive(report.introMask.transform, report.introBox.transform);
+            UnityEngine.Object.DestroyImmediate(report.ani.gameObject);
+            report.ani = report.gameObject.AddComponent<Animator>();
+            report.ani.runtimeAnimatorController.defaultState = "BattleResult";
+            report.ani.runtimeAnimatorController.animationClips = new[] { new AnimationClip { name = "BattleResult", length = 1f,
+                events = new[] { new AnimationEvent { functionName = "OnReportAnimationEnd", time = 1f } } } };
             FadeClips(fullscreen.pages.OfType<Shop>().First(), null, "ShopFadeIn");
             ShopPages(fullscreen.pages.OfType<Shop>().First());
             NewsEntries(fullscreen.pages.OfType<NewsPageController>().First());

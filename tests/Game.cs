@@ -11,11 +11,12 @@ using Xunit;
 namespace Tests
 {
     // Boots the real game once, as the host does, against the game server stand-in on a free loopback port,
-    // and names the new player, so that every test starts in the town view.
+    // names the new player and plays the intro through its battle, so that every test starts in the town view.
     public sealed class Game : IDisposable
     {
         public readonly GameServer Server;
         public readonly List<(string action, JObject fields)> Requests = new List<(string, JObject)>();
+        public readonly string IntroReport;   // the screen when the intro's battle report showed its intro box
         private readonly Device _device;
         private readonly StringWriter _screen = new StringWriter();
 
@@ -35,7 +36,19 @@ namespace Tests
             Until(() => Sent("checkNameExists") != null, "the name check");
             Do("frames 10");
             Do("send NameOrLogin OnSubmitUsernameClick");
-            Until(() => Sent("reportTutorialFinished") != null, "the end of the intro", 3000);
+            // the intro's battle, fought as a player does: a unit set (the fight overlay shows), the fight started and
+            // watched to its report, whose intro box continues the intro
+            Until(() => scene.Controllers.battle.npcBattle.battleStart.isActiveAndEnabled, "the intro's battle", 3000);
+            Do("frames 60");
+            Do("click battleStart/attackerPosition1");
+            Do("frames 30");
+            Do("send BattleStartUnitPage OnSubmitClick");
+            Until(() => scene.Controllers.battle.npcBattle.battleStart.introFightOverlay.activeSelf, "the fight overlay");
+            Do("click battleStart/startButton");
+            Until(() => UnityEngine.Object.FindObjectOfType<prefabs.BattleReport>()?.introBox.activeInHierarchy == true, "the report's intro box", 3000);
+            IntroReport = Screen();
+            Do("send BattleReport OnIntroContinueClick");
+            Until(() => Sent("reportTutorialFinished") != null, "the end of the intro");
         }
 
         // runs a device command; fails the test where the device could not do it

@@ -71,11 +71,19 @@ namespace Tests
         }
 
         [Fact]
-        public void IntroRanAfterNamingAndEndedInTheTown()
+        public void IntroRanAfterNamingThroughItsBattleAndEndedInTheTown()
         {
             _game.Home();
-            Assert.NotNull(_game.Sent("reportTutorialFinished"));
+            lock (_game.Requests)
+            {
+                var actions = _game.Requests.Select(r => r.action).ToList();
+                var battle = actions.IndexOf("startBattle");
+                Assert.InRange(battle, actions.IndexOf("modifyUser") + 1, actions.IndexOf("reportTutorialFinished") - 1);
+                Assert.Equal(drataVio.models.Models.map.sectors[0].sectorID, (int)JObject.Parse((string)_game.Requests[battle].fields["params"])["_sectorID"]);
+            }
+            Assert.Contains("window Fullscreen/BattleReport", _game.IntroReport);   // shown with its intro box, which the fixture continued
             Assert.False(scene.Controllers.intro.IsRunning());
+            Assert.False(scene.Controllers.battle.npcBattle.battleStart.introUserOverlay.activeSelf);
             Assert.Contains("text UiController/_headUpDisplay/main/topLeft/coins", _game.Screen());
         }
 

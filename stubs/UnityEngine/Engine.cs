@@ -352,6 +352,8 @@ namespace UnityEngine
         {
             if (go.m_destroyed || !IsLive(go)) return;
             foreach (var c in go.m_components.ToArray())
+                if (c is Animator a) a.PlayDefaultState();
+            foreach (var c in go.m_components.ToArray())
                 if (c is MonoBehaviour mb && !mb.m_destroyed) AwakeAndEnable(mb);
             foreach (var child in go.m_transform.m_children.ToArray())
                 if (child.m_gameObject.m_activeSelf && ReferenceEquals(child.m_parent, go.m_transform)) ActivateRec(child.m_gameObject);

@@ -1,8 +1,13 @@
 using System;
+using System.Linq;
+using battle;
 using drataVio;
 using drataVio.cutscene;
 using drataVio.map;
+using drataVio.models;
+using drataVio.models.profiles;
 using drataVio.town;
+using prefabs;
 using RSG;
 using scene.transitions;
 using scene.ui;
@@ -10,7 +15,8 @@ using UnityEngine;
 
 namespace scene
 {
-    // runs the first-start intro: the cutscene, then the map flight, then back to the town
+    // runs the first-start intro: the cutscene, then the map flight, then a battle against a sector of the player's
+    // current region, whose report's intro box ends the intro in the town
     public class IntroController : MonoBehaviour
     {
         private const float MAP_PAUSE_SECONDS = 1f;
@@ -18,6 +24,8 @@ namespace scene
         public IntroCutscene cutscene;
 
         private bool _running;
+        private bool _continued;
+        private BattleReport _report;
 
         public bool IsRunning()
         {
@@ -28,19 +36,22 @@ namespace scene
         {
             if (_running) return;
             _running = true;
+            _continued = false;
 
             Promise.Resolved()
                 .Then(() => PrepareForIntro(true))
                 .Then(() => PlayCutscene())
                 .Then(() => ShowMap())
+                .Then(() => PlayBattle())
                 .Finally(() => End(onDone))
                 .Done();
         }
 
-        // the player moves the intro on: a running cutscene ends
+        // the player moves the intro on: a running cutscene ends, else the intro (from the battle report's intro box)
         public void Continue()
         {
             if (_running && cutscene.isRunning) cutscene.Stop();
+            else _continued = true;
         }
 
         private IPromise PlayCutscene()
@@ -57,8 +68,21 @@ namespace scene
                 .Then(() => mapCamera.PanTo(MapCameraController.STATE_INTRO_2))
                 .Then(() => App.promiseTimer.WaitFor(MAP_PAUSE_SECONDS))
                 .Then(() => mapCamera.PanTo(MapCameraController.STATE_INTRO_3))
-                .Then(() => App.promiseTimer.WaitFor(MAP_PAUSE_SECONDS))
-                .Then(() => Transitions.BackInstant());
+                .Then(() => App.promiseTimer.WaitFor(MAP_PAUSE_SECONDS));
+        }
+
+        // the battle start as the map's sector page opens it, its fight overlay once the player has set a unit, then
+        // the battle and its report, until the report's intro box continues
+        private IPromise PlayBattle()
+        {
+            var sector = Models.map.sectors.First(s => !s.isLiberated);
+            var start = Controllers.battle.npcBattle.battleStart;
+            Transitions.FadeReplace(Controllers.battle.GetBattleStart(new BattleTargetModel(sector.sectorID, new NpcProfile("lobos"), sector.units, sector.positions, "default")));
+            return App.promiseTimer.WaitUntil(t => Models.con.battleUnits.Any(u => start.IsTypeAssigned(u.type)))
+                .Then(() => start.EnableFightOverlay(true))
+                .Then(() => App.promiseTimer.WaitUntil(t => Fullscreen.IsShowing<BattleReport>()))
+                .Then(() => (_report = FindObjectOfType<BattleReport>()).PrepareForIntro(true))
+                .Then(() => App.promiseTimer.WaitUntil(t => _continued));
         }
 
         private void PrepareForIntro(bool introRunning)
@@ -67,6 +91,8 @@ namespace scene
             Controllers.specialEvents.PrepareForIntro(introRunning);
             UiController.headUpDisplay.main.PrepareForIntro(introRunning);
             UiController.headUpDisplay.Show(introRunning ? HUDView.INTRO : HUDView.MAIN);
+            Controllers.battle.npcBattle.battleStart.PrepareForIntro(introRunning);
+            Controllers.battle.npcBattle.battlePlay.PrepareForIntro(introRunning);
         }
 
         private void End(Action onDone)
@@ -76,6 +102,12 @@ namespace scene
             {
                 Controllers.town.GetCamera().SetState(TownCameraController.STATE_DEFAULT);
                 PrepareForIntro(false);
+                Controllers.battle.npcBattle.battleStart.EnableFightOverlay(false);
+                if (_report != null)
+                {
+                    _report.PrepareForIntro(false);
+                    _report.introBox.SetActive(false);
+                }
                 audio.MusicTrack.DEFAULT.Play();
             }
             finally

@@ -1,6 +1,7 @@
 // Stand-in for Unity's animation and audio holders (Animator, AnimationCurve, AnimationEvent, AudioSource …): they keep parameters and state;
 // no clip plays, but a played state whose clip (of the same name on the runtimeAnimatorController) has events calls each
-// event's function on the animator's GameObject (SendMessage) at the event's time, as the engine does.
+// event's function on the animator's GameObject (SendMessage) at the event's time, as the engine does. A controller's
+// default state (defaultState, the stand-in's own) plays from its start whenever the animator's object becomes active.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -51,6 +52,12 @@ namespace UnityEngine
             if (s_playing.Count == 0) EngineLoop.BeforeFrame -= FireEvents;
         }
 
+        // the object became active: the default state plays (before the scripts' OnEnable, which may play another)
+        internal void PlayDefaultState()
+        {
+            if (enabled && runtimeAnimatorController.defaultState != null) Play(runtimeAnimatorController.defaultState);
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(_state);
 
         public void SetBool(int id, bool value) => _parameters[id] = value;
@@ -80,6 +87,7 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        public string defaultState { get; set; }
     }
 
     public class AnimationClip : Object
