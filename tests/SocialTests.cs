@@ -390,6 +390,37 @@ namespace Tests
         }
 
         [Fact]
+        public void ChosenRecipientsStayListedWhenSearchingAgain()
+        {
+            void Search()
+            {
+                _game.Do("type messageForm/searchInput a");
+                Sends("getSuggestions", "send messageForm OnStartSearchClick");
+                Shows("choiceContainer/RecipientItem(Clone)/recipientName: Alice", "the suggestions");
+            }
+
+            _game.Home();
+            OpenMenu();
+            Sends("getThreads", "send MenuPage OnShowMessagingClick");
+            try
+            {
+                Search();
+                _game.Do("click choiceContainer/RecipientItem/selectOrDeleteButton#1");   // Carol
+                Search();
+                _game.Do("click choiceContainer/RecipientItem/selectOrDeleteButton#2");   // Alice
+                Search();
+                var screen = _game.Screen();
+                Assert.Contains("recipientsList/RecipientItem(Clone)/recipientName: Carol", screen);
+                Assert.Contains("recipientsList/RecipientItem(Clone)/recipientName: Alice", screen);
+            }
+            finally
+            {
+                for (int i = 0; i < 2 && _game.Screen().Contains("recipientsList/RecipientItem"); i++)
+                    _game.Do("click recipientsList/RecipientItem/selectOrDeleteButton");
+            }
+        }
+
+        [Fact]
         public void ChatSendsShowsReportsAndTogglesGlobal()
         {
             _game.Home();

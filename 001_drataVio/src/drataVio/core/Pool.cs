@@ -3,7 +3,8 @@ using UnityEngine;
 
 namespace drataVio.core
 {
-    // Reuses the instances of a prefab in list UIs: Get gives the instances of the last fill, the rest wait hidden.
+    // Reuses the instances of a prefab in list UIs, each list (container) its own: Get gives the instances of the last
+    // fill.
     public static class Pool
     {
         private sealed class Entry<T>
