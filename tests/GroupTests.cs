@@ -120,11 +120,7 @@ namespace Tests
         public void MyGroupShowsItsMembersTakesOrRejectsApplicantsAndSetsTheSearchingFlag()
         {
             _game.Home();
-            InGroup();
-            // two players applied meanwhile
-            _game.Server.Change(JObject.Parse(@"{""group"": {""searching"": false, ""applicants"": [
-                {""userID"": 3001, ""name"": ""Rookie"", ""image"": ""1.1.4.0.5.0.0.0.0.0.1"", ""rank"": 1, ""groupRank"": 0, ""message"": ""Let me in""},
-                {""userID"": 3002, ""name"": ""Stranger"", ""image"": ""1.1.4.0.5.0.0.0.0.0.1"", ""rank"": 1, ""groupRank"": 0, ""message"": ""Me too""}]}}"));
+            InGroup();   // founded with two members, and two players applied
             OpenHub();
             Assert.Contains("/MyGroupPage/profileInfo/groupName: [TG] Tester Gang", _game.Screen());
 
@@ -134,13 +130,14 @@ namespace Tests
             _game.Until(() => Models.group.searching && _game.Screen().Contains("memberName: Stranger"), "the flag and the applicants");
             Assert.Contains("memberName: Rookie", _game.Screen());
             Assert.Contains("memberName: Tester", _game.Screen());
+            Assert.Contains("memberName: Alice", _game.Screen());
 
-            // rows: the boss, then the applicants by name
-            _game.Do("click MyGroupPage/membersInfo/membersContainer/GroupMember/memberAction#2");
+            // rows: the boss, the members by rank, then the applicants by name
+            _game.Do("click MyGroupPage/membersInfo/membersContainer/GroupMember/memberAction#4");
             Assert.Contains("Let me in", _game.Screen());
             Assert.Equal("3001", (string)After("addMember", () => Answer(1))["userID"]);
             _game.Do("frames 30");
-            _game.Do("click MyGroupPage/membersInfo/membersContainer/GroupMember/memberAction#3");
+            _game.Do("click MyGroupPage/membersInfo/membersContainer/GroupMember/memberAction#5");
             Assert.Contains("Me too", _game.Screen());
             Assert.Equal("3002", (string)After("rejectApplication", () => Answer(2))["userID"]);
             _game.Do("frames 30");
@@ -221,9 +218,16 @@ namespace Tests
                 Sync();
                 var screen = _game.Screen();
                 Assert.Contains("GroupWarRegistrationPage(Clone)/registerButton", _game.Screen());
+                // registering starts the war: the page closes and the HUD shows the opponent
                 After("registerForGroupWar", () => _game.Do("send GroupWarRegistrationPage OnRegisterClick"));
-                _game.Until(() => _game.Screen().Contains("<b>Tester</b></color> registered the group"), "the registration");
-                Assert.Contains("GroupWarRegistrationPage(Clone)/unregisterButton", _game.Screen());
+                _game.Until(() => Models.group.groupWar != null && !_game.Screen().Contains("GroupWarRegistrationPage(Clone)"), "the war");
+                Assert.Contains("groupWarStandings/opponentName: Iron Wolves", _game.Screen());
+
+                // that war over, the page shows who registered the group
+                _game.Server.Change(JObject.Parse(@"{""group"": {""groupWar"": null}, ""map"": {""activeBattles"": {}}}"));
+                Sync();
+                TapGroupWarRegion(() => _game.Screen().Contains("GroupWarRegistrationPage(Clone)/unregisterButton"));
+                Assert.Contains("<b>Tester</b></color> registered the group", _game.Screen());
 
                 After("unregisterFromGroupWar", () => _game.Do("send GroupWarRegistrationPage OnUnregisterClick"));
                 _game.Until(() => Models.group.groupWarRegistration == null && _game.Screen().Contains("GroupWarRegistrationPage(Clone)/registerButton"), "the registration withdrawn");
