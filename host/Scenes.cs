@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using drataVio;
+using Newtonsoft.Json.Linq;
 using prefabs;
 using scene;
 using scene.ui;
@@ -44,7 +45,7 @@ namespace Host
         private static void BuildGame()
         {
             var game = SceneData.Build<GameController>(active: false);
-            MapSprites(SceneData.Build<ResourceHolder>(active: false)).gameObject.SetActive(true);
+            Sprites(MapSprites(SceneData.Build<ResourceHolder>(active: false))).gameObject.SetActive(true);
             Sounds(SceneData.Build<scene.audio.SoundController>());
             var ui = SceneData.Build<UiController>();
             var fullscreen = SceneData.Build<Fullscreen>();
@@ -80,6 +81,19 @@ namespace Host
             foreach (var row in fullscreen.pages.SelectMany(p => p.GetComponentsInChildren<prefabs.group.GroupWarListEntry>(true)))
                 row.result.gameObject.AddComponent<UnityEngine.UI.Image>();   // the war result's coloured button
             foreach (var page in fullscreen.pages.Concat<Component>(window.pages)) PageLinks(page);
+            foreach (var page in fullscreen.pages.Concat<Component>(window.pages))
+            {
+                foreach (var input in page.GetComponentsInChildren<UnityEngine.UI.InputField>(true))
+                    input.gameObject.AddComponent<UnityEngine.UI.Image>();   // an input field's background
+                foreach (var matrix in page.GetComponentsInChildren<DamageMatrix>(true)) DamageIcons(matrix);
+            }
+            window.pages.OfType<GroupWarSectorDetailsPage>().First().startBattle.gameObject.AddComponent<CanvasGroup>();
+            var terms = fullscreen.pages.OfType<NameOrLogin>().First().acceptTerms;   // the terms dialog, saved hidden
+            terms.AddComponent<AcceptTermsDialog>();
+            terms.SetActive(false);
+            var report = fullscreen.pages.OfType<BattleReport>().First();   // the units left on each side, one per unit type
+            report.myRemainingUnits = Parts<RemainingUnit>(report.transform, "myUnit", 6);
+            report.opponentRemainingUnits = Parts<RemainingUnit>(report.transform, "opponentUnit", 6);
             Rankings(fullscreen.pages.OfType<prefabs.rankings.RankingPageController>().First());
             LogoButtons(fullscreen.pages.Concat<Component>(window.pages).Append(ui).ToArray());
             fullscreen.pages.OfType<prefabs.profile.MedalsPageController>().First().medalPrefab.gameObject.AddComponent<CanvasGroup>();
@@ -115,6 +129,8 @@ namespace Host
                 else
                     b.view = town;
                 Inactive(b.GetComponentsInChildren<battle.start.BattleStartController>(true));
+                foreach (var start in b.GetComponentsInChildren<battle.start.BattleStartController>(true))
+                    start.closeButton.onClick.AddListener(game.OnLastViewInstantClick);
                 Inactive(b.GetComponentsInChildren<battle.play.BattlePlayController>(true));
                 Inactive(b.GetComponentsInChildren<battle.defense.BattleDefenseController>(true));
                 BattleParts(b, unitPrefabs, unitNpcPrefabs);
@@ -147,6 +163,7 @@ namespace Host
             SceneData.Build<battle.InstantRecruit>(game.transform, "instantRecruit");   // a HUD button woken with the game (it reads the units)
             var upgrade = window.pages.OfType<BuildingUpgradePage>().First();
             upgrade.adsFreeCompleteButton.transform.SetParent(upgrade.adsContainer.transform, false);
+            upgrade.adsFreeCompleteText.transform.SetParent(upgrade.adsFreeCompleteButton.transform, false);
             var ware = window.pages.OfType<VisitDecorationPage>().First().warePrefab;
             ware.btnBuy.transform.SetParent(ware.buyWareContainer.transform, false);
             ware.countdownText.transform.SetParent(ware.countdownContainer.transform, false);
@@ -180,7 +197,7 @@ namespace Host
         }
 
         // the rankings page: its leaderboard page, one tab per ranking (battle, challenge, town,
-        // group, hof), the top 3 of the preview and the entries' reward sprites (top 1, 2, 3, rest)
+        // group, hof, groupHof), the top 3 of the preview and the entries' reward sprites (top 1, 2, 3, rest)
         private static void Rankings(prefabs.rankings.RankingPageController page)
         {
             var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
@@ -189,7 +206,7 @@ namespace Host
             var ranking = go.AddComponent<prefabs.rankings.RankingPage>();
             ranking.parent = page;
             typeof(prefabs.rankings.RankingPageController).GetField("ranking", flags).SetValue(page, ranking);
-            page.nav.navItems = new[] { "battle", "challenge", "town", "group", "hof" }.Select(type =>
+            page.nav.navItems = new[] { "battle", "challenge", "town", "group", "hof", "groupHof" }.Select(type =>
             {
                 var item = SceneData.Build<NavItem>(page.nav.transform, type);
                 item.payload.AddComponent<prefabs.rankings.RankingNavItem>().rankingString = type;
@@ -338,9 +355,13 @@ namespace Host
             page.transport.button.image = page.transport.button.gameObject.AddComponent<UnityEngine.UI.Image>();
         }
 
-        // the challenge page's rows (the top three, five around the player) and its units, one per defense unit type
+        // the challenge page's rows (the top three, five around the player), its units, one per defense unit type, and
+        // its level slider, whose changes call OnSliderChanged
         private static void ChallengePage(Challenge page)
         {
+            var call = page.levelSlider.gameObject.AddComponent<SliderCall>();
+            call.target = page;
+            call.method = nameof(Challenge.OnSliderChanged);
             page.rankingTopThree = Parts<RankingChallengeEntry>(page.rankingContainer.transform, "top", 3);
             page.rankingMyRange = Parts<RankingChallengeEntry>(page.rankingContainer.transform, "myRange", 5);
             page.units = Parts<ChallengeUnit>(page.transform, "unit", 6);
@@ -381,6 +402,59 @@ namespace Host
             typeof(ResourceHolder).GetField("mapImages", flags).SetValue(holder,
                 Enumerable.Range(0, 30).Select(i => new Sprite { name = i.ToString() }).ToArray());
             return holder;
+        }
+
+        // a blank sprite in the resource holder for each key the game looks up: the con's buildings (also as the
+        // resources their effects show, with the wares and coins), units, items, skins, decorations and their wares, avatar
+        // items (also as backgrounds and frames), achievements (and the profile's default ones) and quest icons; ranks
+        // 1..n, challenge ranks by tens, the rank positions 0..3, the reward classes Reward.GetSprite leaves to
+        // questRewards, the group logos' parts and patches (one per group colour of the town), the member states and the
+        // payment products' icons
+        private static ResourceHolder Sprites(ResourceHolder holder)
+        {
+            const System.Reflection.BindingFlags own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            var con = Model("con");
+            string[] Keys(string section) => ((JObject)con[section]).Properties().Select(p => p.Name).ToArray();
+            string[] Range(int from, int count) => Enumerable.Range(from, count).Select(i => i.ToString()).ToArray();
+            var buildings = Keys("buildings");
+            var units = Keys("units");
+            var avatars = Keys("avatarItems");
+            var logos = ((System.Collections.IDictionary)typeof(drataVio.town.TownController).GetField("groupColors", statics).GetValue(null)).Keys.Cast<int>().Select(i => i.ToString()).ToArray();
+            var sprites = new (string field, string[] keys)[]
+            {
+                ("achievements", Keys("achievements").Concat(((int[])typeof(prefabs.profile.ProfileAchievementInfo).GetField("_defaultAcv", statics).GetValue(null)).Select(i => i.ToString())).ToArray()),
+                ("quests", con["quests"].Children<JProperty>().Select(q => (string)q.Value["iconID"]).ToArray()),
+                ("questRewards", new[] { "constructionTime", "avatarItemChoice", "bikeItemChoice", "units", "exp", "elite" }),
+                ("ranks", Range(1, con["ranks"].Count())),
+                ("challengeRanks", Enumerable.Range(0, con["challengeRanks"].Count() + 1).Select(r => (r - r % 10).ToString()).Distinct().ToArray()),
+                ("resources", buildings.Concat(drataVio.models.types.WareTypes.ALL).Append("coin").Distinct().ToArray()),
+                ("productions", drataVio.models.types.WareTypes.ALL),
+                ("buildings", buildings), ("buildingIcons", buildings),
+                ("units", units), ("unitIcons", units), ("unitIconsGreen", units), ("unitIconsRed", units),
+                ("paymentBgCoins", Model("payment")["products"].Select(p => (string)p["iconID"]).ToArray()),
+                ("boosterIcons", Keys("boosterItems")), ("premiumIcons", Keys("premiumItems")), ("durationIcons", Keys("durationItems")),
+                ("logoGroupBackground", logos), ("logoGroupMiddle", logos), ("logoGroupForeground", logos), ("logoGroupColor", logos),
+                ("skinImages", Keys("skinItems")), ("skinIcons", Keys("skinItems")),
+                ("groupMemberStatus", new[] { "online", "offline", "applicant" }),
+                ("bikeItems", Keys("bikeItems")), ("bikeIcons", Keys("bikeItems")),
+                ("decorationImages", Keys("townDecorations")), ("decorationIcons", Keys("townDecorations")),
+                ("decorationWareImages", con["townDecorations"].Children<JProperty>().SelectMany(d => ((JObject)d.Value["wares"]).Properties().Select(w => w.Name)).Distinct().ToArray()),
+                ("positionIcons", Range(0, 4)),
+                ("avatarBg", avatars), ("avatarFrame", avatars), ("avatarItems", avatars), ("avatarIcons", avatars),
+            };
+            foreach (var (field, keys) in sprites)
+                typeof(ResourceHolder).GetField(field, own).SetValue(holder, keys.Select(key => new Sprite { name = key }).ToArray());
+            foreach (var patch in new[] { "patchBackground", "patchMiddle", "patchForeground" })
+                typeof(ResourceHolder).GetField(patch, own).SetValue(holder, logos.Select(key => new Texture2D { name = key }).ToArray());
+            return holder;
+        }
+
+        // a model of the game server's data (data/<name>.json in its stand-in), which the scenes' art was made for
+        private static JObject Model(string name)
+        {
+            using (var reader = new System.IO.StreamReader(typeof(Scenes).Assembly.GetManifestResourceStream(name + ".json")))
+                return JObject.Parse(reader.ReadToEnd());
         }
 
         // the seasonal objects in town a tap hits, tagged as TownController.ProcessTouch reads them: each event's own
@@ -476,6 +550,18 @@ namespace Host
                 button.transform.SetParent(page.transform, false);
                 return button;
             }).ToArray());
+        }
+
+        // a damage matrix's icons, one per battle unit type (the types it looks a ratio up by, for either side's units)
+        private static void DamageIcons(DamageMatrix matrix)
+        {
+            matrix.icons = new[] { "trooper", "engineer", "support", "assault", "recon", "specops" }.Select(type =>
+            {
+                var icon = SceneData.BuildPrefab<DamageMatrixIcon>(type);
+                icon.unitType = type;
+                icon.transform.SetParent(matrix.transform, false);
+                return icon;
+            }).ToArray();
         }
 
         // a battle controller's unit prefabs (one per unit type, in the order of Models.con.battleUnits), its start,
@@ -632,6 +718,11 @@ namespace Host
                 "feedback", "victory", "defeat", "explosion");
             sound.ambientSources = Sources("default");
             sound.musicSources = Sources("default", "battle");
+            // the sources the settings stop are the default loops
+            UnityEngine.Object.DestroyImmediate(sound.ambientSource.gameObject);
+            UnityEngine.Object.DestroyImmediate(sound.musicSource.gameObject);
+            sound.ambientSource = sound.ambientSources[0];
+            sound.musicSource = sound.musicSources[0];
         }
 
         // the build overlay's pages (saved inactive; a tab carries its page's tag): the strategic buildings, one item
@@ -654,5 +745,17 @@ namespace Host
         {
             foreach (var c in components) c.gameObject.SetActive(false);
         }
+    }
+
+    // a call the editor saves on a slider's value change in the inspector (a persistent listener: Instantiate keeps it,
+    // so a page's clone calls its own page): the target's method by name
+    public sealed class SliderCall : MonoBehaviour, ISerializationCallbackReceiver
+    {
+        public MonoBehaviour target;
+        public string method;
+
+        public void OnBeforeSerialize() { }
+
+        public void OnAfterDeserialize() => GetComponent<UnityEngine.UI.Slider>().onValueChanged.AddListener(_ => target.SendMessage(method));
     }
 }

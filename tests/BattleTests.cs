@@ -99,6 +99,8 @@ namespace Tests
             Assert.Contains("BattleReport(Clone)/resultText: #battle.result.duelWin.text", screen);
             Assert.Contains("BattleReport(Clone)/money/_textNum: 50", screen);
             Assert.Contains("BattleReport(Clone)/rankPoints/_textNum: 5", screen);
+            Assert.Contains("BattleReport(Clone)/myUnit0/unitNumbers: 8/10", screen);   // the troopers left
+            Assert.Contains("BattleReport(Clone)/opponentUnit0/unitNumbers: 0/5", screen);
             _game.Home();
         }
 
@@ -147,6 +149,7 @@ namespace Tests
             _game.Until(() => _game.Screen().Contains("battleDefense/ownNamePlate/start: " + drataVio.models.UnitClass.DEFENSE.GetUnitCount()), "the defense setup");
             _game.Do("frames 120");
             _game.Do("click battleDefense/position0");
+            Assert.Contains("BattleDefenseUnitPage(Clone)/damageMatrix/trooper/ratioText: 1 : 1", _game.Screen());
             _game.Do("type BattleDefenseUnitPage/input 2");
             _game.Do("send BattleDefenseUnitPage OnInputChange");
             _game.Do("send BattleDefenseUnitPage OnSaveSetupClick");
@@ -165,6 +168,7 @@ namespace Tests
             _game.Home();
             OpenAttackOnDuelOpponent();
             _game.Do("click attackerPosition0");
+            Assert.Contains("BattleStartUnitPage(Clone)/damageMatrix/specops/ratioText: 1 : 1", _game.Screen());
             _game.Do("send BattleStartUnitPage OnHelpClick");
             _game.Do("frames 10");
             Assert.Contains("BattleGuide(Clone)/content2D/text: #battleGuide.trooper.1", _game.Screen());
@@ -172,6 +176,10 @@ namespace Tests
             _game.Do("frames 10");
             Assert.Contains("BattleGuide(Clone)/content2D/text: #battleGuide.trooper.2", _game.Screen());
             _game.Do("click BattleGuide/closeButton");
+            _game.Do("send _content/window OnCloseClick");
+            _game.Do("frames 30");
+            _game.Do("click battleStart/closeButton");   // leaves the attack setup
+            _game.Until(() => !_game.Screen().Contains("battleStart/opponentNamePlate"), "the attack setup left");
             BackToTown();
         }
 

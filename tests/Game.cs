@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     // Boots the real game once, as the host does, against the game server stand-in on a free loopback port,
-    // and names the new player, so that every test starts in the town view.
+    // and names the new player (who must accept the terms first), so that every test starts in the town view.
     public sealed class Game : IDisposable
     {
         public readonly GameServer Server;
@@ -23,6 +23,7 @@ namespace Tests
         {
             Server = GameServer.Start();
             Server.RequestReceived += (action, fields) => { lock (Requests) Requests.Add((action, fields)); };
+            Server.Change(JObject.Parse("{\"user\":{\"mustAcceptTerms\":true}}"));   // as a new player may have to
             var dataPath = Path.Combine(Path.GetTempPath(), "drataVio-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Server.Port + "/");
@@ -35,6 +36,8 @@ namespace Tests
             Until(() => Sent("checkNameExists") != null, "the name check");
             Do("frames 10");
             Do("send NameOrLogin OnSubmitUsernameClick");
+            Do("send acceptTerms OnAcceptTermsClick");   // the terms dialog's accept button: accepts them, and submits the name
+            Do("send NameOrLogin OnAcceptTermsClick");
             Until(() => Sent("reportTutorialFinished") != null, "the end of the intro", 3000);
         }
 
@@ -98,6 +101,25 @@ namespace Tests
         }
 
         public JObject Sends(string action, string command) => After(action, () => Do(command));
+
+        // the server stand-in answers the action from this file while the test runs
+        public static IDisposable Answer(string action, string json) => Data("actions", action, json);
+
+        // the server stand-in's data file data/<folder>/<action>.json while the test runs
+        public static IDisposable Data(string folder, string action, string json)
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "data", folder, action + ".json");
+            var before = File.Exists(file) ? File.ReadAllText(file) : null;
+            File.WriteAllText(file, json);
+            return new Restore(() => { if (before == null) File.Delete(file); else File.WriteAllText(file, before); });
+        }
+
+        private sealed class Restore : IDisposable
+        {
+            private readonly Action _restore;
+            public Restore(Action restore) => _restore = restore;
+            public void Dispose() => _restore();
+        }
 
         // the server's models changed as given, brought to the game by the answer to its own refresh
         public void Refresh(string changes = null)

@@ -152,7 +152,7 @@ namespace Tests
             _game.Home();
             InGroup();
             _game.Server.Change(JObject.Parse(@"{""group"": {""numMembers"": 2, ""applicants"": [], ""members"": {
-                ""1001"": {""userID"": 1001, ""name"": ""Tester"", ""image"": ""1.1.4.0.5.0.0.0.0.0.1"", ""rank"": 0, ""groupRank"": 1, ""online"": true, ""dtJoin"": ""2026-01-01T00:00:00Z"", ""stats"": {}},
+                ""1001"": {""userID"": 1001, ""name"": ""Tester"", ""image"": ""1.1.4.0.5.0.0.0.0.0.1"", ""rank"": 1, ""groupRank"": 1, ""online"": true, ""dtJoin"": ""2026-01-01T00:00:00Z"", ""stats"": {}},
                 ""2002"": {""userID"": 2002, ""name"": ""Fang"", ""image"": ""1.1.4.0.5.0.0.0.0.0.1"", ""rank"": 3, ""groupRank"": 3, ""online"": false, ""dtJoin"": ""2026-02-01T00:00:00Z"", ""stats"": {""numWars"": 2}}}}}"));
             Sync();
             OpenHub();

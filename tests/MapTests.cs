@@ -41,15 +41,19 @@ namespace Tests
         private void Models(string changes) => _game.Refresh(changes);
 
         // the player past that many regions, with the cig outpost in that state (null: not assigned), its transport
-        // building at level 1 and 20 cig in its depot
+        // building at level 1 and 20 cig in its depot (at level 1; the stock is in the wares model)
         private void Outposts(int iteration, string cigTransport)
         {
             var buildings = (JObject)_game.Server.GetModel("town")["buildings"];
             buildings["cigTransport"]["level"] = 1;
             buildings["cigTransport"]["primaryEffect"] = 50;
-            buildings["cigDepot"]["wares"] = 20;
-            Models(@"{""user"":{""iteration"":" + iteration + @"},""map"":{""transports"":{" +
-                (cigTransport == null ? "" : @"""cig"":" + cigTransport) + @"}},""town"":{""buildings"":" + buildings + "}}");
+            buildings["cigDepot"]["level"] = 1;
+            buildings["cigDepot"]["shelfEffect"] = 50;
+            buildings["cigDepot"]["wares"] = 20;   // what the stand-in's startTransport change loads
+            var stock = (JObject)_game.Server.GetModel("wares")["buildings"];
+            stock["cigDepot"] = 20;
+            Models(@"{""user"":{""iteration"":" + iteration + @"},""map"":{""transports"":{" + (cigTransport == null ? "" : @"""cig"":" + cigTransport)
+                + @"}},""town"":{""buildings"":" + buildings + @"},""wares"":{""buildings"":" + stock + "}}");
             for (int i = 0; i < 5 && drataVio.App.instance.feedback.gameObject.activeSelf; i++)
                 _game.Do("send App/feedback OnNextClick");   // past the hint that an outpost is free
         }
@@ -170,6 +174,7 @@ namespace Tests
                 Outposts(6, @"{""outpostID"":5,""wareType"":""cig"",""status"":""loading"",""amount"":0}");
                 OutpostsPage("cig");
                 Assert.Contains("transport/buttonCaption: " + T("outpost.transport.start"), _game.Screen());
+                Assert.Contains("button Fullscreen/OutpostsPageController(Clone)/transportAndSell/transport/button" + Environment.NewLine, _game.Screen());
                 Assert.Equal("cig", (string)Sends("startTransport", "send transportAndSell/transport OnButtonClick")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("transport/buttonCaption: " + T("outpost.transport.complete", "coins", 12)), "the moving transport");
 
@@ -263,8 +268,10 @@ namespace Tests
                     var screen = _game.Screen();
                     Assert.Contains("rankingContainer/myRange1/textTop: Tester", screen);
                     Assert.DoesNotContain("rankingContainer/myRange2", screen);
-                    _game.Do("send Challenge OnSliderChanged");   // the level slider, at the highest level open
-                    Assert.Contains("Challenge(Clone)/unit0/unitNumText: 3", _game.Screen());
+                    Assert.Contains("Challenge(Clone)/unit0/unitNumText: 3", _game.Screen());   // the level slider, at the highest level open
+                    _game.Do("type Challenge/levelSlider 1");
+                    Assert.Contains("Challenge(Clone)/unit0/unitNumText: 2", _game.Screen());
+                    _game.Do("type Challenge/levelSlider 2");
 
                     _game.Do("send Challenge OnStartButtonClick");
                     _game.Do("frames 120");

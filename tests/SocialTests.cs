@@ -304,6 +304,28 @@ namespace Tests
         }
 
         [Fact]
+        public void GroupHallOfFameShowsTheTopGroupsAndTheirCoins()
+        {
+            _game.Home();
+            Menu("OnShowRankingsClick");
+            _game.Do("frames 30");
+            string Group(int position, string name) => @"{""$type"": ""groupRank"", ""groupID"": " + position + @", ""name"": """ + name
+                + @""", ""tag"": ""G"", ""image"": ""1.2.3"", ""bossName"": ""Boss"", ""numMembers"": 5, ""position"": " + position + @", ""score"": 100}";
+            var groups = "[" + Group(1, "Iron Wolves") + "," + Group(2, "Harbour Rats") + "]";
+            using (Game.Answer("getRankingHof", @"{""type"": ""groupHof"", ""chunkSize"": 20, ""ranking"": " + groups + @", ""range"": [],
+                ""yearMonthIndex"": 0, ""yearMonth"": [""2026-11""], ""dtHofEnd"": ""2030-01-01T00:00:00Z"", ""leaders"": " + groups + "}"))
+            {
+                Assert.Equal("groupHof", (string)Sends("getRankingHof", "click nav/groupHof")["type"]);
+                Shows("top1/group/top: Iron Wolves");
+                Assert.Contains("top2/amount: 100", _game.Screen());   // a group's reward (a player's second gets 50)
+
+                _game.Do("click preview/showDetails");
+                Shows("RankingEntry/rewardAmount: 200", "the details with the groups' rewards");
+            }
+            Sends("getRanking", "click nav/battle");   // the rankings open on the leaderboards again
+        }
+
+        [Fact]
         public void RanksOverviewShowsAllRanksAndTheProgress()
         {
             _game.Home();

@@ -19,24 +19,9 @@ namespace Tests
             _game = game;
         }
 
-        // the server stand-in answers the action from this file while the test runs
-        private static IDisposable Answer(string action, string json) => Data("actions", action, json);
+        private static IDisposable Answer(string action, string json) => Game.Answer(action, json);
 
-        // the server stand-in's data file data/<folder>/<action>.json while the test runs
-        private static IDisposable Data(string folder, string action, string json)
-        {
-            var file = Path.Combine(AppContext.BaseDirectory, "data", folder, action + ".json");
-            var before = File.Exists(file) ? File.ReadAllText(file) : null;
-            File.WriteAllText(file, json);
-            return new Restore(() => { if (before == null) File.Delete(file); else File.WriteAllText(file, before); });
-        }
-
-        private sealed class Restore : IDisposable
-        {
-            private readonly Action _restore;
-            public Restore(Action restore) => _restore = restore;
-            public void Dispose() => _restore();
-        }
+        private static IDisposable Data(string folder, string action, string json) => Game.Data(folder, action, json);
 
         // what the game printed on standard output (OpenURL) while running the command
         private string Printed(string command)
@@ -227,7 +212,7 @@ namespace Tests
             Assert.Equal("0", (string)fields["value"]);
             _game.Until(() => !drataVio.models.types.Settings.MUSIC.IsEnabled(), "music off");
             Assert.False((bool)_game.Server.GetModel("user")["settings"]["music"]);
-            defaultMusic.Stop();
+            Assert.False(defaultMusic.isPlaying);
             Assert.Equal("1", (string)Sends("click settingsPane/music/toggle", "modifyUser")["value"]);
             _game.Until(() => defaultMusic.isPlaying, "the music playing again");
 
@@ -255,6 +240,18 @@ namespace Tests
             lock (_game.Requests)
                 Assert.Contains(_game.Requests, r => r.action == "modifyUser" && (string)r.fields["field"] == "name" && (string)r.fields["value"] == "Tester");
             Assert.Equal("Tester", drataVio.models.Models.user.name);
+        }
+
+        [Fact]
+        public void NewPlayerAcceptedTheTermsBeforeTheNameWasSaved()
+        {
+            _game.Home();
+            lock (_game.Requests)
+            {
+                var accepted = _game.Requests.FindIndex(r => r.action == "acceptTerms");
+                var named = _game.Requests.FindIndex(r => r.action == "modifyUser" && (string)r.fields["field"] == "name");
+                Assert.InRange(accepted, 0, named - 1);
+            }
         }
 
         [Fact]

@@ -112,7 +112,7 @@ namespace Tests
             _game.Until(() => _game.Screen().Contains(page + "btnUpgrade/label: Complete"), "the upgrade running");
             var screen = _game.Screen();
             Assert.Matches("countdown: (10m 00s|9m 5.s)", screen);
-            Assert.DoesNotContain("adsFreeCompleteButton", screen);   // no ad is available
+            Assert.DoesNotContain("adsFreeComplete", screen);   // no ad is available: neither the video shortcut nor its time
 
             _game.Do("send BuildingUpgradePage OnUpgradeButtonClick");
             _game.Do("frames 10");
