@@ -40,7 +40,7 @@ namespace Tests
             _game.Do("send MenuPage OnShowBattleReportsClick");
             _game.Do("click reportsNavItem");
             _game.Until(() => _game.Count("getBattles") > before, "request getBattles");
-            _game.Until(() => _game.Screen().Contains("ReportsEntry/state/stateButtonText: #lose"), "the own battles");
+            _game.Until(() => _game.Screen().Contains("ReportsEntry/state/stateButtonText: Lost"), "the own battles");
         }
 
         // runs the device command and waits until the server got the action it sends; returns the action's fields
@@ -96,7 +96,7 @@ namespace Tests
             _game.Until(() => _game.Screen().Contains("battlePlay/opponentNamePlate/current: 2"), "the first turn", BattleFrames);
             WaitForReport();
             screen = _game.Screen();
-            Assert.Contains("BattleReport(Clone)/resultText: #battle.result.duelWin.text", screen);
+            Assert.Contains("BattleReport(Clone)/resultText: You won the duel!", screen);
             Assert.Contains("BattleReport(Clone)/money/_textNum: 50", screen);
             Assert.Contains("BattleReport(Clone)/rankPoints/_textNum: 5", screen);
             _game.Home();
@@ -109,7 +109,7 @@ namespace Tests
             OpenAttackOnDuelOpponent();
             Assert.Contains("battleStart/booster/power/countText: 1", _game.Screen());
             _game.Do("send battleStart/booster/power OnClick");
-            Assert.Contains("battleStart/booster/power/hintText: #booster_power_short", _game.Screen());
+            Assert.Contains("battleStart/booster/power/hintText: +10% power", _game.Screen());
 
             // no charges left: the tap opens the page to buy some
             _game.Do("send battleStart/booster/health OnClick");
@@ -167,10 +167,10 @@ namespace Tests
             _game.Do("click attackerPosition0");
             _game.Do("send BattleStartUnitPage OnHelpClick");
             _game.Do("frames 10");
-            Assert.Contains("BattleGuide(Clone)/content2D/text: #battleGuide.trooper.1", _game.Screen());
+            Assert.Contains("BattleGuide(Clone)/content2D/text: The Trooper attacks, and the Trooper2 defends against it.", _game.Screen());
             _game.Do("click BattleGuide/content2D/enterButton");
             _game.Do("frames 10");
-            Assert.Contains("BattleGuide(Clone)/content2D/text: #battleGuide.trooper.2", _game.Screen());
+            Assert.Contains("BattleGuide(Clone)/content2D/text: Watch the Trooper fight the Trooper2.", _game.Screen());
             _game.Do("click BattleGuide/closeButton");
             BackToTown();
         }
@@ -190,13 +190,13 @@ namespace Tests
             _game.Do("click groupWarNavItem");
             _game.Until(() => _game.Count("getGroupWarBattles") > groupWars, "request getGroupWarBattles");
             _game.Do("frames 10");
-            Assert.Contains("text Fullscreen/BattleReportsPageController(Clone)/title: #battleReports.groupWar", _game.Screen());
+            Assert.Contains("text Fullscreen/BattleReportsPageController(Clone)/title: Group war reports", _game.Screen());
 
             // an entry opens its report
             _game.Do("click reportsNavItem");
-            _game.Until(() => _game.Screen().Contains("ReportsEntry/state/stateButtonText: #lose"), "the own battles again");
+            _game.Until(() => _game.Screen().Contains("ReportsEntry/state/stateButtonText: Lost"), "the own battles again");
             Assert.Equal("2", (string)Sends("send ReportsEntry OnDetailsButtonClick", "getBattleInfo")["battleID"]);
-            _game.Until(() => _game.Screen().Contains("BattleReport(Clone)/resultText: #battle.result.defenseLose.text"), "the report");
+            _game.Until(() => _game.Screen().Contains("BattleReport(Clone)/resultText: Your town was raided."), "the report");
             _game.Home();
         }
 
@@ -254,13 +254,13 @@ namespace Tests
             _game.Do("send bottomRight OnShowMainMenuClick");   // queued popups show when a screen closes
             _game.Do("frames 10");
             _game.Do("key Escape");
-            for (int i = 0; i < 10 && !_game.Screen().Contains("UnderAttackFeedback(Clone)/text: #attackWarning.text.warning"); i++)
+            for (int i = 0; i < 10 && !_game.Screen().Contains("UnderAttackFeedback(Clone)/text: Tester, your town is under attack!"); i++)
             {
                 _game.Do("frames 10");   // past the popups queued before it
                 if (!_game.Screen().Contains("UnderAttackFeedback") && drataVio.App.instance.feedback.gameObject.activeSelf)
                     _game.Do("send App/feedback OnNextClick");
             }
-            Assert.Contains("UnderAttackFeedback(Clone)/text: #attackWarning.text.warning", _game.Screen());
+            Assert.Contains("UnderAttackFeedback(Clone)/text: Tester, your town is under attack!", _game.Screen());
             Assert.Equal("2", (string)Sends("send UnderAttackFeedback ShowBattle", "getBattleInfo")["battleID"]);
             _game.Until(() => _game.Screen().Contains("battlePlay/opponentNamePlate/username: Tester"), "the battle");
             _game.Until(() => _game.Screen().Contains("battlePlay/opponentNamePlate/current: 0"), "the server's turns", BattleFrames);
@@ -289,7 +289,7 @@ namespace Tests
                 // the player has a change token now: the change costs no coins
                 _game.Do("send PvPDetailsPage OnChangeOpponentClick");
                 _game.Do("frames 5");
-                Assert.Contains("App/dialog/message: #map.changeFree.text", _game.Screen());
+                Assert.Contains("App/dialog/message: Find another opponent? Free changes: 1", _game.Screen());
                 Sends("click App/dialog/btn1", "changeDuelOpponentWithToken");
                 _game.Do("frames 30");
             }

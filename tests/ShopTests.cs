@@ -30,7 +30,7 @@ namespace Tests
             _game.Home();
             OpenShop("shop_items");
             Assert.Contains("ShopItemPremium(Clone)/priceContainer/price: 20", _game.Screen());
-            Assert.Contains("detailView/description: #shop_items_premium_description_vip", _game.Screen());
+            Assert.Contains("detailView/description: Show everyone that you are a VIP.", _game.Screen());
             Assert.Equal("vip", (string)Sends("buyPremiumItem", "send Shop/detailView OnActionClick")["type"]);
             _game.Until(() => !_game.Screen().Contains("ShopItemPremium(Clone)/priceContainer/price"), "the item shown as active");
             Assert.DoesNotContain("detailView/button\n", _game.Screen());
@@ -47,8 +47,8 @@ namespace Tests
             _game.Home();
             OpenShop("shop_skins");
             var screen = _game.Screen();
-            Assert.Contains("detailView/description: #shop_items_skins_description_gold", screen);
-            Assert.Contains("detailView/buttonText: #shop.skin.activate", screen);
+            Assert.Contains("detailView/description: Gold: more health for your units.", screen);
+            Assert.Contains("detailView/buttonText: Use", screen);
             Assert.Equal("gold", (string)Sends("activateSkinItem", "send Shop/detailView OnActionClick")["type"]);
             _game.Until(() => drataVio.models.Models.user.currentSkin == "gold", "the skin active");
             _game.Do("frames 5");
@@ -61,12 +61,12 @@ namespace Tests
         {
             _game.Home();
             OpenShop("shop_inventory");
-            Assert.Contains("InventoryItemEntry(Clone)/caption: #inventory_avatarItemChoice_shades", _game.Screen());
+            Assert.Contains("InventoryItemEntry(Clone)/caption: Shades of your choice", _game.Screen());
             var sent = Sends("consumeInventoryItem", "send InventoryItemEntry OnConsumeClick");
             Assert.Equal("avatarItemChoice", (string)sent["itemClass"]);
             Assert.Equal("shades", (string)sent["itemType"]);
             Assert.Equal("3", (string)sent["consumeArgs"]);
-            _game.Until(() => _game.Screen().Contains("animatedOverlay/caption: #animatedOverview_inventory_caption"), "the received item");
+            _game.Until(() => _game.Screen().Contains("animatedOverlay/caption: You used Shades of your choice"), "the received item");
             _game.Do("send animatedOverlay OnClick");
             _game.Until(() => !_game.Screen().Contains("animatedOverlay/caption"), "the overlay closed");
             _game.Home();
@@ -82,7 +82,7 @@ namespace Tests
             _game.Server.Change(new Newtonsoft.Json.Linq.JObject { ["user"] = new Newtonsoft.Json.Linq.JObject { ["avatarItems"] = all } });
             Sync();
             OpenShop("shop_inventory");
-            Assert.Contains("InventoryItemEntry(Clone)/description: #inventory_allAvatarItemsOwned", _game.Screen());
+            Assert.Contains("InventoryItemEntry(Clone)/description: You own all these items already. Take coins instead.", _game.Screen());
             Assert.Equal("-1", (string)Sends("consumeInventoryItem", "send InventoryItemEntry OnConsumeClick")["consumeArgs"]);
             _game.Until(() => _game.Screen().Contains("animatedOverlay/caption"), "the received coins");
             _game.Do("send animatedOverlay OnClick");
@@ -109,11 +109,11 @@ namespace Tests
         {
             _game.Home();
             OpenShop("shop_coins");
-            Assert.Contains("detailView/buttonText: #collect", _game.Screen());
+            Assert.Contains("detailView/buttonText: Collect", _game.Screen());
             Assert.Equal("collection30", (string)Sends("collectCollection", "send Shop/detailView OnActionClick")["productID"]);
 
             _game.Do("send ShopItemCoins OnClick");
-            Assert.Contains("detailView/buttonText: #buy", _game.Screen());
+            Assert.Contains("detailView/buttonText: Buy", _game.Screen());
             var coins = (int)_game.Server.GetModel("user")["coin"];
             var printed = Printed(() =>
             {
@@ -137,8 +137,8 @@ namespace Tests
             OpenShop("shop_coins");
             var screen = _game.Screen();
             Assert.Contains("ShopItemCoins(Clone)/buttonText: 1", screen);
-            Assert.DoesNotContain("ShopItemCoins(Clone)/buttonText: #collect", screen);
-            Assert.DoesNotContain("detailView/buttonText: #collect", screen);
+            Assert.DoesNotContain("ShopItemCoins(Clone)/buttonText: Collect", screen);
+            Assert.DoesNotContain("detailView/buttonText: Collect", screen);
             _game.Home();
             products[1]["dtNextCollection"] = due;
             _game.Server.Change(new Newtonsoft.Json.Linq.JObject { ["payment"] = new Newtonsoft.Json.Linq.JObject { ["products"] = products } });
@@ -154,7 +154,7 @@ namespace Tests
             _game.Do("send bottomRight OnShowMainMenuClick");
             _game.Do("frames 10");
             _game.Do("key Escape");
-            _game.Until(() => ShowPopups("header: #rankUp.header"), "the rank-up popup");
+            _game.Until(() => ShowPopups("header: You are now Rank 2!"), "the rank-up popup");
             _game.Do("send App/feedback OnNextClick");
             _game.Do("frames 10");
             Assert.DoesNotContain("App/feedback/showContainer", _game.Screen());
@@ -166,7 +166,7 @@ namespace Tests
         {
             _game.Home();
             Gym(1);
-            _game.Until(() => ShowPopups("text: #tutorial.step.training"), "the training hint");
+            _game.Until(() => ShowPopups("text: Spend your training points in the gym."), "the training hint");
             Assert.Equal(1, Completed("training"));
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("training", 0));
             _game.Do("click TutorialFeedback/guideButton");
@@ -174,12 +174,12 @@ namespace Tests
             Assert.Contains("window Fullscreen/BattleGuide", _game.Screen());
             _game.Do("key Escape");
             _game.Do("frames 10");
-            Assert.DoesNotContain("tutorial.step.training", _game.Screen());
+            Assert.DoesNotContain("Spend your training points in the gym.", _game.Screen());
 
             Gym(0);
             Gym(1);
             _game.Do("frames 30");
-            Assert.DoesNotContain("tutorial.step.training", _game.Screen());
+            Assert.DoesNotContain("Spend your training points in the gym.", _game.Screen());
             Assert.Equal(1, Completed("training"));
             Gym(0);
         }
@@ -207,7 +207,7 @@ namespace Tests
             _game.Server.Change(Newtonsoft.Json.Linq.JObject.Parse("{\"user\":{\"numUnreadQuests\":1}}"));
             _game.Do("send middleLeft OnQuestsClick");
             _game.Do("frames 10");
-            Assert.Contains("QuestEntry/title: #quest.1", _game.Screen());
+            Assert.Contains("QuestEntry/title: Upgrade the main building", _game.Screen());
             Assert.Equal("1", (string)Sends("trackQuest", "send QuestEntry OnTrackQuestClick")["questID"]);
             _game.Do("frames 10");
             var on = drataVio.models.types.Settings.QUEST_TRACKING.IsEnabled();
@@ -219,7 +219,7 @@ namespace Tests
             Assert.Equal("1", (string)Sends("claimQuestReward", "send QuestEntry OnClaimRewardClick")["questID"]);
             _game.Until(() => _game.Screen().Contains("animatedOverlay/caption"), "the reward");
             _game.Do("send animatedOverlay OnClick");
-            _game.Until(() => !_game.Screen().Contains("QuestEntry/title: #quest.1"), "the claimed quest gone");
+            _game.Until(() => !_game.Screen().Contains("QuestEntry/title: Upgrade the main building"), "the claimed quest gone");
             Sends("markQuestsRead", "key Escape");
             _game.Until(() => drataVio.models.Models.user.numUnreadQuests == 0, "the quests read");
             _game.Home();
@@ -230,8 +230,8 @@ namespace Tests
         {
             _game.Home();
             var screen = _game.Screen();
-            Assert.Contains("_caption: #quest.24", screen);
-            Assert.Contains("_objective: #questObjective.24", screen);
+            Assert.Contains("_caption: Win your first battle", screen);
+            Assert.Contains("_objective: Win battles: 0 / 1", screen);
             Sends("getDuelOpponent", "click questTutorial/_button");
             _game.Until(() => _game.Screen().Contains("window UiController/_content/window/content/PvPDetailsPage(Clone)"), "the PvP page");
             _game.Home();
@@ -269,7 +269,7 @@ namespace Tests
             var screen = _game.Screen();
             Assert.Contains("Text(Clone):  | Welcome, <b>bikers</b>! | <color=#ff0000>New bikes</color> are in. | ", screen);
             Assert.Contains("Text(Clone):  |   1. Build |   2. Ride | ", screen);
-            Assert.Contains("gwStory: #news.groupwar.story", screen);
+            Assert.Contains("gwStory: <b>Alpha MC</b> fought <b>Beta MC</b> for 1h 00m. <b>Alpha MC</b> won the war.", screen);
             Assert.Contains("hofEntry0/nick: Dave", screen);
             Assert.DoesNotContain("hofEntry1", screen);
             var printed = Printed(() =>
@@ -294,12 +294,12 @@ namespace Tests
             Sync();
             _game.Until(() => ShowPopups("window Fullscreen/PaymentOffers"), "the offer popup");
             var screen = _game.Screen();
-            Assert.Contains("PaymentOffers(Clone)/productOffer/description: #shop_product_description", screen);
+            Assert.Contains("PaymentOffers(Clone)/productOffer/description: 100 coins", screen);
             Assert.Contains("button UiController/_headUpDisplay/main/topRight/offer/offerButton", screen);
             Assert.Contains("topRight/offer/offerButton/offerCountdown: 1", screen);
             _game.Do("send PaymentOffers OnContentClick");
             _game.Do("frames 10");
-            Assert.Contains("detailView/description: #shop_product_description", _game.Screen());
+            Assert.Contains("detailView/description: 100 coins", _game.Screen());
             _game.Do("key Escape");
             _game.Do("frames 10");
             Assert.Contains("window Fullscreen/PaymentOffers", _game.Screen());

@@ -137,7 +137,7 @@ namespace Tests
             _game.Do("send MyProfilePageController OnEditNameClick");
             _game.Do("type MyProfilePageController/usernameInput Te");
             _game.Do("send MyProfilePageController OnSaveNameClick");
-            Shows("dialog/message: #username.minLengthError");
+            Shows("dialog/message: The name is too short.");
             _game.Do("click dialog/btn1");
             _game.Until(() => !_game.Screen().Contains("dialog/message"), "the dialog closed");
             lock (_game.Requests) Assert.DoesNotContain(_game.Requests.Skip(before), r => r.action == "modifyUser" && (string)r.fields["field"] == "name");
@@ -162,7 +162,7 @@ namespace Tests
             Assert.Contains("profileGroup/groupName: [HR] Harbour Rats", _game.Screen());
 
             Assert.Equal("1004", (string)Sends("addFriend", "send ProfilePageController OnAddFriendClick")["userID"]);
-            Shows("removeFriendText: #profile.rejectFriend", "Carol pending");
+            Shows("removeFriendText: Reject", "Carol pending");
             Assert.Equal("1004", (string)Sends("removeFriend", "send ProfilePageController OnRemoveFriendClick")["userID"]);
             _game.Until(() => !_game.Screen().Contains("ProfilePageController(Clone)/removeFriend\n"), "Carol no friend");
 
@@ -191,12 +191,12 @@ namespace Tests
             _game.Home();
             OpenMenu();
             Sends("markAchievementsRead", "send MenuPage OnShowAchievementsClick");
-            Shows("left/_textTitle: #acv_1_title (1)");
+            Shows("left/_textTitle: Battle winner (1)");
             var screen = _game.Screen();
             Assert.Contains("left/_textProgress: 3 / 10", screen);
-            Assert.Contains("right/_textTitle: #acv_2_title", screen);
-            Assert.Contains("progressStagesText: #acvStages: 1 / 4", screen);
-            Assert.Contains("progressScoreText: #acvScore: 10 / 45", screen);
+            Assert.Contains("right/_textTitle: Builder", screen);
+            Assert.Contains("progressStagesText: Stages: 1 / 4", screen);
+            Assert.Contains("progressScoreText: Score: 10 / 45", screen);
         }
 
         [Fact]
@@ -248,7 +248,7 @@ namespace Tests
             _game.Do("frames 2");
             _game.Do("send BikeBuilderPageController OnClick");
             _game.Do("send BikeItemController OnClick");
-            Shows("buyAndSaveButton/label: #bike.buyAndSave2");
+            Shows("buyAndSaveButton/label: Buy for 20 and save");
             _game.Do("send BikeBuilderPageController OnBuyAndSaveClick");
             Shows("dialog/coinsNum: 20");
             var sent = Sends("setBikeItems", "click dialog/btn1");
@@ -278,7 +278,7 @@ namespace Tests
             Assert.Contains("MyRangeMe(Clone)/position: 3", _game.Screen());
 
             Assert.Equal("town", (string)Sends("getRanking", "click nav/town")["type"]);
-            Shows("titleText: #ranking.town");
+            Shows("titleText: Town ranking");
             Shows("RankingEntry/profile/top: Carol");
 
             Assert.Equal("1004", (string)Sends("getUser", "click RankingEntry/logo")["userID"]);
@@ -312,7 +312,7 @@ namespace Tests
             var screen = _game.Screen();
             Assert.Contains("RanksPage(Clone)/rankPoints: 0 / 100", screen);
             Assert.Contains("rightCol/RankItem(Clone)/rankNumber: 6", screen);
-            Assert.Contains("titleText: #ranksOverview", screen);
+            Assert.Contains("titleText: Ranks", screen);
         }
 
         [Fact]
@@ -342,7 +342,7 @@ namespace Tests
             Assert.Equal("0", (string)Sends("setIgnoreThread", "send ThreadListItem OnUnignoreClick")["ignoreThread"]);
 
             Assert.Equal("1", (string)Sends("getThreads", "send ThreadListPage OnToggleIgnoredClick")["showIgnored"]);
-            Shows("toggleIgnoredCaption: #toggleIgnoredActive");
+            Shows("toggleIgnoredCaption: Hide ignored");
             Shows("ThreadListItem/writerName: Carol", "the threads with the ignored ones");
 
             Assert.Equal("7", (string)Sends("getThread", "send ThreadListItem OnShowThreadClick")["threadID"]);
@@ -395,7 +395,7 @@ namespace Tests
             _game.Home();
             Menu("OnShowChatClick");
             _game.Do("click ChatPageController/langChat");
-            Shows("titleText: #chat.channel.lang");
+            Shows("titleText: Chat");
             _game.Do("type ChatPageController/message Hello all");
             var sent = Sends("sendChatMessage", "send ChatPageController OnSubmitMessageClick");
             Assert.Equal("lang", (string)sent["type"]);
@@ -404,7 +404,7 @@ namespace Tests
             Assert.Contains("ChatWindowMessage/writername: Tester", _game.Screen());
 
             _game.Do("send ChatWindowMessage OnClick");
-            Shows("dialog/title: #reportChatTitle");
+            Shows("dialog/title: Report message");
             var report = Sends("reportChatMessage", "click dialog/btn1");
             Assert.Equal("1", (string)report["messageID"]);
             Assert.Equal("lang", (string)report["channel"]);
@@ -422,19 +422,19 @@ namespace Tests
         {
             _game.Home();
             _game.Server.PushEvents("{\"$type\":\"chatMessageEvent\",\"message\":{\"chatType\":\"global\",\"messageID\":5,\"dt\":\"2026-12-01T10:00:00Z\",\"message\":\"Hi from the ticker\",\"writer\":{\"$type\":\"user\",\"userID\":1002,\"name\":\"Alice\",\"image\":\"1.1.4.0.5.0.0.0.0.0.1\",\"rank\":3}}}");
-            for (int i = 0; i < 4 && !_game.Screen().Contains("infoOverlay/header: #chat.channel.global"); i++)
+            for (int i = 0; i < 4 && !_game.Screen().Contains("infoOverlay/header: Global chat"); i++)
                 _game.Do("send infoOverlay OnSwitchSectionClick");
             Shows("Alice: </color></size>Hi from the ticker", "the message in the ticker");
 
             _game.Do("send chatDisplay OnOpenChatWindowClick");
-            Shows("ChatPageController(Clone)/titleText: #chat.channel.global");
+            Shows("ChatPageController(Clone)/titleText: Global chat");
             Assert.Contains("ChatWindowMessage/message: Hi from the ticker", _game.Screen());
             if (GlobalChat()) ModifiesUser("chat_global", "0", "send ChatPageController OnToggleChannelClick");
             _game.Until(() => !GlobalChat(), "global chat off");
             _game.Home();
 
             ModifiesUser("chat_global", "1", "send infoOverlay OnJoinGlobalClick");
-            Shows("infoOverlay/header: #chat.channel.global");
+            Shows("infoOverlay/header: Global chat");
         }
 
         // runs the command and then frames until the server has received the action; returns its fields

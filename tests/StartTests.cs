@@ -107,7 +107,7 @@ namespace Tests
             Assert.Equal("The car does not sell", (string)fields["message"]);
             Assert.Equal("49", (string)fields["category"]);
             Assert.Equal("10", (string)fields["subcategory"]);
-            AnswerDialog("support.page.ticket.sent");
+            AnswerDialog("Your message was sent. We will answer soon.");
             Assert.Contains("input UiController/_content/window/content/SupportPage(Clone)/inputMessage: \n", _game.Screen());
         }
 
@@ -122,7 +122,7 @@ namespace Tests
             _game.Do("send SupportPage OnEmailInputChanged");
             Assert.Contains("SupportPage(Clone)/btnSend (disabled)", _game.Screen());
             _game.Do("send SupportPage OnSubmitTicketClick");
-            AnswerDialog("support.missingMail");
+            AnswerDialog("Please enter your e-mail address.");
 
             _game.Do("type SupportPage/inputMail tester@example.com");
             _game.Do("send SupportPage OnEmailInputChanged");
@@ -277,7 +277,7 @@ namespace Tests
             _game.Do("type EnterPin/pinInput 1234");
             _game.Do("send EnterPin OnPinValueChanged");
             Assert.Equal("1234", (string)Sends("send EnterPin OnSubmitPinClick", "addDeviceWithPin")["pin"]);
-            AnswerDialog("addDeviceWithCredentialsDialogText");
+            AnswerDialog("This device is now linked to your account.");
             Assert.DoesNotContain("window Fullscreen/EnterPin", _game.Screen());
         }
 
@@ -319,7 +319,7 @@ namespace Tests
             _game.Do("send AddCredentials OnEmailInputChanged");
             using (Data("changes", "addCredentials", "{\"user\":{\"email\":\"$email\",\"hasEmail\":true,\"needsVerification\":true}}"))
                 Assert.Equal("mine@example.com", (string)Sends("send AddCredentials OnAddCredentialsClick", "addCredentials")["email"]);
-            AnswerDialog("addCredentialsSuccessfulText");
+            AnswerDialog("Your login is saved. Use it to play on other devices.");
             _game.Until(() => _game.Screen().Contains("window Fullscreen/VerifyEmail"), "the verify page");
             Assert.Equal("mine@example.com", drataVio.models.Models.user.email);
 
@@ -342,7 +342,7 @@ namespace Tests
             OpenSettings();
             _game.Do("send SettingsPageController OnShowAccountClick");
             _game.Do("frames 5");
-            Assert.Contains("SettingsPageController(Clone)/title: #account", _game.Screen());
+            Assert.Contains("SettingsPageController(Clone)/title: Account", _game.Screen());
             _game.Do("send SettingsPageController OnDeleteAccountClick");
             _game.Until(() => DialogShown, "the confirmation");
             Sends("click dialog/btn1", "deleteUser");

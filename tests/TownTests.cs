@@ -81,7 +81,7 @@ namespace Tests
 
             _game.Do("send GameController/town ProcessTouch 200,300 town/tattoo/waresIcon");
             _game.Do("frames 30");
-            Assert.Contains("text App/dialog/title: #town.storage.full.title", _game.Screen());
+            Assert.Contains("text App/dialog/title: Storage full", _game.Screen());
             _game.Do("click App/dialog/btn1");
 
             _game.Do("send middleLeft OnUnitsClick");
@@ -125,7 +125,7 @@ namespace Tests
             _game.Do("send buildingMenu OnBuildingInfoClick");
             _game.Do("send BuildingUpgradePage OnUpgradeButtonClick");
             _game.Do("frames 10");
-            Assert.Contains("text App/dialog/title: #buyAndStart.building.title", _game.Screen());
+            Assert.Contains("text App/dialog/title: Not enough resources", _game.Screen());
             Assert.Equal("wall", (string)Sends("buyAndStartBuilding", "click App/dialog/btn1")["type"]);
             _game.Until(() => _game.Screen().Contains(page + "btnUpgrade/label: Complete"), "the wall upgrading");
             _game.Home();
@@ -260,7 +260,7 @@ namespace Tests
 
             _game.Do("click instantRecruit/_button");
             _game.Do("frames 10");
-            Assert.Contains("text App/dialog/title: #buyAndFinish.title", _game.Screen());
+            Assert.Contains("text App/dialog/title: Finish now", _game.Screen());
             var sent = Sends("buyAndFinishUnits", "click App/dialog/btn1");
             Assert.Equal("battle", (string)sent["class"]);
             Assert.Equal("4", (string)sent["num"]);
