@@ -106,6 +106,7 @@ namespace Tests
         public void ABoosterIsSwitchedOnAndChargesOfAnotherAreBought()
         {
             _game.Home();
+            _game.Refresh(@"{""user"":{""coin"":50,""boosterItems"":{""power"":1}}}");
             OpenAttackOnDuelOpponent();
             Assert.Contains("battleStart/booster/power/countText: 1", _game.Screen());
             _game.Do("send battleStart/booster/power OnClick");
@@ -117,7 +118,8 @@ namespace Tests
             var sent = Sends("send BattleBoosterPage OnBuyBoosterClick", "buyBoosterItem");
             Assert.Equal("health", (string)sent["type"]);
             Assert.Equal("1", (string)sent["charges"]);
-            _game.Do("frames 30");
+            _game.Until(() => drataVio.models.Models.user.coin == 45, "the charge paid");
+            Assert.Equal(1, drataVio.models.Models.user.boosterItems["health"]);
             BackToTown();
         }
 
@@ -125,6 +127,7 @@ namespace Tests
         public void ChargesCostingMoreCoinsThanThePlayerHasOpenTheCoinShopInstead()
         {
             _game.Home();
+            _game.Refresh(@"{""user"":{""coin"":50,""boosterItems"":{""power"":1}}}");
             OpenAttackOnDuelOpponent();
             _game.Do("send battleStart/booster/health OnClick");
             _game.Do("type BattleBoosterPage/input 20");
@@ -276,7 +279,7 @@ namespace Tests
             OpenPvp();
             Assert.Contains("PvPDetailsPage(Clone)/_txtOpponentName: Rival", _game.Screen());
             Assert.NotNull(_game.Sent("getDuelOpponent"));
-            _game.Server.Change(JObject.Parse(@"{""user"":{""changeOpponentToken"":1}}"));   // comes with the next answer
+            _game.Server.Change(JObject.Parse(@"{""user"":{""changeOpponentToken"":1,""coin"":50}}"));   // comes with the next answer
             try
             {
                 _game.Do("send PvPDetailsPage OnChangeOpponentClick");
@@ -284,6 +287,7 @@ namespace Tests
                 Assert.Contains("App/dialog/coinsNum: 5", _game.Screen());
                 Sends("click App/dialog/btn1", "changeDuelOpponent");
                 _game.Until(() => _game.Screen().Contains("PvPDetailsPage(Clone)/_txtOpponentName: Rival Two"), "the new opponent");
+                Assert.Equal(45, drataVio.models.Models.user.coin);
                 _game.Do("frames 30");
 
                 // the player has a change token now: the change costs no coins
@@ -291,7 +295,7 @@ namespace Tests
                 _game.Do("frames 5");
                 Assert.Contains("App/dialog/message: #map.changeFree.text", _game.Screen());
                 Sends("click App/dialog/btn1", "changeDuelOpponentWithToken");
-                _game.Do("frames 30");
+                _game.Until(() => drataVio.models.Models.user.changeOpponentToken == 0, "the token used");
             }
             finally
             {

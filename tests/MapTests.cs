@@ -40,16 +40,16 @@ namespace Tests
         // the server's models changed as given, brought to the game by the answer to its own refresh
         private void Models(string changes) => _game.Refresh(changes);
 
-        // the player past that many regions, with the cig outpost in that state (null: not assigned), its transport
-        // building at level 1 and 20 cig in its depot
+        // the player past that many regions, with 50 coins, no boost and no job, the cig outpost in that state (null: not
+        // assigned), its transport building at level 1 and 20 cig in its depot
         private void Outposts(int iteration, string cigTransport)
         {
             var buildings = (JObject)_game.Server.GetModel("town")["buildings"];
             buildings["cigTransport"]["level"] = 1;
             buildings["cigTransport"]["primaryEffect"] = 50;
-            buildings["cigDepot"]["wares"] = 20;
-            Models(@"{""user"":{""iteration"":" + iteration + @"},""map"":{""transports"":{" +
-                (cigTransport == null ? "" : @"""cig"":" + cigTransport) + @"}},""town"":{""buildings"":" + buildings + "}}");
+            Models(@"{""user"":{""iteration"":" + iteration + @",""coin"":50,""durationItems"":{}},""map"":{""transports"":{" +
+                (cigTransport == null ? "" : @"""cig"":" + cigTransport) + @"}},""town"":{""next"":{},""buildings"":" + buildings +
+                @"},""wares"":{""buildings.cigDepot"":20}}");
             for (int i = 0; i < 5 && drataVio.App.instance.feedback.gameObject.activeSelf; i++)
                 _game.Do("send App/feedback OnNextClick");   // past the hint that an outpost is free
         }
@@ -98,6 +98,7 @@ namespace Tests
         [Fact]
         public void ASectorGetsANewOpponentAndIsAttackedUntilTheRegionsMedal()
         {
+            Models(@"{""user"":{""coin"":50}}");
             OnMap(() =>
             {
                 Tap("region1/region");
@@ -111,6 +112,7 @@ namespace Tests
                 Assert.Equal("9", (string)Sends("changeOpponent", "click App/dialog/btn1")["sectorID"]);
                 _game.Do("frames 30");
                 Assert.Contains("SectorDetailsPage(Clone)/txtUnitNum: 16", _game.Screen());
+                Assert.Equal(45, drataVio.models.Models.user.coin);
 
                 _game.Do("send SectorDetailsPage OnStartBattleClick");
                 _game.Do("frames 120");
@@ -178,6 +180,7 @@ namespace Tests
                 Assert.Contains("App/dialog/coinsNum: 12", _game.Screen());
                 Assert.Equal("cig", (string)Sends("finishTransport", "click App/dialog/btn1")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("transport/buttonCaption: " + T("outpost.transport.unload")), "the arrived transport");
+                Assert.Equal(38, drataVio.models.Models.user.coin);
 
                 Assert.Equal("cig", (string)Sends("unloadTransport", "send transportAndSell/transport OnButtonClick")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("topRight/cig: 20"), "the unloaded cig");
@@ -215,6 +218,7 @@ namespace Tests
                 Models(@"{""town"":{""wares"":{""money"":500,""cig"":20,""car"":0,""tech"":0,""arms"":0}}}");
                 Assert.Equal("cig", (string)Sends("sellTradeWare", "send transportAndSell/sell OnSellButtonClick")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("sell/stored: 0"), "the sold cig");
+                Assert.Equal(525, drataVio.models.Models.town.wares.money);
                 Assert.Contains("sell/btnSell (disabled)", _game.Screen());
             }
             finally
@@ -242,6 +246,7 @@ namespace Tests
                 Assert.Contains("App/dialog/coinsNum: ", _game.Screen());
                 Assert.Equal("1", (string)Sends("finishNext", "click App/dialog/btn1")["nextID"]);
                 _game.Until(() => _game.Screen().Contains("buildings/production/btnUpgrade/label: " + T("building.upgrade")), "the finished upgrade");
+                Assert.Equal(1, drataVio.models.Models.town.buildings["cigProduction"].level);
             }
             finally
             {

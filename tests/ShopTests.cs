@@ -28,16 +28,19 @@ namespace Tests
         public void PremiumAndDurationItemsAreBoughtFromTheirDetailPanel()
         {
             _game.Home();
+            _game.Refresh("{\"user\":{\"coin\":50,\"premiumItems\":{},\"durationItems\":{}}}");
             OpenShop("shop_items");
             Assert.Contains("ShopItemPremium(Clone)/priceContainer/price: 20", _game.Screen());
             Assert.Contains("detailView/description: #shop_items_premium_description_vip", _game.Screen());
             Assert.Equal("vip", (string)Sends("buyPremiumItem", "send Shop/detailView OnActionClick")["type"]);
             _game.Until(() => !_game.Screen().Contains("ShopItemPremium(Clone)/priceContainer/price"), "the item shown as active");
             Assert.DoesNotContain("detailView/button\n", _game.Screen());
+            Assert.Equal(30, drataVio.models.Models.user.coin);
 
             _game.Do("send Shop OnTabClick shop_durationItems");
             Assert.Contains("ShopItemDuration(Clone)/duration: 1d 0h", _game.Screen());
             Assert.Equal("salesBoost", (string)Sends("buyDurationItem", "send Shop/detailView OnActionClick")["type"]);
+            _game.Until(() => drataVio.models.Models.user.coin == 20, "the boost paid");
             _game.Home();
         }
 
@@ -60,6 +63,7 @@ namespace Tests
         public void AChoiceItemIsUsedWithTheChosenAvatarItem()
         {
             _game.Home();
+            _game.Refresh(Shades);
             OpenShop("shop_inventory");
             Assert.Contains("InventoryItemEntry(Clone)/caption: #inventory_avatarItemChoice_shades", _game.Screen());
             var sent = Sends("consumeInventoryItem", "send InventoryItemEntry OnConsumeClick");
@@ -80,7 +84,7 @@ namespace Tests
             var all = (Newtonsoft.Json.Linq.JObject)owned.DeepClone();
             all["3"] = false;
             _game.Server.Change(new Newtonsoft.Json.Linq.JObject { ["user"] = new Newtonsoft.Json.Linq.JObject { ["avatarItems"] = all } });
-            Sync();
+            _game.Refresh(Shades);
             OpenShop("shop_inventory");
             Assert.Contains("InventoryItemEntry(Clone)/description: #inventory_allAvatarItemsOwned", _game.Screen());
             Assert.Equal("-1", (string)Sends("consumeInventoryItem", "send InventoryItemEntry OnConsumeClick")["consumeArgs"]);
@@ -91,6 +95,9 @@ namespace Tests
             _game.Server.Change(new Newtonsoft.Json.Linq.JObject { ["user"] = new Newtonsoft.Json.Linq.JObject { ["avatarItems"] = owned } });
             Sync();
         }
+
+        // the player holds a choice item for shades
+        private const string Shades = "{\"user\":{\"inventory\":{\"items\":[{\"clazz\":\"avatarItemChoice\",\"type\":\"shades\",\"amount\":1}]}}}";
 
         [Fact]
         public void NoVideoIsOfferedForFreeCoinsOrBoosts()

@@ -216,6 +216,8 @@ namespace Tests
         public void AvatarEditorBuysAndSavesAndChangesTheGender()
         {
             _game.Home();
+            var avatar = _game.Server.GetModel("user")["avatarItems"];
+            _game.Refresh(@"{""user"":{""coin"":50}}");
             Menu("OnShowProfileClick");
             Shows("window Fullscreen/MyProfilePageController");
             _game.Do("send MyProfilePageController OnEditAvatarClick");
@@ -228,18 +230,22 @@ namespace Tests
             var bought = Sends("setAvatarItems", "click dialog/btn1");
             _game.Until(() => !_game.Screen().Contains("App/dialog/title"), "the dialog closed");
             Assert.Equal("{\"avatarItems\":[1,4,5,7],\"coinPrice\":10}", (string)bought["params"]);
+            Assert.Equal(40, drataVio.models.Models.user.coin);
             _game.Until(() => !_game.Screen().Contains("AvatarPageController(Clone)/buyAndSaveButton"), "saved: nothing left to buy");
 
             _game.Do("send AvatarPageController OnChangeAvatarClick");
             _game.Do("send avatarChange OnNextAvatarClick");
             var changed = Sends("setAvatarItems", "send avatarChange OnAvatarChangeClick");
             Assert.Equal("{\"avatarItems\":[8,9,2],\"coinPrice\":0}", (string)changed["params"]);
+            _game.Home();
+            _game.Refresh(@"{""user"":{""avatarItems"":" + avatar + "}}");
         }
 
         [Fact]
         public void BikeBuilderTapsAPartBuysAndSaves()
         {
             _game.Home();
+            _game.Refresh(@"{""user"":{""coin"":50}}");
             Menu("OnShowProfileClick");
             Shows("window Fullscreen/MyProfilePageController");
             _game.Do("send MyProfilePageController OnEditBikeClick");
@@ -254,6 +260,7 @@ namespace Tests
             var sent = Sends("setBikeItems", "click dialog/btn1");
             _game.Until(() => !_game.Screen().Contains("App/dialog/title"), "the dialog closed");
             Assert.Equal("{\"bikeItems\":[102],\"coinPrice\":20}", (string)sent["params"]);
+            Assert.Equal(30, drataVio.models.Models.user.coin);
             _game.Until(() => !_game.Screen().Contains("BikeBuilderPageController(Clone)/buyAndSaveButton"), "saved: nothing left to buy");
         }
 

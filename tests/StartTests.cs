@@ -77,6 +77,7 @@ namespace Tests
             Assert.NotNull(_game.Sent("reportTutorialFinished"));
             Assert.False(scene.Controllers.intro.IsRunning());
             Assert.Contains("text UiController/_headUpDisplay/main/topLeft/coins", _game.Screen());
+            Assert.Contains("button GameController/questTutorial/_button", _game.Screen());   // the user changed after the intro
         }
 
         [Fact]
@@ -276,9 +277,17 @@ namespace Tests
             Assert.Contains("EnterPin(Clone)/submit (disabled)", _game.Screen());
             _game.Do("type EnterPin/pinInput 1234");
             _game.Do("send EnterPin OnPinValueChanged");
-            Assert.Equal("1234", (string)Sends("send EnterPin OnSubmitPinClick", "addDeviceWithPin")["pin"]);
-            AnswerDialog("addDeviceWithCredentialsDialogText");
-            Assert.DoesNotContain("window Fullscreen/EnterPin", _game.Screen());
+            try
+            {
+                Assert.Equal("1234", (string)Sends("send EnterPin OnSubmitPinClick", "addDeviceWithPin")["pin"]);
+                AnswerDialog("addDeviceWithCredentialsDialogText");
+                Assert.DoesNotContain("window Fullscreen/EnterPin", _game.Screen());
+                Assert.Equal("OtherPlayer", drataVio.models.Models.user.name);   // the account's user came with the answer
+            }
+            finally
+            {
+                _game.Refresh(@"{""user"":{""name"":""Tester""}}");
+            }
         }
 
         [Fact]

@@ -52,13 +52,13 @@ namespace Tests
             Models(@"{""wares"":{""buildings"":{""tattoo"":150,""tabledance"":80}},""town"":{""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0}}}");
 
             Assert.Equal("tattoo", (string)Sends("transferWares", "send GameController/town ProcessTouch 200,300 town/tattoo/waresIcon")["type"]);
-            _game.Until(() => _game.Screen().Contains("topLeft/money: 550"), "the money collected");
+            _game.Until(() => _game.Screen().Contains("topLeft/money: 650"), "the money collected");
 
             _game.Do("send topLeft OnShowMoneyInfoClick");
-            Assert.Contains("text UiController/_content/window/content/MoneyPage(Clone)/storageText: 550 / 1,000", _game.Screen());
+            Assert.Contains("text UiController/_content/window/content/MoneyPage(Clone)/storageText: 650 / 1,000", _game.Screen());
             Sends("transferAllWares", "send MoneyPage OnFetchAllClick");
             _game.Until(() => _game.Screen().Contains("MoneyPage(Clone)/totalStorage: 0 / 400"), "the overview emptied");
-            Assert.Contains("topLeft/money: 630", _game.Screen());
+            Assert.Contains("topLeft/money: 730", _game.Screen());
 
             // nothing left to fetch: the overview sends nothing
             int sent;
@@ -102,7 +102,8 @@ namespace Tests
         public void AnUpgradeStartsWithMoneyOrCoinsAndCoinsFinishIt()
         {
             _game.Home();
-            Models(@"{""town"":{""next"":{},""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0}}}");
+            var buildings = _game.Server.GetModel("town")["buildings"];
+            Models(@"{""user"":{""coin"":50},""town"":{""next"":{},""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0}}}");
             const string page = "UiController/_content/window/content/BuildingUpgradePage(Clone)/";
 
             _game.Do("send GameController/town ProcessTouch 100,100 town/barracks/forSaleIcon/sign");
@@ -112,12 +113,15 @@ namespace Tests
             _game.Until(() => _game.Screen().Contains(page + "btnUpgrade/label: Complete"), "the upgrade running");
             var screen = _game.Screen();
             Assert.Matches("countdown: (10m 00s|9m 5.s)", screen);
+            Assert.Contains("topLeft/money: 400", screen);
             Assert.DoesNotContain("adsFreeCompleteButton", screen);   // no ad is available
 
             _game.Do("send BuildingUpgradePage OnUpgradeButtonClick");
             _game.Do("frames 10");
             Assert.Equal("1", (string)Sends("finishNext", "click App/dialog/btn1")["nextID"]);
             _game.Until(() => _game.Screen().Contains(page + "btnUpgrade/label: Upgrade"), "the upgrade finished");
+            Assert.Contains("Barracks (Level 1)", _game.Screen());
+            Assert.Contains("topLeft/coins: 48", _game.Screen());
             _game.Home();
 
             // the wall costs more money than the town holds: coins buy the rest and start it
@@ -128,9 +132,11 @@ namespace Tests
             Assert.Contains("text App/dialog/title: #buyAndStart.building.title", _game.Screen());
             Assert.Equal("wall", (string)Sends("buyAndStartBuilding", "click App/dialog/btn1")["type"]);
             _game.Until(() => _game.Screen().Contains(page + "btnUpgrade/label: Complete"), "the wall upgrading");
+            Assert.Contains("topLeft/coins: 30", _game.Screen());   // 300 money missing: 1.5 hours of the town's 200 an hour
+            Assert.Contains("topLeft/money: 0", _game.Screen());
             _game.Home();
             _game.Do("send GameController/town ProcessTouch 100,100 GameController/town");
-            Models(@"{""town"":{""next"":{}}}");
+            Models(@"{""town"":{""next"":{},""buildings"":" + buildings + "}}");
         }
 
         // TOWN-4
@@ -138,7 +144,8 @@ namespace Tests
         public void TheRunningJobsListFinishesAJobWithCoins()
         {
             _game.Home();
-            Models(@"{""town"":{""next"":{""7"":{""nextID"":7,""clazz"":""building"",""type"":""gym"",""num"":0,""total"":0,
+            var buildings = _game.Server.GetModel("town")["buildings"];
+            Models(@"{""user"":{""coin"":50},""town"":{""next"":{""7"":{""nextID"":7,""clazz"":""building"",""type"":""gym"",""num"":0,""total"":0,
                 ""dtStart"":""$now+0"",""dtEnd"":""$now+900"",""completed"":0}}}}");
             const string item = "UiController/_content/window/content/NextListPage(Clone)/itemContainer/NextListItem(Clone)/";
 
@@ -152,6 +159,9 @@ namespace Tests
             Assert.Contains("text App/dialog/coinsNum: 3", _game.Screen());
             Assert.Equal("7", (string)Sends("finishNext", "click App/dialog/btn1")["nextID"]);
             _game.Until(() => !_game.Screen().Contains("NextListPage"), "the list closed with its last job");
+            Assert.Contains("topLeft/coins: 47", _game.Screen());
+            Assert.Equal(1, drataVio.models.Models.town.buildings["gym"].level);
+            Models(@"{""town"":{""buildings"":" + buildings + "}}");
         }
 
         // TOWN-5
@@ -172,6 +182,7 @@ namespace Tests
             Assert.Equal("1", (string)Sends("buyTownDecoration", "send DecorationItem OnClick")["id"]);
             _game.Until(() => _game.Screen().Contains(item + "btnActivateText: Switch off"), "the decoration bought and on");
             Assert.DoesNotContain(item + "costsContainer/costs/_textCosts: 200", _game.Screen());
+            Assert.Contains("topLeft/money: 300", _game.Screen());
             Assert.Equal("1", (string)Sends("deactivateTownDecoration", "send DecorationItem OnActivateButtonClick")["id"]);
             _game.Until(() => _game.Screen().Contains(item + "btnActivateText: Switch on"), "the decoration off");
             Assert.Equal("1", (string)Sends("activateTownDecoration", "send DecorationItem OnActivateButtonClick")["id"]);
@@ -230,7 +241,8 @@ namespace Tests
         public void RecruitingUnitsStartsTheirJobAndCoinsFinishIt()
         {
             _game.Home();
-            Models(@"{""town"":{""next"":{},""recruitableUnits"":{""battle"":5,""defense"":0},""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0}}}");
+            var units = _game.Server.GetModel("town")["battleUnits"];
+            Models(@"{""user"":{""coin"":50},""town"":{""next"":{},""recruitableUnits"":{""battle"":5,""defense"":0},""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0}}}");
             const string page = "UiController/_content/window/content/RecruitUnitsPage(Clone)/";
 
             _game.Do("send middleLeft OnUnitsClick");
@@ -242,12 +254,16 @@ namespace Tests
             Assert.Equal("battle", (string)sent["class"]);
             Assert.Equal("1", (string)sent["num"]);
             _game.Until(() => _game.Screen().Contains(page + "recruitCountdown/countdown: +1 ("), "the recruiting countdown");
+            Assert.Contains("topLeft/money: 400", _game.Screen());
 
             _game.Do("click recruitCountdown/button");
             _game.Do("frames 10");
-            Assert.Equal("2", (string)Sends("finishNext", "click App/dialog/btn1")["nextID"]);
+            Assert.Equal("1", (string)Sends("finishNext", "click App/dialog/btn1")["nextID"]);
             _game.Until(() => !_game.Screen().Contains("recruitCountdown/countdown"), "the recruiting finished");
+            Assert.Equal((int)units["trooper"] + 1, drataVio.models.Models.town.battleUnits["trooper"]);
+            Assert.Contains("topLeft/coins: 49", _game.Screen());
             _game.Home();
+            Models(@"{""town"":{""battleUnits"":" + units + "}}");
         }
 
         // UNIT-2
@@ -255,7 +271,9 @@ namespace Tests
         public void InstantRecruitFillsTheUnitsUpForCoins()
         {
             _game.Home();
-            Models(@"{""town"":{""next"":{},""recruitableUnits"":{""battle"":4,""defense"":0}}}");
+            var units = _game.Server.GetModel("town")["battleUnits"];
+            Models(@"{""user"":{""coin"":50},""town"":{""next"":{},""recruitableUnits"":{""battle"":4,""defense"":0},
+                ""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0}}}");
             Assert.Contains("text GameController/instantRecruit/_amount: +4", _game.Screen());
 
             _game.Do("click instantRecruit/_button");
@@ -265,6 +283,9 @@ namespace Tests
             Assert.Equal("battle", (string)sent["class"]);
             Assert.Equal("4", (string)sent["num"]);
             _game.Until(() => !_game.Screen().Contains("button GameController/instantRecruit/_button"), "the button gone with nothing to fill");
+            Assert.Equal((int)units["trooper"] + 4, drataVio.models.Models.town.battleUnits["trooper"]);
+            Assert.Contains("topLeft/coins: " + (50 - (int)sent["coins"]), _game.Screen());
+            Models(@"{""town"":{""battleUnits"":" + units + "}}");
         }
 
         // UNIT-3
@@ -276,7 +297,7 @@ namespace Tests
             buildings["gym"]["level"] = 1;
             buildings["gym"]["primaryEffect"] = 3;
             var zero = @"{""power"":0,""health"":0,""medEvac"":0}";
-            Models(@"{""town"":{""buildings"":" + buildings + @",""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0},
+            Models(@"{""user"":{""coin"":50},""town"":{""buildings"":" + buildings + @",""wares"":{""money"":500,""cig"":0,""car"":0,""tech"":0,""arms"":0},
                 ""training"":{""trooper"":" + zero + @",""engineer"":" + zero + @",""support"":" + zero + @",""assault"":" + zero +
                 @",""recon"":" + zero + @",""specops"":" + zero + "}}}");
             const string page = "Training(Clone)/";
@@ -301,6 +322,7 @@ namespace Tests
             Assert.Contains("text App/dialog/coinsNum: 10", _game.Screen());
             Assert.Equal("trooper", (string)Sends("buyAndStartTrainingReset", "click App/dialog/btn1")["type"]);
             _game.Until(() => _game.Screen().Contains(page + "powerValue: 0 | 10"), "the training reset");
+            Assert.Contains("topLeft/coins: 40", _game.Screen());
             _game.Home();
         }
 
