@@ -25,7 +25,6 @@ namespace Tests
         {
             Server = GameServer.Start();
             Server.RequestReceived += (action, fields) => { lock (Requests) Requests.Add((action, fields)); };
-            Server.Change(JObject.Parse("{\"user\":{\"mustAcceptTerms\":true}}"));   // as a new player may have to
             var dataPath = Path.Combine(Path.GetTempPath(), "drataVio-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Server.Port + "/");

@@ -70,6 +70,7 @@ namespace Tests
             Assert.False(scene.Controllers.intro.IsRunning());
             Assert.False(scene.Controllers.battle.npcBattle.battleStart.introUserOverlay.activeSelf);
             Assert.Contains("text UiController/_headUpDisplay/main/topLeft/coins", _game.Screen());
+            Assert.Contains("button GameController/questTutorial/_button", _game.Screen());   // the user changed after the intro
         }
 
         [Fact]
@@ -281,9 +282,17 @@ namespace Tests
             Assert.Contains("EnterPin(Clone)/submit (disabled)", _game.Screen());
             _game.Do("type EnterPin/pinInput 1234");
             _game.Do("send EnterPin OnPinValueChanged");
-            Assert.Equal("1234", (string)Sends("send EnterPin OnSubmitPinClick", "addDeviceWithPin")["pin"]);
-            AnswerDialog("This device is now linked to your account.");
-            Assert.DoesNotContain("window Fullscreen/EnterPin", _game.Screen());
+            try
+            {
+                Assert.Equal("1234", (string)Sends("send EnterPin OnSubmitPinClick", "addDeviceWithPin")["pin"]);
+                AnswerDialog("This device is now linked to your account.");
+                Assert.DoesNotContain("window Fullscreen/EnterPin", _game.Screen());
+                Assert.Equal("OtherPlayer", drataVio.models.Models.user.name);   // the account's user came with the answer
+            }
+            finally
+            {
+                _game.Refresh(@"{""user"":{""name"":""Tester""}}");
+            }
         }
 
         [Fact]
