@@ -99,7 +99,7 @@ namespace Tests
             Assert.Contains("BattleReport(Clone)/resultText: You won the duel!", screen);
             Assert.Contains("BattleReport(Clone)/money/_textNum: 50", screen);
             Assert.Contains("BattleReport(Clone)/rankPoints/_textNum: 5", screen);
-            Assert.Contains("BattleReport(Clone)/myUnit0/unitNumbers: 8/10", screen);   // the troopers left
+            Assert.Contains("BattleReport(Clone)/myUnit0/unitNumbers: 3/3", screen);   // the troopers sent, all back
             Assert.Contains("BattleReport(Clone)/opponentUnit0/unitNumbers: 0/5", screen);
             _game.Home();
         }

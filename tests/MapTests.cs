@@ -136,6 +136,7 @@ namespace Tests
                 var medal = _game.Screen();
                 Assert.Contains("SectorLiberation(Clone)/txtRegionName: " + drataVio.models.Models.map.GetRegionName(1), medal);
                 Assert.Contains("LiberationRewardItem(Clone)/amount: 500", medal);
+                Assert.True(drataVio.models.Models.map.sectors.First(s => s.sectorID == 9).isLiberated);   // the sector won
             });
         }
 

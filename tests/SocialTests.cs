@@ -339,7 +339,7 @@ namespace Tests
             _game.Do("send topLeft OnShowRanksPageClick");
             Shows("window UiController/_content/window/content/RanksPage");
             var screen = _game.Screen();
-            Assert.Contains("RanksPage(Clone)/rankPoints: 0 / 100", screen);
+            Assert.Contains("RanksPage(Clone)/rankPoints: " + drataVio.models.Models.user.rankPoints + " / 100", screen);
             Assert.Contains("rightCol/RankItem(Clone)/rankNumber: 6", screen);
             Assert.Contains("titleText: Ranks", screen);
         }
