@@ -53,12 +53,9 @@ namespace Host
             VolumeSettings(fullscreen.pages.OfType<prefabs.settings.SettingsPageController>().First());
             GroupPages(fullscreen);
             BattleReportsPages(fullscreen.pages.OfType<prefabs.battleReports.BattleReportsPageController>().First());
-            // the intro's overlays on the battle views and the report, saved hidden; the report's animator on its own
+            // the report's intro overlays, saved hidden (the battle views' are in BattleParts); its animator on its own
             // object, whose default state's clip ends in the report's OnReportAnimationEnd
             var report = fullscreen.pages.OfType<BattleReport>().First();
-            foreach (var start in game.GetComponentsInChildren<battle.start.BattleStartController>(true))
-                Inactive(start.introUserOverlay.transform, start.introFightOverlay.transform);
-            foreach (var play in game.GetComponentsInChildren<battle.play.BattlePlayController>(true)) Inactive(play.introUserOverlay.transform);
             Inactive(report.introMask.transform, report.introBox.transform);
             UnityEngine.Object.DestroyImmediate(report.ani.gameObject);
             report.ani = report.gameObject.AddComponent<Animator>();
@@ -578,7 +575,8 @@ namespace Host
 
         // a battle controller's unit prefabs (one per unit type, in the order of Models.con.battleUnits), its start,
         // play and defense views pointing back at it, with their positions on the battle field (one per con position;
-        // the play's in three stages, from the sides to the middle), and the camera states of a view of its own
+        // the play's in three stages, from the sides to the middle) and their intro overlays (saved hidden), and the
+        // camera states of a view of its own
         private static void BattleParts(battle.ABattleController b, GameObject[] unitPrefabs, GameObject[] unitNpcPrefabs)
         {
             b.unitPrefabs = unitPrefabs;
@@ -593,6 +591,7 @@ namespace Host
                 DamagePrefab(start.unitUiAttackerPrefab, start.unitUiDefenderPrefab);
                 start.attackerPositions = Positions<battle.start.StartPositionController>(start, "attackerPosition", -0.6f);
                 start.defenderPositions = Positions<battle.PositionController>(start, "defenderPosition", 0.6f);
+                Inactive(start.introUserOverlay.transform, start.introFightOverlay.transform);
             }
             foreach (var play in b.GetComponentsInChildren<battle.play.BattlePlayController>(true))
             {
@@ -600,6 +599,7 @@ namespace Host
                 DamagePrefab(play.unitUiAttackerPrefab, play.unitUiDefenderPrefab);
                 play.battlePositions = Stages(play, "battlePosition", -0.6f, 0.15f);
                 play.defensePositions = Stages(play, "defensePosition", 0.6f, -0.15f);
+                Inactive(play.introUserOverlay.transform);
             }
             foreach (var defense in b.GetComponentsInChildren<battle.defense.BattleDefenseController>(true))
             {
