@@ -163,6 +163,9 @@ namespace Tests
             Assert.Equal("power", (string)sent["_boosters"][0]);
             _game.Do("frames 30");
             BackToTown();
+            _game.Do("send _headUpDisplay ShowDefense");   // the saved defense opens again, every type on its position
+            _game.Until(() => _game.Screen().Contains("battleDefense/ownNamePlate/start: " + drataVio.models.UnitClass.DEFENSE.GetUnitCount()), "the saved defense");
+            BackToTown();
         }
 
         [Fact]

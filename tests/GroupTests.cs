@@ -291,7 +291,7 @@ namespace Tests
                 // the player's own fight is watched
                 var watched = After("getBattleInfo", () => _game.Do("send GameController/map ProcessTouch groupWarRegion/sector1"));
                 Assert.Equal("77", (string)watched["battleID"]);
-                _game.Until(() => _game.Screen().Contains("battlePlay/ownNamePlate/username: Rival"), "the fight");
+                _game.Until(() => _game.Screen().Contains("battlePlay/ownNamePlate/username: Wolf"), "the fight");   // the opponent group's boss
                 _game.Do("click battlePlay/closeButton");
                 _game.Do("frames 60");
                 _game.Home();
@@ -309,7 +309,7 @@ namespace Tests
                 _game.Do("send BattleStartUnitPage OnSubmitClick");
                 _game.Do("frames 5");
                 var attack = JObject.Parse((string)After("startBattle", () => _game.Do("click battleStart/startButton"))["params"]);
-                Assert.Equal(602, (int)attack["_sectorID"]);
+                Assert.Equal(202, (int)attack["_sectorID"]);
                 _game.Until(() => _game.Screen().Contains("window Fullscreen/BattleReport"), "the battle report", 2400);
             }
             finally
@@ -334,13 +334,13 @@ namespace Tests
             const string wolves = @"{""$type"": ""group"", ""groupID"": 8, ""name"": ""Iron Wolves"", ""tag"": ""IW"", ""image"": ""2.3.4"", ""bossName"": ""Wolf"", ""numMembers"": 2}";
             const string gang = @"{""$type"": ""group"", ""groupID"": 42, ""name"": ""Tester Gang"", ""tag"": ""TG"", ""image"": ""1.2.3"", ""bossName"": ""Tester"", ""numMembers"": 1}";
             string User(int id, string name, string group) => @"{""$type"": ""user"", ""userID"": " + id + @", ""name"": """ + name + @""", ""image"": ""1.1.4.0.5.0.0.0.0.0.1"", ""rank"": 3, ""groupRank"": 1, ""group"": " + group + "}";
-            var sectors = Enumerable.Range(0, 10).Select(i => @"{""sectorID"": " + (600 + i) + @", ""owner"": " +
-                (i == 1 ? User(1001, "Tester", gang) : i == 2 ? User(2001, "Wolf", wolves) : @"{""$type"": ""npc"", ""faction"": ""lobos""}") +
+            var sectors = Enumerable.Range(0, 10).Select(i => @"{""sectorID"": " + (200 + i) + @", ""owner"": " +
+                (i == 1 ? User(1001, "Tester", gang) : i == 2 ? User(2011, "Wolf", wolves) : @"{""$type"": ""npc"", ""faction"": ""lobos""}") +
                 @", ""skin"": ""default"", ""points"": 5, ""units"": {""trooper2"": 4}, ""positions"": {""trooper2"": 0}, ""dtBattleEnd"": " + (i == 1 ? Time(5) : "null") +
                 @", ""dtConquer"": " + Time(-10) + "}");
             return @"{""group"": {""groupWar"": {""warID"": 6, ""dtStart"": " + Time(-10) + @", ""opponent"": " + wolves +
                 @", ""points"": 120, ""opponentPoints"": 80, ""sectors"": [" + string.Join(",", sectors) + @"]}},
-                ""map"": {""activeBattles"": {""601"": {""sectorID"": 601, ""battleID"": 77, ""dtEnd"": " + Time(5) + "}}}}";
+                ""map"": {""activeBattles"": {""201"": {""sectorID"": 201, ""battleID"": 77, ""dtEnd"": " + Time(5) + "}}}}";
         }
 
         // runs what the player does and waits until the server got that action; returns its fields

@@ -184,6 +184,7 @@ namespace Tests
                 Assert.Contains("App/dialog/coinsNum: 12", _game.Screen());
                 Assert.Equal("cig", (string)Sends("finishTransport", "click App/dialog/btn1")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("transport/buttonCaption: " + T("outpost.transport.unload")), "the arrived transport");
+                Assert.Contains("transportMessage: <color=#01ADEF>20</color> cigarettes arrived", _game.Screen());
                 Assert.Equal(38, drataVio.models.Models.user.coin);
 
                 Assert.Equal("cig", (string)Sends("unloadTransport", "send transportAndSell/transport OnButtonClick")["wareType"]);

@@ -162,7 +162,7 @@ namespace Tests
             Assert.Contains("profileGroup/groupName: [HR] Harbour Rats", _game.Screen());
 
             Assert.Equal("1004", (string)Sends("addFriend", "send ProfilePageController OnAddFriendClick")["userID"]);
-            Shows("removeFriendText: Reject", "Carol pending");
+            Shows("removeFriendText: Cancel request", "Carol asked");
             Assert.Equal("1004", (string)Sends("removeFriend", "send ProfilePageController OnRemoveFriendClick")["userID"]);
             _game.Until(() => !_game.Screen().Contains("ProfilePageController(Clone)/removeFriend\n"), "Carol no friend");
 
@@ -316,19 +316,12 @@ namespace Tests
             _game.Home();
             Menu("OnShowRankingsClick");
             _game.Do("frames 30");
-            string Group(int position, string name) => @"{""$type"": ""groupRank"", ""groupID"": " + position + @", ""name"": """ + name
-                + @""", ""tag"": ""G"", ""image"": ""1.2.3"", ""bossName"": ""Boss"", ""numMembers"": 5, ""position"": " + position + @", ""score"": 100}";
-            var groups = "[" + Group(1, "Iron Wolves") + "," + Group(2, "Harbour Rats") + "]";
-            using (Game.Answer("getRankingHof", @"{""type"": ""groupHof"", ""chunkSize"": 20, ""ranking"": " + groups + @", ""range"": [],
-                ""yearMonthIndex"": 0, ""yearMonth"": [""2026-11""], ""dtHofEnd"": ""2030-01-01T00:00:00Z"", ""leaders"": " + groups + "}"))
-            {
-                Assert.Equal("groupHof", (string)Sends("getRankingHof", "click nav/groupHof")["type"]);
-                Shows("top1/group/top: Iron Wolves");
-                Assert.Contains("top2/amount: 100", _game.Screen());   // a group's reward (a player's second gets 50)
+            Assert.Equal("groupHof", (string)Sends("getRankingHof", "click nav/groupHof")["type"]);
+            Shows("top1/group/top: Iron Wolves");
+            Assert.Contains("top2/amount: 100", _game.Screen());   // a group's reward (a player's second gets 50)
 
-                _game.Do("click preview/showDetails");
-                Shows("RankingEntry/rewardAmount: 200", "the details with the groups' rewards");
-            }
+            _game.Do("click preview/showDetails");
+            Shows("RankingEntry/rewardAmount: 200", "the details with the groups' rewards");
             Sends("getRanking", "click nav/battle");   // the rankings open on the leaderboards again
         }
 
@@ -382,6 +375,7 @@ namespace Tests
         public void ThreadIsReadAndAnswered()
         {
             _game.Home();
+            _game.Server.Change(Newtonsoft.Json.Linq.JObject.Parse(@"{""mail"": {""threads[0].status"": ""unread""}}"));   // Carol wrote again
             Menu("OnShowMessagingClick");
             Shows("ThreadListItem/writerName: Carol");
             Assert.Equal("7", (string)Sends("markThreadRead", "send ThreadListItem OnShowThreadClick")["threadID"]);
@@ -421,11 +415,12 @@ namespace Tests
         [Fact]
         public void ChosenRecipientsStayListedWhenSearchingAgain()
         {
-            void Search()
+            // the players whose name starts with what was typed, without those chosen
+            void Search(string name, string found)
             {
-                _game.Do("type messageForm/searchInput a");
+                _game.Do("type messageForm/searchInput " + name);
                 Sends("getSuggestions", "send messageForm OnStartSearchClick");
-                Shows("choiceContainer/RecipientItem(Clone)/recipientName: Alice", "the suggestions");
+                Shows("choiceContainer/RecipientItem(Clone)/recipientName: " + found, "the suggestions");
             }
 
             _game.Home();
@@ -433,11 +428,13 @@ namespace Tests
             Sends("getThreads", "send MenuPage OnShowMessagingClick");
             try
             {
-                Search();
-                _game.Do("click choiceContainer/RecipientItem/selectOrDeleteButton#1");   // Carol
-                Search();
-                _game.Do("click choiceContainer/RecipientItem/selectOrDeleteButton#2");   // Alice
-                Search();
+                Search("Ca", "Carol");
+                _game.Do("click choiceContainer/RecipientItem/selectOrDeleteButton#1");
+                Search("a", "Alice");
+                Assert.Equal("[1004]", (string)_game.Sent("getSuggestions")["excluded"]);
+                Assert.DoesNotContain("choiceContainer/RecipientItem(Clone)/recipientName: Carol", _game.Screen());
+                _game.Do("click choiceContainer/RecipientItem/selectOrDeleteButton#1");
+                Search("Bo", "Bob");
                 var screen = _game.Screen();
                 Assert.Contains("recipientsList/RecipientItem(Clone)/recipientName: Carol", screen);
                 Assert.Contains("recipientsList/RecipientItem(Clone)/recipientName: Alice", screen);

@@ -1,4 +1,5 @@
-// Stand-in for the game's server: answers the client's httpRequest events from the models in data/, pushes serverEvents.
+// Stand-in for the game's server: answers the client's httpRequest events from the models in data/ (those the client does
+// not know, e.g. the mail threads, are the stand-in's own), pushes serverEvents.
 // An action's answer is data/actions/<action>.json (its result), or another status where that file holds a "statusCode".
 // What an action changes in the models, as the server would apply it, is data/changes/<action>.json (see Change); a town
 // job ends (data/changes/next.<clazz>.json) when finished or when its end has passed.
@@ -36,6 +37,7 @@ namespace GameServerStandIn
 
         private readonly string _dataDir;
         private readonly Dictionary<string, JObject> _models = new Dictionary<string, JObject>();
+        private readonly JArray _sent = new JArray();   // the events sent so far
         private readonly List<SocketIoConnection> _connections = new List<SocketIoConnection>();
         private readonly object _lock = new object();
         private WebApplication _app;
@@ -46,8 +48,9 @@ namespace GameServerStandIn
         private GameServer(string dataDir, string stateFile)
         {
             _dataDir = dataDir;
-            foreach (var name in VERSION_FIELDS.Values)
-                _models[name] = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, name + ".json")));
+            // the models the client knows (VERSION_FIELDS) and the stand-in's own (e.g. the mail threads)
+            foreach (var file in Directory.GetFiles(dataDir, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+                _models[Path.GetFileNameWithoutExtension(file)] = JObject.Parse(File.ReadAllText(file));
             // a player's state, {"<model>": {…}, …}, merged over the models (a list in it replaces the model's list), its
             // values read as a change's (e.g. "$now-3600")
             if (stateFile != null)
@@ -97,6 +100,7 @@ namespace GameServerStandIn
             var token = JToken.Parse(json);
             var events = token is JArray array ? array : new JArray(token);
             SocketIoConnection[] connections;
+            lock (_lock) _sent.Add(events);
             lock (_lock) connections = _connections.Where(c => c.Connected).ToArray();
             foreach (var connection in connections)
                 connection.EmitAsync("serverEvents", events).GetAwaiter().GetResult();
@@ -194,6 +198,7 @@ namespace GameServerStandIn
                 // is in), filled as changes are: data/events/<action>.json
                 var eventsFile = Path.Combine(_dataDir, "events", action + ".json");
                 var events = status == null && File.Exists(eventsFile) ? Fill(JArray.Parse(File.ReadAllText(eventsFile)), fields) : new JArray();
+                _sent.Add(events.DeepClone());
 
                 JObject models = null;
                 foreach (var pair in VERSION_FIELDS)
@@ -331,11 +336,14 @@ namespace GameServerStandIn
 
         // A value as a file gives it: "$now+<seconds>" is that many seconds after the request; "$f" the request's field f
         // (or a field of "$fields"), "$f.<path>" a value in it (of a field holding JSON too, e.g. "$params._sectorID"),
-        // "$<model>.<path>" a value of a model, where "$f" in the path is the value of field f; a path with * gives the list
-        // of all it matches. An object {"$<name>": argument} is computed: "$times" multiplies a list of numbers (and each
-        // number of an object in it, rounded down), "$if" [value, then, else] is then where the value is there and not 0 or
-        // false, "$now" is the time that many seconds after the request, "$newID" the next free number key of an object; and
-        // the game's own prices (core/BuyAndStart): "$coinsUntil" a time, "$coinsFor" wares (or money), "$moneyFor" hours.
+        // "$<model>.<path>" a value of a model (or of what the stand-in named, see Named), where "$f" in the path is the value
+        // of field f; a path with * or .. gives the list of all it matches. An object {"$<name>": argument} is computed:
+        // "$times" multiplies a list of numbers (and each number of an object in it, rounded down), "$if" [value, then, else]
+        // is then where the value is there and not 0 (or "0") or false, "$now" is the time that many seconds after the request,
+        // "$merge" merges a list of objects (and the entries of lists in it) in order ("$remove" removes a field), "$except"
+        // [list, ids] leaves out the entries whose userID is among the ids, "$page" [list, offset, size] is that page of the
+        // list, "$newID" the next free number key of an object; and the game's own prices (core/BuyAndStart): "$coinsUntil" a
+        // time, "$coinsFor" wares (or money), "$moneyFor" hours.
         private JToken Fill(JToken value, JObject fields)
         {
             if (value is JObject call && call.Count == 1 && call.Properties().First().Name is var function && FUNCTIONS.Contains(function))
@@ -354,19 +362,46 @@ namespace GameServerStandIn
             return value.DeepClone();
         }
 
-        private static readonly HashSet<string> FUNCTIONS = new HashSet<string> { "$times", "$if", "$now", "$newID", "$coinsUntil", "$coinsFor", "$moneyFor" };
+        private static readonly HashSet<string> FUNCTIONS = new HashSet<string> { "$times", "$if", "$now", "$merge", "$except", "$page", "$newID", "$coinsUntil", "$coinsFor", "$moneyFor" };
 
         private JToken Read(string path, JObject fields)
         {
             var start = path.IndexOfAny(new[] { '.', '[' });
             var head = start < 0 ? path : path.Substring(0, start);
-            var rest = start < 0 ? "" : path.Substring(start).TrimStart('.');
-            var root = _models.TryGetValue(head, out var model) ? model : fields[head];
+            var rest = start < 0 ? "" : path.Substring(start);
+            rest = rest.StartsWith("..") ? rest : rest.TrimStart('.');
+            var root = _models.TryGetValue(head, out var model) ? model
+                : NAMED.TryGetValue(head, out var named) ? Named(named.key, named.type, fields) : head == "answers" ? Answers() : fields[head];
             if (root == null || rest == "") return root?.DeepClone() ?? JValue.CreateNull();
             if (root.Type == JTokenType.String) root = JToken.Parse((string)root);
             var found = root.SelectTokens(rest).Select(t => t.DeepClone());
-            return path.Contains('*') ? new JArray(found) : found.FirstOrDefault() ?? JValue.CreateNull();
+            return path.Contains('*') || rest.Contains("..") ? new JArray(found) : found.FirstOrDefault() ?? JValue.CreateNull();
         }
+
+        // What the stand-in has named so far, by its key: "players" by userID (as "user" profiles), "groups" by groupID (as
+        // "group" profiles), "battles" by battleID: each of them with the fields of every object naming it (in the models,
+        // the events sent, the newest first, and the answer files), the first named first; "answers" the answer files.
+        private static readonly Dictionary<string, (string key, string type)> NAMED = new Dictionary<string, (string, string)>
+        {
+            { "players", ("userID", "user") }, { "groups", ("groupID", "group") }, { "battles", ("battleID", null) }
+        };
+
+        private JObject Named(string key, string type, JObject fields)
+        {
+            var named = new JObject();
+            var sources = _models.Values.Concat<JContainer>(_sent.Reverse().Cast<JContainer>()).Append(Answers());
+            foreach (var found in sources.SelectMany(source => source.DescendantsAndSelf()).OfType<JObject>().Where(o => o[key]?.Type == JTokenType.Integer))
+            {
+                var entry = named[(string)found[key]] as JObject ?? (JObject)(named[(string)found[key]] = new JObject());
+                if (type != null) entry["$type"] = type;
+                foreach (var field in found.Properties().Where(f => entry[f.Name] == null && !f.Name.StartsWith("$")))
+                    entry[field.Name] = Fill(field.Value, fields);
+            }
+            return named;
+        }
+
+        private JObject Answers() => new JObject(Directory.GetFiles(Path.Combine(_dataDir, "actions"), "*.json").OrderBy(f => f, StringComparer.Ordinal)
+            .Select(file => new JProperty(Path.GetFileNameWithoutExtension(file), JToken.Parse(File.ReadAllText(file)))));
 
         private JToken Compute(string function, JToken arg)
         {
@@ -381,10 +416,24 @@ namespace GameServerStandIn
                 case "$if":
                     var test = arg[0];
                     bool there = test.Type != JTokenType.Null && !(test is JContainer c && !c.HasValues)
-                        && !(test.Type == JTokenType.Boolean && !(bool)test) && !((test.Type == JTokenType.Integer || test.Type == JTokenType.Float) && (double)test == 0);
+                        && !(test.Type == JTokenType.Boolean && !(bool)test) && !((test.Type == JTokenType.Integer || test.Type == JTokenType.Float) && (double)test == 0)
+                        && !(test.Type == JTokenType.String && (string)test == "0");   // a request's flag "0"
                     return (there ? arg[1] : arg[2]).DeepClone();
                 case "$now":
                     return Time((double)arg);
+                case "$merge":
+                    var merged = new JObject();
+                    foreach (var part in arg.SelectMany(a => a is JArray list ? list : (IEnumerable<JToken>)new[] { a }).OfType<JObject>())
+                        foreach (var field in part.Properties())
+                            if (field.Value.Type == JTokenType.String && (string)field.Value == "$remove") merged.Remove(field.Name);
+                            else merged[field.Name] = field.Value.DeepClone();
+                    if (merged.Property("$type") is JProperty type) { type.Remove(); merged.AddFirst(type); }   // the client reads it first
+                    return merged;
+                case "$except":
+                    var ids = (arg[1].Type == JTokenType.String ? JToken.Parse((string)arg[1]) : arg[1]).Select(id => (string)id).ToList();
+                    return new JArray(arg[0].Where(entry => !ids.Contains((string)entry["userID"])));
+                case "$page":
+                    return new JArray(arg[0].Skip((int)arg[1]).Take((int)arg[2]));
                 case "$newID":
                     return 1 + ((JObject)arg).Properties().Select(p => int.TryParse(p.Name, out var id) ? id : 0).DefaultIfEmpty().Max();
                 case "$coinsUntil":
