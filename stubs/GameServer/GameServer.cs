@@ -100,8 +100,11 @@ namespace GameServerStandIn
             var token = JToken.Parse(json);
             var events = token is JArray array ? array : new JArray(token);
             SocketIoConnection[] connections;
-            lock (_lock) _sent.Add(events);
-            lock (_lock) connections = _connections.Where(c => c.Connected).ToArray();
+            lock (_lock)
+            {
+                _sent.Add(events);
+                connections = _connections.Where(c => c.Connected).ToArray();
+            }
             foreach (var connection in connections)
                 connection.EmitAsync("serverEvents", events).GetAwaiter().GetResult();
         }
@@ -198,7 +201,7 @@ namespace GameServerStandIn
                 // is in), filled as changes are: data/events/<action>.json
                 var eventsFile = Path.Combine(_dataDir, "events", action + ".json");
                 var events = status == null && File.Exists(eventsFile) ? Fill(JArray.Parse(File.ReadAllText(eventsFile)), fields) : new JArray();
-                _sent.Add(events.DeepClone());
+                if (events.HasValues) _sent.Add(events.DeepClone());
 
                 JObject models = null;
                 foreach (var pair in VERSION_FIELDS)
