@@ -20,11 +20,14 @@ namespace Tests
         public readonly string IntroReport;   // the screen when the intro's battle report showed its intro box
         private readonly Device _device;
         private readonly StringWriter _screen = new StringWriter();
+        private readonly List<string> _exceptions = new List<string>();   // the exceptions the game logged since the last check
+        private bool _expecting;   // a test expects an exception
 
         public Game()
         {
             Server = GameServer.Start();
             Server.RequestReceived += (action, fields) => { lock (Requests) Requests.Add((action, fields)); };
+            Application.logMessageReceived += (message, trace, type) => { if (type == LogType.Exception) lock (_exceptions) _exceptions.Add(message + "\n" + trace); };
             var dataPath = Path.Combine(Path.GetTempPath(), "drataVio-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Server.Port + "/");
@@ -54,12 +57,40 @@ namespace Tests
             Until(() => Sent("reportTutorialFinished") != null, "the end of the intro");
         }
 
-        // runs a device command; fails the test where the device could not do it
+        // runs a device command; fails the test where the device could not do it or the game logged an exception
         public void Do(string command)
         {
             _screen.GetStringBuilder().Clear();
             _device.Run(command);
             Assert.Equal("", _screen.ToString());
+            NoException();
+        }
+
+        // fails the test where the game logged an exception since the last check
+        private void NoException()
+        {
+            if (_expecting) return;
+            var logged = Exceptions();
+            Assert.True(logged == "", "the game logged: " + logged);
+        }
+
+        // runs what the player does, during which the game logs the exception named; fails the test where it logs none
+        public void Logs(string exception, Action does)
+        {
+            _expecting = true;
+            try { does(); }
+            finally { _expecting = false; }
+            Assert.Contains(exception, Exceptions());
+        }
+
+        private string Exceptions()
+        {
+            lock (_exceptions)
+            {
+                var logged = string.Join("\n", _exceptions);
+                _exceptions.Clear();
+                return logged;
+            }
         }
 
         // back to the town view: closes what a test left open, as the back key would
@@ -86,7 +117,7 @@ namespace Tests
         {
             for (int i = 0; i < maxFrames; i++)
             {
-                if (condition()) return;
+                if (condition()) { NoException(); return; }
                 Player.Frame();
             }
             Assert.Fail("not reached: " + what + "\n" + Screen());

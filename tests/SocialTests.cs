@@ -183,6 +183,8 @@ namespace Tests
             Shows("window Fullscreen/ProfilePageController", "back from the bike");
 
             Assert.Equal("2", (string)Sends("getGroup", "send ProfilePageController SwitchToGroup")["groupID"]);
+            Shows("GroupViewPageController(Clone)/profileInfo/groupName: [HR] Harbour Rats", "her group's page");
+            Assert.Contains("memberName: Carol", _game.Screen());
         }
 
         [Fact]
@@ -283,6 +285,11 @@ namespace Tests
             }, "the next page, as the list's end shows");
             Shows("RankingEntry/profile/top: Carol");
             Assert.Contains("MyRangeMe(Clone)/position: 3", _game.Screen());
+
+            // the groups' tab lists groups, with their founders
+            Assert.Equal("group", (string)Sends("getRanking", "click nav/group")["type"]);
+            Shows("RankingEntry/profile/middle: Founder: Rider");
+            _game.Until(() => (string)_game.Sent("getRanking")["offset"] == "2", "the groups' next page");
 
             Assert.Equal("town", (string)Sends("getRanking", "click nav/town")["type"]);
             Shows("titleText: Town ranking");

@@ -308,7 +308,8 @@ namespace Tests
             Assert.Equal("new@example.com", (string)Sends("send LoginOrRegister OnStartGameClick", "addCredentials")["email"]);
 
             var facebook = _game.Count("addCredentialsFacebook");
-            _game.Do("send LoginOrRegister OnFacebookLoginClick");
+            // the Facebook sign-in stand-in refuses: the game's promise has no handler for that, and logs it
+            _game.Logs("not logged in to Facebook", () => _game.Do("send LoginOrRegister OnFacebookLoginClick"));
             _game.Do("frames 10");
             Assert.Equal(facebook, _game.Count("addCredentialsFacebook"));
 
