@@ -120,7 +120,7 @@ namespace Tests
                 if (condition()) { NoException(); return; }
                 Player.Frame();
             }
-            Assert.Fail("not reached: " + what + "\n" + Screen());
+            Assert.Fail("not reached: " + what + "\n" + Exceptions() + "\n" + Screen());   // an exception logged on the way is this test's, not the next one's
         }
 
         // the fields of the last request of that action the server received, or null
