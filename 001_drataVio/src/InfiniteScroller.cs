@@ -45,7 +45,11 @@ public abstract class InfiniteScroller <T> : InfiniteScroller {
             yield break;
         }
 
+        var oldLength = _items.Length;
         Array.Resize(ref _items, numRequired);
+        for (int i = oldLength, max = Math.Min(numRequired, _contentTx.childCount); i < max; i++) {
+            _items[i] = new Item(_contentTx.GetChild(i), this);
+        }
 
         FillEmUp(numRequired, _contentTx.childCount, _items[0]);
 
