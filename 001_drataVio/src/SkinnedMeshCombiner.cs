@@ -142,8 +142,21 @@ public sealed class SkinnedMeshCombiner : MonoBehaviour
         renderer.rootBone = rootBone;
         renderer.sharedMaterials = layersToCombine[0].sharedMaterials;
         renderer.sharedMesh = new Mesh();
-        renderer.sharedMesh.CombineMeshes(combineInstances.ToArray(), true, true);
-        renderer.sharedMesh.boneWeights = allBoneWeights.ToArray();
+        var materialCount = layersToCombine[0].sharedMaterials.Length;
+        var subMeshInstances = new CombineInstance[materialCount];
+        for (int i = 0; i < materialCount; i++)
+        {
+            var subMesh = new Mesh();
+            var index = i;
+            subMesh.CombineMeshes(combineInstances.Where(c => c.subMeshIndex == index).ToArray(), true, true);
+            subMeshInstances[i] = new CombineInstance { mesh = subMesh, subMeshIndex = 0, transform = Matrix4x4.identity };
+        }
+        renderer.sharedMesh.CombineMeshes(subMeshInstances, false, false);
+        foreach (var subMeshInstance in subMeshInstances)
+        {
+            Destroy(subMeshInstance.mesh);
+        }
+        renderer.sharedMesh.boneWeights = Enumerable.Repeat(allBoneWeights, materialCount).SelectMany(w => w).ToArray();
         renderer.sharedMesh.bindposes = bindPosesArray;
         renderer.sharedMesh.RecalculateBounds();
     }
