@@ -89,7 +89,7 @@ namespace battle.play
 			_promiseTimer = new PromiseTimer();
 			_bi = bi;
 
-			_isAttacker = (_bi.attacker as IUserProfile).userID == Models.user.userID;
+			_isAttacker = (_bi.attacker as IUserProfile)?.userID == Models.user.userID;
 			_isLiveBattle = _bi.winner == "none" || _bi.dtEnd > App.ServerNow;
 
 			SetupAttacker();
