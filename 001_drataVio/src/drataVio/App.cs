@@ -102,7 +102,7 @@ namespace drataVio {
 			Promise.All(scLoad, sceneLoad).Then(() => {
 				baseCamera.enabled = false;
 				baseAudioListener.enabled = false;
-				this.sceneController.StartGameScene().Then(() => {
+				return this.sceneController.StartGameScene().Then(() => {
 					this.sceneController.HideLoadingScreen();
 					UTNotificationHelper.Init();
 					AdHelper.Init();
