@@ -13,6 +13,7 @@ namespace drataVio.core.caching
 
         private readonly Dictionary<string, SocketHttpCacheEntity> cache = new Dictionary<string, SocketHttpCacheEntity>();
         private readonly object cacheLock = new object();
+        private readonly object indexLock = new object();
 
         private const string CACHE_INDEX = "SocketCache";
         private ulong lastCacheIdx = 0;
@@ -103,9 +104,12 @@ namespace drataVio.core.caching
 
         private void AddToIndex(string identifier, SocketHttpCacheEntity cacheEntity)
         {
-            using (var file = new BinaryWriter(OpenIndexFile(FileMode.Append)))
+            lock (indexLock)
             {
-                WriteEntity(file, identifier, cacheEntity);
+                using (var file = new BinaryWriter(OpenIndexFile(FileMode.Append)))
+                {
+                    WriteEntity(file, identifier, cacheEntity);
+                }
             }
         }
 
