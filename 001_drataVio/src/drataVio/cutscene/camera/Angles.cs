@@ -26,7 +26,7 @@ namespace drataVio.cutscene.camera
 					}
 					return App.promiseTimer.WaitUntil(timeData => {
 							var progress = timeData.elapsedTime / animationSeconds;
-							cam.transform.localEulerAngles = Vector3.Lerp(startAngles, endAngles, progress);
+							cam.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(startAngles), Quaternion.Euler(endAngles), progress);
 							return !_parent.isRunning || progress >= 1f;
 						});
 				});
