@@ -11,8 +11,12 @@ namespace drataVio.cutscene.unit
 
 		public override IPromise Run(Unit unit)
 		{
-			return App.promiseTimer.WaitUntil(timeData => _parent.isRunning && timeData.elapsedTime > startTime)
+			return App.promiseTimer.WaitUntil(timeData => !_parent.isRunning || timeData.elapsedTime > startTime)
 				.Then(() => {
+					if (!_parent.isRunning)
+					{
+						return Promise.Resolved();
+					}
 					var commands = new List<System.Func<IPromise>>();
 					foreach (var t in waypoints)
 					{
