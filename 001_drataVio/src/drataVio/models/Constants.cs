@@ -722,12 +722,12 @@ namespace drataVio.models
 
             public static bool IsTransport(int sectorID)
             {
-                return sectorID > Sector.TRANSPORT_SECTOR_START_ID && sectorID < Sector.TRANSPORT_SECTOR_END_ID;
+                return sectorID >= Sector.TRANSPORT_SECTOR_START_ID && sectorID <= Sector.TRANSPORT_SECTOR_END_ID;
             }
 
             public static bool IsOutpost(int sectorID)
             {
-                return sectorID > Sector.OUTPOST_SECTOR_START_ID && sectorID < Sector.OUTPOST_SECTOR_END_ID;
+                return sectorID >= Sector.OUTPOST_SECTOR_START_ID && sectorID <= Sector.OUTPOST_SECTOR_END_ID;
             }
 
             public static bool IsHalloweenBoss(int sectorID)
