@@ -29,7 +29,17 @@ namespace drataVio.town
 
 		void Start()
 		{
-			Settings.BUILDING_LEVEL.Changed += a => SetInfoTextVisibility();
+			Settings.BUILDING_LEVEL.Changed += OnBuildingLevelChanged;
+		}
+
+		void OnDestroy()
+		{
+			Settings.BUILDING_LEVEL.Changed -= OnBuildingLevelChanged;
+		}
+
+		private void OnBuildingLevelChanged(bool enabled)
+		{
+			SetInfoTextVisibility();
 		}
 
 		void OnEnable()
