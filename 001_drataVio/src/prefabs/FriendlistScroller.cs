@@ -89,7 +89,7 @@ namespace prefabs
             
             _requestRunning = true;
 
-            new GetFriendList(data.Length * ROW_LENGTH)
+            new GetFriendList(IsEmpty() ? 0 : data[0].friends.Length)
                 .Run(result =>
                 {
                     HandleNewData(result.friends.Length, result.chunkSize);
