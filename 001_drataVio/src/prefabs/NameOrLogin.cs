@@ -139,7 +139,7 @@ namespace prefabs
         {
             if (!input.wasCanceled)
             {
-                SubmitUsername();
+                OnSubmitUsernameClick();
             }
         }
 
