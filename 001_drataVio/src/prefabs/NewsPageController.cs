@@ -37,6 +37,7 @@ namespace prefabs
         private int _parsingSized = -1;
         private int _parsingListEntry = -1;
         private bool _parsedListIsNumbered = false;
+        private bool _listEntryPrefixed = false;
 
         private int _spanCount = 0;
 
@@ -266,6 +267,7 @@ namespace prefabs
                     }
                     else if (tag == "li") {
                         _parsingListEntry++;
+                        _listEntryPrefixed = false;
                     }
                     else if (tag == "span") {
                         _spanCount++;
@@ -308,14 +310,14 @@ namespace prefabs
                         result += "\n";
                     }
                     else if (tag == "span") {
-                        if (_parsingColored == _spanCount) {
-                            result += "</color>";
-                            _parsingColored = -1;
-                        }
-
                         if (_parsingSized == _spanCount) {
                             result += "</size>";
                             _parsingSized = -1;
+                        }
+
+                        if (_parsingColored == _spanCount) {
+                            result += "</color>";
+                            _parsingColored = -1;
                         }
                         _spanCount--;
                     }
@@ -324,8 +326,9 @@ namespace prefabs
 
                 case HTMLchunkType.Text:
                     if (!parser.bCompressWhiteSpaceBeforeTag || chunk.oHTML.Trim().Length != 0) {
-                        if (_parsingListEntry > 0) {
+                        if (_parsingListEntry > 0 && !_listEntryPrefixed) {
                             result += "  " + (_parsedListIsNumbered ? (_parsingListEntry + ". ") : "- ");
+                            _listEntryPrefixed = true;
                         }
                         result += chunk.oHTML;
                     }
