@@ -14,6 +14,7 @@ namespace prefabs
 		private void OnEnable()
 		{
 			Town.Changed += OnTownChanged;
+			Refresh();
 		}
 
 		private void OnDisable()
