@@ -242,6 +242,11 @@ namespace prefabs
                 }
                 else
                 {
+                    videoAdsButton.onClick.RemoveAllListeners();
+                    videoAdsButton.onClick.AddListener(() =>
+                    {
+                        VideoReward.PlayForFinishTransport(_type);
+                    });
                     button.interactable = remaining > 0;
                     button.image.color = _gold;
                 }
