@@ -39,6 +39,7 @@ namespace prefabs
 		public void SetData(int sectorID)
 		{
 			_sectorID = sectorID;
+			Refresh();
 		}
 
 		void OnEnable()
