@@ -96,13 +96,13 @@ namespace prefabs
             switch (skill)
             {
                 case "power":
-                    t.power = Mathf.Clamp(t.power + delta, 0, game.maxSkillPower);
+                    t.power = Mathf.Clamp(t.power + delta, Models.town.training[_unitType].power, game.maxSkillPower);
                     break;
                 case "health":
-                    t.health = Mathf.Clamp(t.health + delta, 0, game.maxSkillHealth);
+                    t.health = Mathf.Clamp(t.health + delta, Models.town.training[_unitType].health, game.maxSkillHealth);
                     break;
                 case "medEvac":
-                    t.medEvac = Mathf.Clamp(t.medEvac + delta, 0, game.maxSkillMedEvac);
+                    t.medEvac = Mathf.Clamp(t.medEvac + delta, Models.town.training[_unitType].medEvac, game.maxSkillMedEvac);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(skill), skill);
