@@ -46,6 +46,7 @@ namespace prefabs.group
 		{
 			_member = member;
 			Group.Changed += OnGroupChanged;
+			Refresh();
 		}
 
 		private void OnDisable()
