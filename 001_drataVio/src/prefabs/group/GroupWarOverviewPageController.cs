@@ -160,6 +160,7 @@ namespace prefabs.group
 
         private void SetTimes()
         {
+            ClearTimer();
             DateTime start = _groupWar.dtStart.ToLocalTime();
             if (!_groupWar.dtEnd.HasValue)
             {
