@@ -39,7 +39,7 @@ namespace prefabs.profile
                 }
                 else
                 {
-                    _progress.maxValue = conAcv.GetRequired(userAcv.stage);
+                    _progress.maxValue = conAcv.GetRequired(userAcv.stage) - conAcv.GetRequired(userAcv.stage - 1);
                     _progress.value = userAcv.progress - conAcv.GetRequired(userAcv.stage - 1);
                     _textProgress.text = userAcv.progress.ToString("N0") + " / " + conAcv.GetRequired(userAcv.stage).ToString("N0");
                 }
