@@ -36,7 +36,10 @@ namespace prefabs.rankings {
 
       All.Changed += OnModelsAllChanged;
 
-      Refresh();
+      _happening = _ranking == Ranking.Happening ? Models.all.happening : Models.all.groupHappening;
+
+      if (_happening == null) parent.Hide();
+      else Refresh();
     }
 
     public override void Show(Ranking ranking) {
