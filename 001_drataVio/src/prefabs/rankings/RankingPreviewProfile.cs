@@ -72,6 +72,8 @@ namespace prefabs.rankings {
 
       if (_ranking == Ranking.GroupHappening) SetRewardText(Ranking.GetGroupHappeningReward(profile.position));
       else                                    SetRewardText(Ranking.GetGroupHofReward(profile.position));
+
+      _button.onClick.RemoveAllListeners();
     }
   }
 }
