@@ -19,6 +19,7 @@ namespace prefabs.specialEvents {
 
         private void OnEnable() {
             ChangeEventSource<User>.Changed += OnUserChanged;
+            OnUserChanged();
         }
 
         private void OnDisable() {
