@@ -353,20 +353,17 @@ namespace scene
         {
             RSG.IPromise promise = transition.Run(origin, target);
 
-            if (target.Updated != null)
-            {
-                promise = promise.Then(() => { ReplaceUpdated(target); });
-            }
-
             if (doneHandler != null)
             {
                 promise = promise.Then(doneHandler);
             }
 
-            if (UpdateViewDeferred != null)
+            if (target.Updated != null)
             {
-                promise = promise.Then(UpdateViewDeferred);
+                promise = promise.Then(() => ReplaceUpdated(target));
             }
+
+            promise = promise.Then(() => UpdateViewDeferred != null ? UpdateViewDeferred() : RSG.Promise.Resolved());
 
             promise.Done(() => { _transitionIsRunning = false; });
         }
