@@ -88,7 +88,7 @@ namespace scene.audio {
         }
 
         public static void PlayAmbient(AmbientSound ambient) {
-            if (_instance != null || Settings.SOUND.IsEnabled()) {
+            if (_instance != null && Settings.AMBIENCE.IsEnabled()) {
                 _instance.DoPlayAmbient(ambient);
             }
         }
@@ -149,6 +149,7 @@ namespace scene.audio {
             }
             else {
                 ambientSource.Stop();
+                _currentAmbient.Stop();
                 soundSource.Stop();
             }
             SetChannelVolume(SoundChannel.AMBIENCE, AmbienceSetting.GetVolume());
@@ -160,6 +161,7 @@ namespace scene.audio {
             }
             else {
                 musicSource.Stop();
+                _currentMusic.Stop();
             }
             SetChannelVolume(SoundChannel.MUSIC, MusicSetting.GetVolume());
         }
