@@ -49,6 +49,7 @@ namespace prefabs
         public void SetData(int sectorIndex)
         {
             _sectorIndex = sectorIndex;
+            UpdateGroupData();
         }
 
         private void OnEnable()
