@@ -21,21 +21,21 @@ namespace prefabs
 
     private void SetData(GetBattleInfo.Result bi)
     {
-      bool flag1 = ((UserProfile) bi.attacker).userID == Models.user.userID;
-      bool flag2 = flag1 && (bi.winner == "attacker") || !flag1 && (bi.winner == "defender");
+      bool playerIsAttacker = ((UserProfile) bi.attacker).userID == Models.user.userID;
+      bool playerIsWinner = playerIsAttacker && (bi.winner == "attacker") || !playerIsAttacker && (bi.winner == "defender");
       GetBattles.Entry entry = new GetBattles.Entry() {
         battleID = bi.battleID,
-        opponent = flag1 ? bi.defender : bi.attacker,
-        loot = flag1 ? bi.battle.attacker.loot : bi.battle.defender.loot,
+        opponent = playerIsAttacker ? bi.defender : bi.attacker,
+        loot = playerIsAttacker ? bi.battle.attacker.loot : bi.battle.defender.loot,
         sectorID = bi.sectorID,
-        role = flag1 ? BattleRole.attacker : BattleRole.defender,
-        result = flag2 ? BattleResult.win : BattleResult.lose,
-        rankPoints = flag1 ? bi.battle.attacker.rankPoints : bi.battle.defender.rankPoints,
+        role = playerIsAttacker ? BattleRole.attacker : BattleRole.defender,
+        result = playerIsWinner ? BattleResult.win : BattleResult.lose,
+        rankPoints = playerIsAttacker ? bi.battle.attacker.rankPoints : bi.battle.defender.rankPoints,
         dtEnd = bi.dtEnd,
         revengeID = bi.revengeID
       };
       this.report.SetData(entry);
-      if (flag2)
+      if (playerIsWinner)
         Sound.VICTORY.Play();
       else
         Sound.DEFEAT.Play();

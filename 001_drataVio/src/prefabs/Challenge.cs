@@ -73,11 +73,11 @@ namespace prefabs
 			var neededPoints = Models.con.challengeRanks;
 			if (rank < neededPoints.Length)
 			{
-				var value1 = rank == 0 ? 0 : neededPoints[rank - 1];
-				var value2 = neededPoints[rank] - value1;
-				var valueUser = Math.Min(rankPoints - value1, value2);
-				rankSlider.value = (Single) valueUser / value2 * 100;
-				rankProgressText.text = Utilities.ShortNum(valueUser, false) + " / " + Utilities.ShortNum(value2, false);
+				var rankStart = rank == 0 ? 0 : neededPoints[rank - 1];
+				var rankSpan = neededPoints[rank] - rankStart;
+				var valueUser = Math.Min(rankPoints - rankStart, rankSpan);
+				rankSlider.value = (Single) valueUser / rankSpan * 100;
+				rankProgressText.text = Utilities.ShortNum(valueUser, false) + " / " + Utilities.ShortNum(rankSpan, false);
 			}
 			else
 			{
@@ -93,15 +93,15 @@ namespace prefabs
 				rankingTopThree[i].SetData(result.topPlayersRanking[i]);
 			}
 
-			var i2 = 0;
-			for (; i2 < result.myRangeRanking.Length; i2++)
+			var rangeIndex = 0;
+			for (; rangeIndex < result.myRangeRanking.Length; rangeIndex++)
 			{
-				rankingMyRange[i2].SetData(result.myRangeRanking[i2]);
-				rankingMyRange[i2].SetActive(true);
+				rankingMyRange[rangeIndex].SetData(result.myRangeRanking[rangeIndex]);
+				rankingMyRange[rangeIndex].SetActive(true);
 			}
-			for (; i2 < rankingMyRange.Length; i2++)
+			for (; rangeIndex < rankingMyRange.Length; rangeIndex++)
 			{
-				rankingMyRange[i2].SetActive(false);
+				rankingMyRange[rangeIndex].SetActive(false);
 			}
 			rankingLoadingContainer.SetActive(false);
 			rankingContainer.SetActive(true);

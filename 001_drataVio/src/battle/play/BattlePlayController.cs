@@ -354,7 +354,7 @@ namespace battle.play
 
 				// Turns sind im Format [turncount...[x, y, dmg]] verpackt, im Prinzip eine Matrix von Kämpfen.
 				// In jedem Battleslot kann nur ein Unit-vs-Unit stattfinden
-				List<Func<IPromise>> fghs = new List<Func<IPromise>>(_turns.Length);
+				List<Func<IPromise>> turnPlays = new List<Func<IPromise>>(_turns.Length);
 				for (int i = 0; i < _turns.Length; i++)
 				{
 					GetBattleInfo.TurnStruct turn = _turns[i];
@@ -377,15 +377,15 @@ namespace battle.play
 
 					if (i == stage1Index || i == stage2Index)
 					{
-						fghs.Add(() => { return Promise.All(unitPlays).Then(SwitchStage); });
+						turnPlays.Add(() => { return Promise.All(unitPlays).Then(SwitchStage); });
 					}
 					else
 					{
-						fghs.Add(() => { return Promise.All(unitPlays); });
+						turnPlays.Add(() => { return Promise.All(unitPlays); });
 					}
 				}
 
-				return Promise.Sequence(fghs);
+				return Promise.Sequence(turnPlays);
 			}
 
 			private IPromise SwitchStage()
@@ -402,11 +402,11 @@ namespace battle.play
 			private IPromise WaitForUnitsToReachPositions()
 			{
 				//wait for units move animation to complete is important for preventing muliti-execution of shooting logic
-				IEnumerable<IPromise> allPromises1 =
+				IEnumerable<IPromise> battleUnitPromises =
 					_controller.battleController.battleUnits.Select((e) => { return e.GetRunningPromise(); });
-				IEnumerable<IPromise> allPromises2 =
+				IEnumerable<IPromise> defenseUnitPromises =
 					_controller.battleController.defenseUnits.Select((e) => { return e.GetRunningPromise(); });
-				return Promise.All(allPromises1.Concat(allPromises2));
+				return Promise.All(battleUnitPromises.Concat(defenseUnitPromises));
 			}
 
 			private IPromise WaitForBattleEnd()

@@ -42,26 +42,26 @@ namespace prefabs.battleGuide
 			{
 				var u = Instantiate(prefab, positions[n]);
 
-				var p = App.promiseTimer.WaitFor(Random.Range(ATTACK_DELAY_MIN, ATTACK_DELAY_MAX));
-				p.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Attacks)).Done();
-				_promises.Add(p);
+				var attack = App.promiseTimer.WaitFor(Random.Range(ATTACK_DELAY_MIN, ATTACK_DELAY_MAX));
+				attack.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Attacks)).Done();
+				_promises.Add(attack);
 
 				if (unit.die > i++)
 				{
-					var p2 = App.promiseTimer.WaitFor(Random.Range(DIE_DELAY_MIN, DIE_DELAY_MAX));
-					p2.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Die)).Done();
-					_promises.Add(p2);
+					var die = App.promiseTimer.WaitFor(Random.Range(DIE_DELAY_MIN, DIE_DELAY_MAX));
+					die.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Die)).Done();
+					_promises.Add(die);
 				}
 				else
 				{
 					// slow down IDLE and CHEER:
-					var p3 = App.promiseTimer.WaitFor(IDLE_DELAY);
-					p3.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Idle));
-					_promises.Add(p3);
+					var idle = App.promiseTimer.WaitFor(IDLE_DELAY);
+					idle.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Idle));
+					_promises.Add(idle);
 
-					var p4 = App.promiseTimer.WaitFor(Random.Range(CHEER_DELAY_MIN, CHEER_DELAY_MAX));
-					p4.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Cheer));
-					_promises.Add(p4);
+					var cheer = App.promiseTimer.WaitFor(Random.Range(CHEER_DELAY_MIN, CHEER_DELAY_MAX));
+					cheer.Then(() => u.UpdateAnimationState(BattleGuideUnit.State.Cheer));
+					_promises.Add(cheer);
 				}
 			}
 		}

@@ -47,9 +47,9 @@ namespace prefabs.group
 
 		private void InitRandomLogo()
 		{
-			int lim1 = ResourceHolder.logoGroupBackgroundNamed.Count + 1;
-			int lim2 = ResourceHolder.logoGroupColorNamed.Count + 1;
-			string image = UnityEngine.Random.Range(1, lim1) + "." + UnityEngine.Random.Range(1, lim2) + "." + UnityEngine.Random.Range(1, lim2);
+			int backgroundLimit = ResourceHolder.logoGroupBackgroundNamed.Count + 1;
+			int colorLimit = ResourceHolder.logoGroupColorNamed.Count + 1;
+			string image = UnityEngine.Random.Range(1, backgroundLimit) + "." + UnityEngine.Random.Range(1, colorLimit) + "." + UnityEngine.Random.Range(1, colorLimit);
             logoEditor.SetImage(image);
 		}
 	}

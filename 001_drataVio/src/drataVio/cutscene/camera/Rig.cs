@@ -27,12 +27,12 @@ namespace drataVio.cutscene.camera
 		private System.Func<IPromise> PrepareStep(ACutscene parent, Transform step)
 		{
 			return delegate() {
-				var copmmands = new List<IPromise>();
+				var commands = new List<IPromise>();
 				foreach (var action in step.GetComponents<AAction>())
 				{
-					copmmands.Add(action.Prepare(parent, GetComponent<Camera>()));
+					commands.Add(action.Prepare(parent, GetComponent<Camera>()));
 				}
-				return Promise.All(copmmands);
+				return Promise.All(commands);
 			};
 		}
 
