@@ -19,7 +19,7 @@ namespace prefabs
     public override AbstractFeedback InitFromEvent(AchievementEvent e)
     {
       this.SetData(e.achievement);
-      return (AbstractFeedback) this;
+      return this;
     }
 
     private void SetData(Achievement acv)

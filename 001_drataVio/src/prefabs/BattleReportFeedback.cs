@@ -16,7 +16,7 @@ namespace prefabs
     public override AbstractFeedback InitFromEvent(BattleReportEvent e)
     {
       this.SetData(e.battle);
-      return (AbstractFeedback) this;
+      return this;
     }
 
     private void SetData(GetBattleInfo.Result bi)

@@ -17,13 +17,13 @@ namespace prefabs
     public override AbstractFeedback InitFromEvent(ChallengeRankUpEvent e)
     {
       this.SetData(e.newRank);
-      return (AbstractFeedback) this;
+      return this;
     }
 
     private void SetData(int newRank)
     {
       this.titleText.text = Models.i18n.Get("challenge.rankUp");
-      this.bonusText.text = Models.i18n.Get("challenge.rankBonus", (object) "bonus", (object) newRank);
+      this.bonusText.text = Models.i18n.Get("challenge.rankBonus", "bonus", newRank);
       this.rankText.text = newRank.ToString();
       this.rankIcon.sprite = ResourceHolder.challengeRanksNamed[newRank - newRank % 10];
       Sound.FEEDBACK.Play();

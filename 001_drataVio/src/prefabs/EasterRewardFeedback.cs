@@ -14,7 +14,7 @@ namespace prefabs
     public override AbstractFeedback InitFromEvent(EasterRewardEvent e)
     {
       this.Init(e);
-      return (AbstractFeedback) this;
+      return this;
     }
 
     private void Init(EasterRewardEvent e)

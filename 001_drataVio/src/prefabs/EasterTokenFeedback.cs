@@ -13,7 +13,7 @@ namespace prefabs
     public override AbstractFeedback InitFromEvent(EasterTokenEvent e)
     {
       this.SetData(e);
-      return (AbstractFeedback) this;
+      return this;
     }
 
     private void SetData(EasterTokenEvent e)

@@ -372,7 +372,7 @@ namespace battle.play
 					IEnumerable<IPromise> unitPlays = attPFunctions.Concat(defPFunctions).Select(
 						(e) =>
 						{
-							return Promise.Sequence(e.Select((v) => { return v; }));
+							return Promise.Sequence(e);
 						});
 
 					if (i == stage1Index || i == stage2Index)

@@ -73,8 +73,7 @@ namespace prefabs.inventory {
 
         string GetText() {
             if (_item.clazz == "durationItem" && Models.user.durationItems.ContainsKey(_item.type)) {
-                string ds = " (" + ((DateTime) Models.user.durationItems[_item.type]).Subtract(drataVio.App.ServerNow).FormatTime() + ")";
-                return _item.GetCaption() + ds;
+                return _item.GetCaption() + " (" + Models.user.durationItems[_item.type].Subtract(drataVio.App.ServerNow).FormatTime() + ")";
             }
             return _item.GetCaption();
         }
