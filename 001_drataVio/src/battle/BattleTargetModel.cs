@@ -24,7 +24,7 @@ namespace battle
 		
 		public BattleTargetModel (Revenge revenge)
 		{
-			this.sectorID = 501;
+			this.sectorID = drataVio.models.Constants.Sector.REVENGE_SECTOR_ID;
 			this.originalBattleID = revenge.battleID;
 			this.profile = revenge.opponent;
 			this.units = revenge.units;

@@ -172,7 +172,7 @@ namespace prefabs
 				defensePositions.Add(unitItem.Key, positions[softSwapIndex++].position);
 			}
 
-			var challenge = new battle.BattleTargetModel(1000 + _level, new NpcProfile("lobos"), defenseUnits, defensePositions, "default");
+			var challenge = new battle.BattleTargetModel(Constants.Sector.CHALLENGE_SECTOR_START_ID + _level, new NpcProfile("lobos"), defenseUnits, defensePositions, "default");
 			scene.transitions.Transitions.FadeTo(scene.Controllers.battle.GetBattleStart(challenge), null);
 		}
 	}

@@ -113,7 +113,7 @@ namespace prefabs
 		public void OnStartBattleClick()
 		{
 			Sound.BUTTON.Play();
-			Transitions.FadeAndPanTo(TownController.BattleStartState.Town(new BattleTargetModel(500, _opponent, _opponentUnits, _opponentPositions, _skin)));
+			Transitions.FadeAndPanTo(TownController.BattleStartState.Town(new BattleTargetModel(Constants.Sector.DUEL_SECTOR_ID, _opponent, _opponentUnits, _opponentPositions, _skin)));
 		}
 
 		public void OnChangeOpponentClick()

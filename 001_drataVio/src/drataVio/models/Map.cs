@@ -82,14 +82,14 @@ namespace drataVio.models {
 
 		public sealed class TransportSector : ASector {
 			public int GetOutpostID() {
-				return base.sectorID - 600;
+				return base.sectorID - Constants.Sector.TRANSPORT_SECTOR_START_ID;
 			}
 		}
 
 		public sealed class OutpostSector : ASector {
 			public DateTime dtEnd;
 			public int GetOutpostID() {
-				return base.sectorID - 700;
+				return base.sectorID - Constants.Sector.OUTPOST_SECTOR_START_ID;
 			}
 		}
 
@@ -160,16 +160,16 @@ namespace drataVio.models {
 
         public BossSector GetHalloweenBossSector()
         {
-            return GetBossSector(300);
+            return GetBossSector(Constants.Sector.HALLOWEEN_BOSS_SECTOR_ID);
         }
 
         public BossSector GetXmasBossSector()
         {
-            return GetBossSector(301);
+            return GetBossSector(Constants.Sector.XMAS_BOSS_SECTOR_ID);
         }
         public BossSector GetEasterBossSector()
         {
-            return GetBossSector(302);
+            return GetBossSector(Constants.Sector.EASTER_BOSS_SECTOR_ID);
         }
 
         private BossSector GetBossSector(int sectorID)

@@ -26,7 +26,7 @@ namespace prefabs.battleReports {
             stateButtonText.text = entry.result.GetI18n();
             timeText.text = Utilities.FormatShortDayTime(entry.dtEnd.ToLocalTime());
             if(entry.opponent is INpcProfile && drataVio.models.Constants.Sector.IsChallenge(entry.sectorID)) {
-                stateText.text = (entry.sectorID - 1000).ToString();
+                stateText.text = (entry.sectorID - drataVio.models.Constants.Sector.CHALLENGE_SECTOR_START_ID).ToString();
             }
         }
 

@@ -14,7 +14,7 @@ namespace Assets.scripts.models {
         public string skin;
 
         public bool IsBattleActive() {
-            return Models.map.activeBattles.ContainsKey(501);
+            return Models.map.activeBattles.ContainsKey(Constants.Sector.REVENGE_SECTOR_ID);
         }
 
         public Map.ActiveBattle GetActiveBattle() {
@@ -22,7 +22,7 @@ namespace Assets.scripts.models {
                 return null;
             }
 
-            return Models.map.activeBattles[501];
+            return Models.map.activeBattles[Constants.Sector.REVENGE_SECTOR_ID];
         }
     }
  }
