@@ -206,7 +206,7 @@ namespace prefabs
                 return;
             }
 
-            if (!searchTerm.CheckLength(3, 31))
+            if (!searchTerm.CheckLength(drataVio.models.User.MIN_USERNAME_LENGTH, drataVio.models.User.MAX_USERNAME_LENGTH))
             {
                 return;
             }
@@ -242,7 +242,7 @@ namespace prefabs
         {
             string searchTerm = searchInput.text.Trim();
             
-            searchButton.interactable = searchTerm.Length == 0 || searchTerm.CheckLength(3, 31);
+            searchButton.interactable = searchTerm.Length == 0 || searchTerm.CheckLength(drataVio.models.User.MIN_USERNAME_LENGTH, drataVio.models.User.MAX_USERNAME_LENGTH);
         }
 
         public void OnSearchInputEndEdit()

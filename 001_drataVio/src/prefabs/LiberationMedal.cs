@@ -41,7 +41,7 @@ namespace prefabs
             if (iteration >= 30)
             {
                 Debug.LogWarning("SectorLiberation.OnClearMapEvent() - iteration = " + iteration);
-                iteration = 29;
+                iteration = drataVio.models.Map.ITERATIONS_PER_MAP;
             }
             imgMedal.sprite = ResourceHolder.mapImagesNamed[iteration];
             txtRegionName.text = Models.map.GetRegionName(iteration);

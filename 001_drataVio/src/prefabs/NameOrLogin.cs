@@ -54,7 +54,7 @@ namespace prefabs
             usernameTakenError.SetActive(false);
             hintContainer.SetActive(false);
             var username = input.text.Trim();
-            if (!username.CheckLength(3, 31))
+            if (!username.CheckLength(drataVio.models.User.MIN_USERNAME_LENGTH, drataVio.models.User.MAX_USERNAME_LENGTH))
             {
                 usernameSubmit.interactable = false;
                 return;
@@ -117,7 +117,7 @@ namespace prefabs
         private void SubmitUsername()
         {
             string username = input.text.Trim();
-            if (username.CheckLength(3, 31)) {
+            if (username.CheckLength(drataVio.models.User.MIN_USERNAME_LENGTH, drataVio.models.User.MAX_USERNAME_LENGTH)) {
                 new ModifyUser(new ActionButton(usernameSubmit), "name", username).Run(result => 
                 {
                     FirebaseHelper.FireTutorialBegin();

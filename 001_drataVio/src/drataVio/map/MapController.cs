@@ -184,7 +184,7 @@ namespace drataVio.map {
 			}
 			_prevIteration = iteration;
 			
-			challengeRegion.SetState (iteration > 29 ? "active" : "none");
+			challengeRegion.SetState (iteration > Map.ITERATIONS_PER_MAP ? "active" : "none");
 			
 			GameController.instance.UpdateView (new DefaultState(), typeof (IterationState), typeof (DefaultState));
 		}
@@ -231,7 +231,7 @@ namespace drataVio.map {
 						break;
 					case "challengeRegion":
 						SelectRegion (challengeRegion);
-						if (iteration > 29) {
+						if (iteration > Map.ITERATIONS_PER_MAP) {
 							challengeRegion.HandleClick();
 						}
 						break;

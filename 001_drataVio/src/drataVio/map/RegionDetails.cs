@@ -8,7 +8,7 @@ namespace drataVio.map {
 		public Text txtRegion;
 		
 		public void SetRegion (ARegionController region) {
-			txtTarget.text = Models.i18n.Get ("map.targetRegion") + (region.regionID <= 29 ? " " + region.regionID.ToString ("N0") : "");
+			txtTarget.text = Models.i18n.Get ("map.targetRegion") + (region.regionID <= Map.ITERATIONS_PER_MAP ? " " + region.regionID.ToString ("N0") : "");
 			txtRegion.text = Models.i18n.Get ("map.targetDetails", "name", Models.map.GetRegionName (region.regionID));
 		}
 	}

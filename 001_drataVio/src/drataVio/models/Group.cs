@@ -69,7 +69,7 @@ namespace drataVio.models
 
         public bool IsGroupReadyForGroupWar()
         {
-            return numMembers >= 3;
+            return numMembers >= GroupWar.MIN_MEMBERS;
         }
 
         public bool CanMyUserRegisterForGroupWar()

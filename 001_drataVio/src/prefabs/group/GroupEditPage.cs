@@ -120,22 +120,22 @@ namespace prefabs.group
         
         private void OnTagValueChanged(string newValue)
         {
-            OnValueChanged(newValue, tagSubmitButton, tagInputField, Models.group.tag, 4, 2);
+            OnValueChanged(newValue, tagSubmitButton, tagInputField, Models.group.tag, Group.MAX_TAG_LENGTH, Group.MIN_TAG_LENGTH);
         }
 
         private void OnNameValueChanged(string newValue)
         {
-            OnValueChanged(newValue, nameSubmitButton, nameInputField, Models.group.name, 31, 3);
+            OnValueChanged(newValue, nameSubmitButton, nameInputField, Models.group.name, Group.MAX_NAME_LENGTH, Group.MIN_NAME_LENGTH);
         }
 
         private void OnProfileValueChanged(string newValue)
         {
-            OnValueChanged(newValue, profileSubmitButton, profileInputField, Models.group.profileText, 250);
+            OnValueChanged(newValue, profileSubmitButton, profileInputField, Models.group.profileText, Group.MAX_PROFILE_LENGTH);
         }
 
         private void OnMotdValueChanged(string newValue)
         {
-            OnValueChanged(newValue, motdSubmitButton, motdInputField, Models.group.motd, 100);
+            OnValueChanged(newValue, motdSubmitButton, motdInputField, Models.group.motd, Group.MAX_MOTD_LENGTH);
         }
 
         private void OnValueChanged(string newValue, Button button, InputField inputField, string prevValue, int maxLength, int minLength = 0)

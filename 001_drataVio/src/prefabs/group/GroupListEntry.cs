@@ -13,7 +13,7 @@ public class GroupListEntry : InfiniteScroller<drataVio.core.actions.SearchGroup
         groupText.text = drataVio.models.profiles.GroupHelpers.GroupText(group);
         groupBoss.text = drataVio.models.Models.i18n.Get("groupListBoss", "boss", group.bossName);
         groupMembers.text =
-            drataVio.models.Models.i18n.Get("groupListMembers", "members", group.numMembers, "maxMembers", 20);
+            drataVio.models.Models.i18n.Get("groupListMembers", "members", group.numMembers, "maxMembers", drataVio.models.Group.MAX_MEMBERS);
         groupScore.text = group.score.ToString("N0");
         logo.SetData(group);
         if (drataVio.models.profiles.GroupHelpers.IsMyGroup(group))

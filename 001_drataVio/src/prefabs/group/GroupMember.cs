@@ -47,7 +47,7 @@ public class GroupMember : MonoBehaviour
 
         UnityAction callback;
 
-        if (group.numMembers < 20)
+        if (group.numMembers < drataVio.models.Group.MAX_MEMBERS)
         {
             if (group.groupWar != null)
             {

@@ -33,7 +33,7 @@ public class GroupProfileInfo : MonoBehaviour
         groupName.text = GroupHelpers.GroupText(group);
         points.text = group.rankPoints.ToString("N0");
         memberCount.text = group.members.Count.ToString("N0");
-        maxMembers.text = 20.ToString("N0");
+        maxMembers.text = drataVio.models.Group.MAX_MEMBERS.ToString("N0");
 
         if (group.profileText.Trim() != "")
         {

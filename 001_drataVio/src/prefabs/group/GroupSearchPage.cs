@@ -33,7 +33,7 @@ namespace prefabs.group
 		public void OnSearchInputValueChanged()
 		{
 			string newValue = searchInput.text.Trim();
-			searchButton.interactable = drataVio.core.Extensions.CheckLength(newValue, 0, 31);
+			searchButton.interactable = drataVio.core.Extensions.CheckLength(newValue, 0, drataVio.models.Group.MAX_NAME_LENGTH);
 		}
 
 		public void OnSearchInputEndEdit()

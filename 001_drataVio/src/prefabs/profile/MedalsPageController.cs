@@ -20,7 +20,7 @@ namespace prefabs.profile
 				if (_medals == null)
 				{
 					_medals = new List<Medal>();
-					for (int i = 0; i <= 29; i++)
+					for (int i = 0; i <= drataVio.models.Map.ITERATIONS_PER_MAP; i++)
 					{
 						Medal item = medalsContainer.AddInstance(medalPrefab);
 						item.SetData(i);

@@ -85,7 +85,7 @@ namespace prefabs.profile
 		private void SaveUsername()
 		{
 			string username = usernameInput.text.Trim();
-			if (!username.CheckLength(3, 31))
+			if (!username.CheckLength(drataVio.models.User.MIN_USERNAME_LENGTH, drataVio.models.User.MAX_USERNAME_LENGTH))
 			{
 				Dialog.Error(Models.i18n.Get("username.minLengthError"));
 				return;

@@ -15,11 +15,11 @@ namespace prefabs.profile
 		public void Refresh(IUserProfileable user)
 		{
 			int iteration = user.iteration - 1;
-			if (iteration > 29)
+			if (iteration > drataVio.models.Map.ITERATIONS_PER_MAP)
 			{
-				iteration = 29;
+				iteration = drataVio.models.Map.ITERATIONS_PER_MAP;
 			}
-			medalTitle.text = Models.i18n.Get("profileNewMedals") + " (" + iteration + " / " + 29 + ")";
+			medalTitle.text = Models.i18n.Get("profileNewMedals") + " (" + iteration + " / " + drataVio.models.Map.ITERATIONS_PER_MAP + ")";
 
 			using (var adder = Pool.Adder(medalPrefab))
 			{

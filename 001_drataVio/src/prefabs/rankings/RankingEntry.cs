@@ -100,7 +100,7 @@ namespace prefabs.rankings {
       rewardImage.SetActive(false);
 
       SetPosition(profile.position);
-      SetInfo(profile.name, Models.i18n.Get("founder") + ": " + profile.bossName, Models.i18n.Get("groupMembers") + ": " + profile.numMembers + "/20", profile.score.ToString("N0"));
+      SetInfo(profile.name, Models.i18n.Get("founder") + ": " + profile.bossName, Models.i18n.Get("groupMembers") + ": " + profile.numMembers + "/" + drataVio.models.Group.MAX_MEMBERS, profile.score.ToString("N0"));
 
       if (_scroller.ranking == Ranking.HofGroups)           ShowRewardOrRank(profile.position, -1, Ranking.GetGroupHofReward(profile.position));
       else if (_scroller.ranking == Ranking.GroupHappening) ShowRewardOrRank(profile.position, -1, Ranking.GetGroupHappeningReward(profile.position));
