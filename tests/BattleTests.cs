@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     // Battles: attack setup and start, boosters, watching a battle, the report, town defense, the battle reports,
-    // revenge, the PvP duel and the battle guide (issue 13).
+    // revenge, the PvP duel and the battle guide.
     [Collection("game")]
     public sealed class BattleTests
     {

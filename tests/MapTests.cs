@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The world map, its sectors, challenge mode, outposts and smuggling, happenings and seasonal events (issue 14).
+    // The world map, its sectors, challenge mode, outposts and smuggling, happenings and seasonal events.
     // A map tap is what MapController.ProcessTouch gets from the map camera's raycast: the object hit.
     [Collection("game")]
     public sealed class MapTests

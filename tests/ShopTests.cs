@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The shop, payments, feedback popups, quests, news and tutorial hints (issue 17).
+    // The shop, payments, feedback popups, quests, news and tutorial hints.
     [Collection("game")]
     public sealed class ShopTests
     {
