@@ -19,9 +19,9 @@ namespace battle
 			get => _amount;
 			set
 			{
-				var valueTemp = _amount;
+				var oldAmount = _amount;
 				_amount = value;
-				AmountChanged?.Invoke(this, new UnitModelAmountEvent(valueTemp, _amount));
+				AmountChanged?.Invoke(this, new UnitModelAmountEvent(oldAmount, _amount));
 			}
 		}
 

@@ -33,10 +33,10 @@ namespace prefabs
       return num <= 0 ? Models.i18n.Get("easterEvent.ready") : Models.i18n.Get("easterEvent.needed", "needed", this.GetEggsText(num, EasterTokenFeedback.EggsType.NUMBER));
     }
 
-    private string GetEggsText(int num, EasterTokenFeedback.EggsType starsType)
+    private string GetEggsText(int num, EasterTokenFeedback.EggsType eggsType)
     {
       if (num == 1)
-        return Models.i18n.Get(starsType == EasterTokenFeedback.EggsType.ARTICLE ? "easterEvent.token.article" : "easterEvent.token.number.sg");
+        return Models.i18n.Get(eggsType == EasterTokenFeedback.EggsType.ARTICLE ? "easterEvent.token.article" : "easterEvent.token.number.sg");
       return Models.i18n.Get("easterEvent.token.number.pl", "num", num);
     }
 

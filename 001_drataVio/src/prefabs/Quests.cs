@@ -7,7 +7,6 @@ using scene;
 using scene.audio;
 using UnityEngine;
 using UnityEngine.UI;
-using MModels = drataVio.models.Models;
 using User_UserQuest = drataVio.models.User.UserQuest;
 
 namespace prefabs {
@@ -22,30 +21,30 @@ namespace prefabs {
 
 
 		private void OnEnable() {
-			MModels.AddListener(Models.Types.user, Refresh);
+			Models.AddListener(Models.Types.user, Refresh);
 			Settings.QUEST_TRACKING.Changed += SetTracking;
 			SetTracking(Settings.QUEST_TRACKING.IsEnabled());
 		}
 
 		private void OnDisable() {
-			MModels.RemoveListener(Refresh);
+			Models.RemoveListener(Refresh);
 			Settings.QUEST_TRACKING.Changed -= SetTracking;
 
 			// Clear the "New" marker after the user saw the quests.
-			if (MModels.user.numUnreadQuests > 0) {
+			if (Models.user.numUnreadQuests > 0) {
 				new drataVio.core.actions.MarkQuestsRead().Run();
 			}
 		}
 
 
 		private void Refresh() {
-			if (MModels.user.quests.Length == 0) {
+			if (Models.user.quests.Length == 0) {
 				noQuestsHint.SetActive(true);
 				questScroller.SetActive(false);
 			}
 			else {
 				noQuestsHint.SetActive(false);
-				questScroller.SetData(SortQuests(MModels.user.quests));
+				questScroller.SetData(SortQuests(Models.user.quests));
 				questScroller.SetActive(true);
 			}
 		}

@@ -47,11 +47,11 @@ namespace prefabs.battleReports {
         }
 
         private Sprite GetGroupWarSprite(GetGroupWarBattles.Entry entry) {
-            var GroupResultSprites = entry.role == BattleRole.attacker ? group : groupDef;
+            var sprites = entry.role == BattleRole.attacker ? group : groupDef;
             switch(entry.result) {
-                case BattleResult.win: return GroupResultSprites.win;
-                case BattleResult.lose: return GroupResultSprites.lose;
-                default: return GroupResultSprites.active;
+                case BattleResult.win: return sprites.win;
+                case BattleResult.lose: return sprites.lose;
+                default: return sprites.active;
             }
         }
 

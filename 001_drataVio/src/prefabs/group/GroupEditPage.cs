@@ -153,8 +153,8 @@ namespace prefabs.group
                 return;
             }
 
-            string trimedValue = inputField.text.Trim();
-            button.SetActive(trimedValue != prevValue);
+            string trimmedValue = inputField.text.Trim();
+            button.SetActive(trimmedValue != prevValue);
         }
 
 

@@ -20,17 +20,17 @@ namespace drataVio.core.actions {
 
     override protected void OnSuccess(DefaultResult result) {
 
-      var tile = Models.con.townDecorations[this._decoID];
+      var decoration = Models.con.townDecorations[this._decoID];
 
       FirebaseHelper.FireSpendVirtualCurrency(
         "coin",
-        tile.price,
+        decoration.price,
         "townDecoration",
         this._decoID.ToString(),
         null
       );
       FacebookHelper.FireSpendVirtualCurrencyCoin(
-        tile.price,
+        decoration.price,
         "townDecoration",
         this._decoID.ToString(),
         null

@@ -126,7 +126,7 @@ namespace drataVio.core.caching
         {
             var cacheFiles = new HashSet<string>(Directory.GetFiles(cacheFolder).Select(v => Path.GetFileName(v)).Where(v => v != CACHE_INDEX));
             var dtNow = DateTime.UtcNow;
-            var olderThenDate = DateTime.UtcNow - TimeSpan.FromDays(7);
+            var olderThanDate = DateTime.UtcNow - TimeSpan.FromDays(7);
 
             var readCount = -1;
 
@@ -159,7 +159,7 @@ namespace drataVio.core.caching
                     ++readCount;
                     if (cacheIdx > lastCacheIdx) { lastCacheIdx = cacheIdx; }
 
-                    if (lastAccess < olderThenDate) { continue; }
+                    if (lastAccess < olderThanDate) { continue; }
                     if (expires < dtNow && expires != DateTime.MinValue && string.IsNullOrEmpty(etag)) { continue; }
                     if (string.IsNullOrEmpty(identifier)) { continue; }
                     if (!cacheFiles.Contains(cacheIdx.ToString("X"))) { continue; }

@@ -132,12 +132,12 @@ namespace drataVio.cutscene.unit
 			while (rotating) { yield return 0; }
 
 			rotating = true;
-			var _rotationProgress = 0f;
+			var rotationProgress = 0f;
 
-			while (_rotationProgress < 1f)
+			while (rotationProgress < 1f)
 			{
-				_rotationProgress += ROTATION_SPEED * Time.deltaTime;
-				transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Math.Min(1f, _rotationProgress));
+				rotationProgress += ROTATION_SPEED * Time.deltaTime;
+				transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Math.Min(1f, rotationProgress));
 				yield return 0;
 			}
 

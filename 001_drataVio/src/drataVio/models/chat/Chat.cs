@@ -5,7 +5,7 @@ using models.types;
 using System;
 using System.Collections.Generic;
 
-using IChat = drataVio.models.types.Chat;
+using ChatTypes = drataVio.models.types.Chat;
 using System.Linq;
 
 namespace drataVio.models.chat
@@ -21,12 +21,12 @@ namespace drataVio.models.chat
 			if (_instance != null) { throw new System.InvalidOperationException("chat instance already exists"); }
 			_instance = new Chat();
 		}
-		Dictionary<IChat.Channel, ChatHistory> _channels = new Dictionary<IChat.Channel, ChatHistory>
+		Dictionary<ChatTypes.Channel, ChatHistory> _channels = new Dictionary<ChatTypes.Channel, ChatHistory>
 		{
-			{IChat.Channel.lang, new ChatHistory ()},
-			{IChat.Channel.global, new ChatHistory ()},
-			{IChat.Channel.group, new ChatHistory ()},
-			{IChat.Channel.system, new ChatHistory ()},
+			{ChatTypes.Channel.lang, new ChatHistory ()},
+			{ChatTypes.Channel.global, new ChatHistory ()},
+			{ChatTypes.Channel.group, new ChatHistory ()},
+			{ChatTypes.Channel.system, new ChatHistory ()},
 		};
 
 		Chat()
@@ -45,12 +45,12 @@ namespace drataVio.models.chat
 			if (OnBroadcast != null) { OnBroadcast(msg); }
 		}
 
-		void AddMessage(IChat.Channel type, Message msg)
+		void AddMessage(ChatTypes.Channel type, Message msg)
 		{
 			GetChannel(type).AddMessage(msg);
 		}
 
-		public static IEnumerable<Message> GetChannelMessages(IChat.Channel type, int msgNum = -1)
+		public static IEnumerable<Message> GetChannelMessages(ChatTypes.Channel type, int msgNum = -1)
 		{
 			if(msgNum == -1)
 			{
@@ -62,16 +62,16 @@ namespace drataVio.models.chat
 
 		public static Message GetCurrentSystemMessage()
 		{
-			return _instance._channels[IChat.Channel.system].GetFirstMessageAfterDt(App.ServerNow);
+			return _instance._channels[ChatTypes.Channel.system].GetFirstMessageAfterDt(App.ServerNow);
 		}
 
-		public static int GetMaxMessageID(IChat.Channel type)
+		public static int GetMaxMessageID(ChatTypes.Channel type)
 		{
 			if (_instance == null) { return 0; }
 			return GetChannel(type).GetMaxMessageID();
 		}
 
-		static ChatHistory GetChannel(IChat.Channel channel)
+		static ChatHistory GetChannel(ChatTypes.Channel channel)
 		{
 			if (_instance == null) { throw new InvalidOperationException("instance is null"); }
 			ChatHistory history;

@@ -2,13 +2,13 @@ using drataVio.models.profiles;
 using drataVio.models.server;
 using models.types;
 using System;
-using IChat = drataVio.models.types.Chat;
+using ChatTypes = drataVio.models.types.Chat;
 
 namespace drataVio.models.chat
 {
 	public sealed class Message 
 	{
-		public IChat.Channel chatType;
+		public ChatTypes.Channel chatType;
 		public int messageID;
 		public DateTime dt;
 		public string message;
