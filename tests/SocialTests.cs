@@ -196,6 +196,8 @@ namespace Tests
             Shows("left/_textTitle: Battle winner (1)");
             var screen = _game.Screen();
             Assert.Contains("left/_textProgress: 3 / 10", screen);
+            var battleWinner = UnityEngine.Object.FindObjectsOfType<prefabs.profile.AchievementEntity>().First(a => a._textTitle.text == "Battle winner (1)");
+            Assert.Equal(("3 / 10", 9f, 2f), (battleWinner._textProgress.text, battleWinner._progress.maxValue, battleWinner._progress.value));   // 3 of stages 1, 10, 100: 2 of the 9 from stage 1 to 2
             Assert.Contains("right/_textTitle: Builder", screen);
             Assert.Contains("progressStagesText: Stages: 1 / 4", screen);
             Assert.Contains("progressScoreText: Score: 10 / 45", screen);

@@ -317,6 +317,8 @@ namespace Tests
 
             // a reset costs 4 hours of production (800), more money than the town holds: coins pay for it
             _game.Until(() => !_game.Screen().Contains(page + "resetUnitButton (disabled)"), "the training saved");
+            _game.Do("send Training OnRemoveClick power");   // saved points are freed only by a paid reset
+            Assert.Contains(page + "powerValue: 2 | 10", _game.Screen());
             _game.Do("send Training OnResetUnitClick");
             _game.Do("frames 10");
             Assert.Contains("text App/dialog/coinsNum: 10", _game.Screen());
