@@ -225,28 +225,22 @@ namespace prefabs
             else if (transport.IsMoving())
             {
                 var remaining = (transport.dtEnd.Value - App.ServerNow).TotalSeconds;
+                videoAdsButton.onClick.RemoveAllListeners();
+                videoAdsButton.onClick.AddListener(() =>
+                {
+                    VideoReward.PlayForFinishTransport(_type);                        
+                });
                 if (remaining > 0 
                     && VideoReward.IsAvailableInTime(VideoReward.Type.FinishTransport,
                         remaining))
                 {
 
                     // show videos ad button
-                    videoAdsButton.onClick.RemoveAllListeners();
-                    videoAdsButton.onClick.AddListener(() =>
-                    {
-                        VideoReward.PlayForFinishTransport(_type);                        
-                    });
-                    
                     videoAdsContainer.SetActive(true);
                     button.SetActive(false);
                 }
                 else
                 {
-                    videoAdsButton.onClick.RemoveAllListeners();
-                    videoAdsButton.onClick.AddListener(() =>
-                    {
-                        VideoReward.PlayForFinishTransport(_type);
-                    });
                     button.interactable = remaining > 0;
                     button.image.color = _gold;
                 }
