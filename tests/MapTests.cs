@@ -71,6 +71,9 @@ namespace Tests
 
         private static string T(string key, params object[] args) => drataVio.models.Models.i18n.Get(key, args);
 
+        private static UnityEngine.GameObject TransportIcon(string ware) =>
+            scene.GameController.instance.map.transportIcons.First(icon => icon.type == ware).gameObject;
+
         private void Tap(string path)
         {
             _game.Do("send GameController/map ProcessTouch " + path);
@@ -178,7 +181,9 @@ namespace Tests
                 Assert.Contains("button Fullscreen/OutpostsPageController(Clone)/transportAndSell/transport/button" + Environment.NewLine, _game.Screen());
                 Assert.Equal("cig", (string)Sends("startTransport", "send transportAndSell/transport OnButtonClick")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("transport/buttonCaption: " + T("outpost.transport.complete", "coins", 12)), "the moving transport");
+                OnMap(() => _game.Until(() => TransportIcon("cig").activeSelf, "the transport on its path"));
 
+                OutpostsPage("cig");
                 _game.Do("send transportAndSell/transport OnButtonClick");
                 _game.Do("frames 10");
                 Assert.Contains("App/dialog/coinsNum: 12", _game.Screen());
@@ -186,6 +191,9 @@ namespace Tests
                 _game.Until(() => _game.Screen().Contains("transport/buttonCaption: " + T("outpost.transport.unload")), "the arrived transport");
                 Assert.Contains("transportMessage: <color=#01ADEF>20</color> cigarettes arrived", _game.Screen());
                 Assert.Equal(38, drataVio.models.Models.user.coin);
+                OnMap(() => _game.Until(() => !TransportIcon("cig").activeSelf, "the arrived transport off its path"));
+
+                OutpostsPage("cig");
 
                 Assert.Equal("cig", (string)Sends("unloadTransport", "send transportAndSell/transport OnButtonClick")["wareType"]);
                 _game.Until(() => _game.Screen().Contains("topRight/cig: 20"), "the unloaded cig");

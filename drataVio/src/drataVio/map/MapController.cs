@@ -131,8 +131,8 @@ namespace drataVio.map {
 					else
 						custom = (float) ((transport.dtEnd.Value - App.ServerNow).TotalSeconds / (transport.dtEnd.Value - transport.dtStart.Value).TotalSeconds);
 
+					transportIcon.SetActive (custom > 0f && custom < 1f);
 					if (custom > 0f && custom < 1f) {
-						transportIcon.SetActive (custom > 0f && custom < 1f);
 						if ((!transport.IsReturn () && !transport.dtBlocked.HasValue) || (transport.IsReturn () && transport.dtBlocked.HasValue)) {
 							custom = 1 - custom;
 						}
